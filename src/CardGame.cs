@@ -1,5 +1,7 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
+using tofu.god.model;
 
 /// <summary>
 /// type holds one of the hand constants below; chi holds the three rows.
@@ -66,4 +68,119 @@ public class BinhHandGame {
 
 	}
 
+}
+
+/// <summary>
+/// One card on a table screen. The face is the sprite "card_<rank>_<suit>", the back "card_back".
+/// A tap (OnClick) selects or unselects a card in hand, or eats a discard marked by activeCanScore.
+/// </summary>
+public class CardGame : MonoBehaviour {
+	public const int IN_HAND = 0;
+	public const int IN_CHOICE = 1;
+	public const int IN_TABLE = 2;
+
+	public Card card;
+	public int state = IN_HAND;
+	public tk2dSprite cardSprite;
+	public tk2dSprite shadow;
+	public tk2dSprite canScore;
+	public tk2dSpriteAnimator anim;
+	bool isCanScore = false;
+
+	void Awake(){
+		shadow.gameObject.SetActive(false);
+		canScore.gameObject.SetActive(false);
+		anim.gameObject.SetActive(false);
+	}
+
+	public void SetCardGame_NAM_NGUA(Card _card){
+		card = _card;
+		cardSprite.SetSprite("card_" + card.rank + "_" + card.suit);
+	}
+
+	public void SetCardGame_NAM_XAP(Card _card){
+		card = _card;
+		cardSprite.SetSprite("card_back");
+	}
+
+	public void Show_NAM_XAP(){
+		card = null;
+		cardSprite.SetSprite("card_back");
+	}
+
+	public IEnumerator SetScale(float scale, float time){
+		Vector3 from = transform.localScale;
+		float t = 0;
+		while(t < time){
+			t += Time.deltaTime;
+			float k = t < time ? t / time : 1;
+			transform.localScale = new Vector3(from.x + (scale - from.x) * k, from.y + (scale - from.y) * k, 1);
+			yield return null;
+		}
+		transform.localScale = new Vector3(scale, scale, 1);
+	}
+
+	public IEnumerator SetScale(float scale, float time, float delay){
+		yield return new WaitForSeconds(delay);
+		yield return StartCoroutine(SetScale(scale, time));
+	}
+
+	public IEnumerator SetRotateZ(float angle, float time){
+		iTween.RotateTo(gameObject, iTween.Hash("z", angle, "time", time, "islocal", true, "easeType", iTween.EaseType.linear));
+		yield return new WaitForSeconds(time);
+	}
+
+	public void activeCanScore(bool active){
+		isCanScore = active;
+		canScore.gameObject.SetActive(active);
+	}
+
+	public void ShowShadow(){
+		shadow.gameObject.SetActive(true);
+	}
+
+	public void turnOffShadow(){
+		shadow.gameObject.SetActive(false);
+	}
+
+	public void InChoiceTaLa(){
+		if(state != IN_CHOICE){
+			state = IN_CHOICE;
+			Lift(20);
+		}
+	}
+
+	void Lift(float dy){
+		Vector3 pos = transform.position;
+		pos.y += dy;
+		transform.position = pos;
+	}
+
+	void OnClick(){
+		if(state == IN_HAND){
+			InChoiceTaLa();
+		}
+		else if(state == IN_CHOICE){
+			state = IN_HAND;
+			Lift(-20);
+		}
+		else if(isCanScore){
+			TaLaScreen.Instance.sendPhomAn(card);
+		}
+	}
+
+	// iTween messages: a dealt card reaches the hand face down, an opponent's card is put away, and the flip ends face up.
+	void CardCloseBack(){
+		state = IN_HAND;
+		cardSprite.SetSprite("card_back");
+	}
+
+	void CardDeactive(){
+		gameObject.SetActive(false);
+	}
+
+	void QuayNot(){
+		SetCardGame_NAM_NGUA(card);
+		transform.localRotation = Quaternion.identity;
+	}
 }

@@ -5,7 +5,6 @@ using TCP;
 using System.IO;
 using tofu.god.serialization;
 using tofu.god.model;
-using MiniJSON;
 /// <summary>
 /// Builds one client-to-server message per call: each method writes its fields into a fresh
 /// MemoryStream through a BinaryWriter, then hands the bytes to ClientConnection.writeMessage with

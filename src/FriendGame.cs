@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Serialization.Json;
 using UnityEngine;
 using tofu.god.model;
 

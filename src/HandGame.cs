@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.Serialization.Json;
 using UnityEngine;
 
 public class HandGame {

@@ -1,4 +1,3 @@
-using System.Runtime.Serialization.Json;
 using UnityEngine;
 
 public class ItemDotGame : MonoBehaviour {

@@ -1,12 +1,6 @@
-using System.Runtime.Serialization.Json;
 using UnityEngine;
 using tofu.god;
-using tofu.god.request;
 using tofu.god.model;
-using tofu.god.service;
-using tofu.god.service.impl;
-using tofu.god.util;
-using tofu.god.util.helper;
 
 public class ItemGame : MonoBehaviour {
 	public string name;

@@ -1,4 +1,3 @@
-using NS;
 using System;
 using tofu.god;
 using tofu.god.model;

@@ -32,9 +32,9 @@ public class MissionItem : MonoBehaviour {
 	
 	}
 	private JSONNode dict;
-	public void setMissionItem(UserMission item)
+	public void setMissionItem(UserMission userMission)
 	{
-		this.mission = item;
+		this.mission = userMission;
 
 		textTit.text = mission.name;
 		textDes.text = mission.des;

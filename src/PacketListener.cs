@@ -734,7 +734,7 @@ public class PacketListener
 				});
 			} else if (Config.gameTID.domain.Equals ("binh")) {
 				ThreadControl.QueueOnMainThread (delegate () {
-					LockScene.Instance.LoadLevel ("maubinhScreen");
+					LockScene.Instance.LoadLevel ("MauBinhScreen");
 				});
 			}
 			break;
@@ -1047,7 +1047,7 @@ public class PacketListener
 					QuickPaymentPopUp.Instance.isNotEnoughMoney = false;
 					QuickPaymentPopUp.Instance.Close();
 				}
-				if(SpecialOfferPopup.Instance.gameObject!=null)
+				if(SpecialOfferPopup.Instance!=null)
 				{
 					SoundManager.Instance.close();
 					iTween.MoveTo(SpecialOfferPopup.Instance.gameObject, iTween.Hash("y",1000,"time",0.3f,"easeType",iTween.EaseType.easeInQuad,"onCompletetarget",SpecialOfferPopup.Instance.gameObject,"onComplete","CloseEnd"));
@@ -1629,7 +1629,7 @@ public class PacketListener
 				{
 					SpecialOfferTypeMission.Instance.Close();
 				}
-				if(SpecialOfferPopup.Instance.gameObject!=null)
+				if(SpecialOfferPopup.Instance!=null)
 				{
 					SoundManager.Instance.close();
 					iTween.MoveTo(SpecialOfferPopup.Instance.gameObject, iTween.Hash("y",1000,"time",0.3f,"easeType",iTween.EaseType.easeInQuad,"onCompletetarget",SpecialOfferPopup.Instance.gameObject,"onComplete","CloseEnd"));

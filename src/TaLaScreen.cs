@@ -214,8 +214,8 @@ public class TaLaScreen : MonoBehaviour
 			LockScene.Instance.gameObject.SetActive(false);
 			SoundManager.Instance.vaoban();
 			bool isIn = false;
-			for(int i = 0; i < this.table.players.Length; i ++){
-				if(this.table.players[i] != null)
+			for(int i = 0; i < table.players.Length; i ++){
+				if(table.players[i] != null)
 				{
 					for(int x = 0; x < quiterId.Count; x++)//kiem tra id nguoi thoat so sanh voi id cua nguoi vua moi join vao
 					{
@@ -229,9 +229,9 @@ public class TaLaScreen : MonoBehaviour
 					}
 					// This dereferences user without the null check used just above, so a seat
 					// object with a null user throws here.
-					if(this.table.players[i].user.tid.id == other.user.tid.id)
+					if(table.players[i].user.tid.id == other.user.tid.id)
 					{
-						this.table.players[i] = other;
+						table.players[i] = other;
 						isIn = true;
 						break;
 					}
@@ -245,9 +245,9 @@ public class TaLaScreen : MonoBehaviour
 			
 			if(!isIn)
 			{
-				for(int i = 0; i < this.table.players.Length; i++){
+				for(int i = 0; i < table.players.Length; i++){
 					if(table.players[i] == null){
-						this.table.players[i] = other;
+						table.players[i] = other;
 						SetPlayerPos();
 						break;
 					}
@@ -607,8 +607,8 @@ public class TaLaScreen : MonoBehaviour
 				for(int i = 0; i < table.players.Length; i ++){
 					if(table.players[i] != null && table.players[i].user != null && table.players[i].user.tid.id == quiterId[z] && table.players[i].state != 0 && table.players[i].state != 1){
 						SoundManager.Instance.roiban();
-						this.table.players[i].user = null;
-						this.table.players[i] = null;
+						table.players[i].user = null;
+						table.players[i] = null;
 						quiterId.RemoveAt(z);
 						break;
 					}
@@ -631,8 +631,8 @@ public class TaLaScreen : MonoBehaviour
 				}
 				for(int i = 0; i < table.players.Length; i ++){
 					if(table.players[i] != null && table.players[i].user != null && table.players[i].user.tid.id == quiterId[z]){
-						this.table.players[i].user = null;
-						this.table.players[i] = null;
+						table.players[i].user = null;
+						table.players[i] = null;
 					}
 				}
 				
@@ -676,7 +676,7 @@ public class TaLaScreen : MonoBehaviour
 	public void SetMaster(int fromId){
 		// Overwrites the id inside the existing master object instead of replacing the reference.
 		// Anything else holding that object sees the change too.
-		this.table.master.user.tid.id = fromId;
+		table.master.user.tid.id = fromId;
 		if(table.state == 0){
 			StopCoroutine("WaitToStart");
 			SetPlayerPos();
@@ -2618,8 +2618,8 @@ public class TaLaScreen : MonoBehaviour
 			{
 				if(table.players[i] != null && table.players[i].user != null && table.players[i].user.tid.id == quiterId[z])
 				{
-					this.table.players[i].user = null;
-					this.table.players[i] = null;
+					table.players[i].user = null;
+					table.players[i] = null;
 				}
 			}
 		}

@@ -1,6 +1,4 @@
 using UnityEngine;
-using MiniJSONTiki;
-using ZLib;
 
 
 public	class TestEn : MonoBehaviour {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using tofu.god.model;
-using tofu.god.service.key;
 
 /// <summary>
 /// One per-game statistics row in the profile, which fetches its match history when the player asks

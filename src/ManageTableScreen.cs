@@ -1,0 +1,125 @@
+using UnityEngine;
+using System.Collections.Generic;
+using tofu.god.model;
+
+/// <summary>
+/// The table list of the game in Config.gameTID: one row per table (Table9Game for tables of more
+/// than four seats, TableGame otherwise), blank rows up to ROWS, play now and table creation.
+/// </summary>
+public class ManageTableScreen : MonoBehaviour {
+	public static ManageTableScreen Instance;
+	const int ROWS = 6;
+	public tk2dTextMesh nameLabel;
+	public tk2dTextMesh goldLabel;
+	public tk2dTextMesh levelLabel;
+	public tk2dTextMesh vipLabel;
+	public int createBet = 100;
+	List<GameObject> rows = new List<GameObject>();
+
+	void Awake () {
+		Instance = this;
+	}
+
+	void OnDestroy () {
+		Instance = null;
+	}
+
+	void Start () {
+		nameLabel.text = Config.user.name;
+		UpdateGold();
+		UpdateUserInfoVipTaiphu();
+		ClientRequest.TableSearch(new TableFilter(Config.gameTID.domain, 0, 0, true));
+	}
+
+	/// <summary>
+	/// Table list (1001) or the created table (1008) [net].
+	/// </summary>
+	public void ShowListTable(List<TableInfo> tables){
+		ThreadControl.QueueOnMainThread(delegate () {
+			for(int i = 0; i < rows.Count; i++) Destroy(rows[i]);
+			rows.Clear();
+			for(int i = 0; i < Mathf.Max(ROWS, tables.Count); i++){
+				if(i < tables.Count && tables[i].maxNumberOfPlayer > 4){
+					Table9Game row = NewRow<Table9Game>(i);
+					row.SetTableGame(tables[i]);
+					row.setTableBG(i);
+				}else if(i < tables.Count){
+					TableGame row = NewRow<TableGame>(i);
+					row.SetTableGame(tables[i]);
+					row.setTableBG(i);
+				}else{
+					TableGame row = NewRow<TableGame>(i);
+					row.SetNoTableGame();
+					row.setTableBG(i);
+				}
+			}
+		});
+	}
+
+	T NewRow<T>(int i) where T : Component {
+		T row = Instantiate(Resources.Load(typeof(T).Name, typeof(T))) as T;
+		row.gameObject.AddComponent<BoxCollider>();
+		row.transform.parent = transform;
+		row.transform.localPosition = new Vector3(0, -60 * i, 0);
+		rows.Add(row.gameObject);
+		return row;
+	}
+
+	public void ChoiceTable(TableInfo info){
+		ClientRequest.TableJoin(info);
+	}
+
+	public void PlayNow(){
+		ClientRequest.PlayNow(new TableFilter(Config.gameTID.domain, 0, 0, true));
+	}
+
+	/// <summary>
+	/// Play-now answer [net]: join the table found, or show why there is none.
+	/// </summary>
+	public void ShowQuickJoin(string failedBet, TableInfo info){
+		ThreadControl.QueueOnMainThread(delegate () {
+			if(info != null){
+				ClientRequest.TableJoin(info);
+			}else{
+				ThongBao.Instance.ShowInfo(failedBet);
+			}
+		});
+	}
+
+	/// <summary>
+	/// After a table error (alert 100) the list is asked again.
+	/// </summary>
+	public void Reset(){
+		ClientRequest.TableSearch(new TableFilter(Config.gameTID.domain, 0, 0, true));
+	}
+
+	/// <summary>
+	/// Alert 101 (no free table): creates one with the create request of the game.
+	/// </summary>
+	public void AutoCreatTable(){
+		string domain = Config.gameTID.domain;
+		if(domain.Equals("binh")){
+			ClientRequest.TableMBCreate(Config.user.name, createBet, 0, 0, 0);
+		}else if(domain.Equals("phom")){
+			ClientRequest.TableTLCreate(Config.user.name, createBet, 0, 0, 0, 1);
+		}else{
+			ClientRequest.TableTLBaseCreate(Config.user.name, createBet, 0, 0, 0);
+		}
+	}
+
+	public void Back(){
+		LockScene.Instance.LoadLevel("ListGameScreen");
+	}
+
+	public void UpdateGold(){
+		goldLabel.text = Config.FormatGold(Config.balance.gold);
+	}
+
+	public void UpdateUserStat(){
+		levelLabel.text = "Level " + Config.userStat.level;
+	}
+
+	public void UpdateUserInfoVipTaiphu(){
+		vipLabel.text = "VIP " + Config.user.vip + " " + Config.user.taiphuTitle;
+	}
+}
