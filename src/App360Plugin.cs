@@ -402,6 +402,10 @@ public class App360Plugin:MonoBehaviour {
 		Debug.LogError("Player Disconnected");
 		LockScene.Instance.gameObject.SetActive(false);
 
+		if(LockScene.currentScreen.Equals("MSplash")) {
+			MSplash.Instance.onAutoLoginFailure();
+		}
+
 		if(ListGameScreen.Instance != null && ListGameScreen.Instance.isLogout) {
 			ListGameScreen.Instance.callReconnect();
 		}

@@ -84,10 +84,14 @@ public class CardGame : MonoBehaviour {
 	public tk2dSprite cardSprite;
 	public tk2dSprite shadow;
 	public tk2dSprite canScore;
-	public tk2dSpriteAnimator anim;
+	public tk2dSprite anim;
 	bool isCanScore = false;
 
+	// The marks over the card (the shade of a full discard row, the eatable glow, the taken mark) start hidden.
 	void Awake(){
+		shadow.SetSprite("card_shadow");
+		canScore.SetSprite("card_can_eat");
+		anim.SetSprite("card_taken");
 		shadow.gameObject.SetActive(false);
 		canScore.gameObject.SetActive(false);
 		anim.gameObject.SetActive(false);

@@ -14,7 +14,7 @@ public class DiaScript : MonoBehaviour {
 
 	public tk2dSprite upObj;
 
-	public List<XocDiaItemChanLe> listResults = new List<XocDiaItemChanLe> ();
+	public List<XocDiaItemChanLe> listResults;
 
 	// Use this for initialization
 	void Start () {

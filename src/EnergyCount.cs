@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using TCP;
@@ -13,6 +14,7 @@ using tofu.god.model;
 public class EnergyCount : MonoBehaviour {
 
 	private bool forceUpdate = false;
+	private DateTime lastPing;
 
 	private static EnergyCount instance;
 	public static EnergyCount Instance { get { return instance; } }
@@ -30,13 +32,19 @@ public class EnergyCount : MonoBehaviour {
 			ClientRequest.sendClientVersion();
 			ClientRequest.GetVersion(version);
 			ClientRequest.sendSetupConfig(info[0], version, PlayerPrefs.GetInt("versionConfig"));
+			lastPing = DateTime.Now;
 			CancelInvoke("Ping");
-			InvokeRepeating("Ping", 5f, 5f);
+			InvokeRepeating("Ping", 1f, 1f);
 		});
 	}
 
-	// The server echoes the counter in the session id; PacketListener case 3 checks the echo.
+	// Every 5 seconds of wall-clock time (frames may run faster than the network answers). The
+	// server echoes the counter in the session id; PacketListener case 3 checks the echo.
 	void Ping () {
+		if ((DateTime.Now - lastPing).TotalSeconds < 5) {
+			return;
+		}
+		lastPing = DateTime.Now;
 		Config.pingCount++;
 		ClientRequest.Ping2(Config.pingCount);
 	}
@@ -87,16 +95,22 @@ public class EnergyCount : MonoBehaviour {
 	// A stale ping or a keep-alive failure: a new connection, a new key, then the same sign-in.
 	public void Reconnect () {
 		ThreadControl.QueueOnMainThread(delegate {
-			Debug.Log("Reconnect " + LockScene.reconnectCount);
-			LockScene.reconnectCount++;
-			LockScene.Instance.gameObject.SetActive(true);
-			CancelInvoke("Ping");
-			Config.pingCount = 0;
-			Config.sessionKey = null;
-			Config.connectCount = 0;
-			ClientConnection.client.Close();
-			ClientConnection.reConnectSV();
+			StartCoroutine(DoReconnect());
 		});
+	}
+
+	IEnumerator DoReconnect () {
+		Debug.Log("Reconnect " + LockScene.reconnectCount);
+		LockScene.reconnectCount++;
+		LockScene.Instance.gameObject.SetActive(true);
+		CancelInvoke("Ping");
+		Config.pingCount = 0;
+		Config.sessionKey = null;
+		Config.connectCount = 0;
+		// The reading thread lets go of the old socket (runningGame false) before the new one.
+		ClientConnection.client.Close();
+		while (ClientConnection.runningGame) yield return null;
+		ClientConnection.reConnectSV();
 	}
 
 	public void ShowEffectPayment () {

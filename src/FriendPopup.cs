@@ -12,7 +12,6 @@ public class FriendPopup : MonoBehaviour {
 	public GameObject moiBanFB;
 	public tk2dUIToggleButton moiBanFBToggleButton;
 	public Transform listFriend;
-	public FriendGame friendPrefab;
 	public tk2dUITextInput inputFriendId;
 
 	List<GameObject> friendRows = new List<GameObject>();
@@ -34,7 +33,7 @@ public class FriendPopup : MonoBehaviour {
 		foreach(GameObject row in friendRows) Destroy(row);
 		friendRows.Clear();
 		for(int i = 0; i < friends.Count; i++){
-			FriendGame item = Instantiate(friendPrefab) as FriendGame;
+			FriendGame item = Instantiate(Resources.Load("FriendGame", typeof(FriendGame))) as FriendGame;
 			item.transform.parent = listFriend;
 			item.transform.localPosition = new Vector3(0, -70 * i, 0);
 			item.SetFriendGame(friends[i]);

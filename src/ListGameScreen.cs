@@ -4,7 +4,8 @@ using tofu.god.model;
 
 /// <summary>
 /// The game list after sign-in: gold, badges, rank, the game carousel (one ItemGame per domain of
-/// config main.game.items.order, comma separated) with its page dots, and the special offer.
+/// config main.game.items.order, comma separated, each object named after its domain) with its page
+/// dots, and the special offer.
 /// </summary>
 public class ListGameScreen : MonoBehaviour {
 	public static ListGameScreen Instance;
@@ -41,13 +42,14 @@ public class ListGameScreen : MonoBehaviour {
 
 	void Start () {
 		nameLabel.text = Config.user.name;
+		levelLabel.text = "Level " + Config.user.level;
 		UpdateGold();
 		UpdateUserInfoVipTaiphu();
 		string[] games = ConfigKeyInfo.getGameItemsOrder().Split(',');
 		for(int i = 0; i < games.Length; i++){
 			ItemGame item = Instantiate(Resources.Load("ItemGame", typeof(ItemGame))) as ItemGame;
 			item.name = games[i];
-			item.transform.parent = transform;
+			item.gameObject.name = games[i];
 			itemGames.Add(item);
 			ItemDotGame dot = Instantiate(Resources.Load("ItemDotGame", typeof(ItemDotGame))) as ItemDotGame;
 			dot.transform.parent = transform;
@@ -86,11 +88,6 @@ public class ListGameScreen : MonoBehaviour {
 	public void TouchPlayItemGame(string name){
 		Config.gameTID = new TID(0, 3, name);
 		LockScene.Instance.LoadLevel("ManageTableScreen");
-	}
-
-	public void PlayNow(){
-		Config.gameTID = new TID(0, 3, itemGames[page].name);
-		ClientRequest.PlayNow(new TableFilter(Config.gameTID.domain, 0, 0, true));
 	}
 
 	/// <summary>
@@ -138,7 +135,7 @@ public class ListGameScreen : MonoBehaviour {
 
 	void SetBadge(GameObject badge, tk2dTextMesh label, int count){
 		badge.SetActive(count > 0);
-		label.text = count + "";
+		label.text = count > 0 ? count + "" : string.Empty;
 	}
 
 	public void receiveUserRank(int myRank, long time, List<UserInfoModel> users){

@@ -37,9 +37,10 @@ public class LockScene : MonoBehaviour {
 		LoadLevel(previousScreen);
 	}
 
-	// Called from the network thread when a new user arrives.
+	// Called from the network thread when the user signs in again (after a reconnect).
 	public void ReloadLevel () {
 		ThreadControl.QueueOnMainThread(delegate {
+			gameObject.SetActive(false);
 			Application.LoadLevel(currentScreen);
 		});
 	}

@@ -28,6 +28,8 @@ public class LoginScreen : MonoBehaviour {
 			PlayerPrefs.SetInt(App360Plugin.OLD_AUTHEN_TYPE, App360Plugin.currentAuthenType);
 			PlayerPrefs.SetString(App360Plugin.IS_GUEST, Config.isGuest ? "true" : "false");
 			PlayerPrefs.Save();
+			LoadAssetFromAssetBundle.Instance.checkVersionBundle();
+			LockScene.Instance.gameObject.SetActive(false);
 			LockScene.Instance.LoadLevel("ListGameScreen");
 		});
 	}

@@ -8,7 +8,7 @@ public class MMainLoginScreen : LoginScreen {
 	public static bool isNewGuess = false;
 
 	public static MMainLoginScreen instance;
-	public static MMainLoginScreen Instance { get { return instance; } }
+	public static new MMainLoginScreen Instance { get { return instance; } }
 
 	void Awake () {
 		instance = this;

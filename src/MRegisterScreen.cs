@@ -8,7 +8,7 @@ public class MRegisterScreen : LoginScreen {
 	public tk2dUITextInput txtPassword;
 
 	public static MRegisterScreen instance;
-	public static MRegisterScreen Instance { get { return instance; } }
+	public static new MRegisterScreen Instance { get { return instance; } }
 
 	void Awake () {
 		instance = this;

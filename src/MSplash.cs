@@ -9,7 +9,7 @@ public class MSplash : LoginScreen {
 	public tk2dTextMesh txtInfo;
 
 	public static MSplash instance;
-	public static MSplash Instance { get { return instance; } }
+	public static new MSplash Instance { get { return instance; } }
 
 	void Awake () {
 		instance = this;

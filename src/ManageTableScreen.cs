@@ -13,7 +13,6 @@ public class ManageTableScreen : MonoBehaviour {
 	public tk2dTextMesh goldLabel;
 	public tk2dTextMesh levelLabel;
 	public tk2dTextMesh vipLabel;
-	public int createBet = 100;
 	List<GameObject> rows = new List<GameObject>();
 
 	void Awake () {
@@ -58,6 +57,7 @@ public class ManageTableScreen : MonoBehaviour {
 
 	T NewRow<T>(int i) where T : Component {
 		T row = Instantiate(Resources.Load(typeof(T).Name, typeof(T))) as T;
+		// the row prefab's tap area (SetNoTableGame turns it off)
 		row.gameObject.AddComponent<BoxCollider>();
 		row.transform.parent = transform;
 		row.transform.localPosition = new Vector3(0, -60 * i, 0);
@@ -94,10 +94,13 @@ public class ManageTableScreen : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Alert 101 (no free table): creates one with the create request of the game.
+	/// Alert 101 (no free table): creates one with the create request of the game, at the lowest
+	/// bet of the channel (config casino.*) the user's gold falls in.
 	/// </summary>
 	public void AutoCreatTable(){
 		string domain = Config.gameTID.domain;
+		ConfigKeyInfo.getChannelInfo();
+		int createBet = ConfigKeyInfo.listOfListBet[ConfigKeyInfo.startChannel - 1][0];
 		if(domain.Equals("binh")){
 			ClientRequest.TableMBCreate(Config.user.name, createBet, 0, 0, 0);
 		}else if(domain.Equals("phom")){

@@ -1539,6 +1539,8 @@ public class PacketListener
 					MauBinhScreen.Instance.showQuickShop(fromIds);
 				}else if(LockScene.currentScreen.Equals("XocDiaScreen")){
 					XocDiaScreen.Instance.showQuickShop(fromIds);
+				}else if(LockScene.currentScreen.Equals("TaLaScreen")){
+					TaLaScreen.Instance.showQuickShop(fromIds);
 				}
 			});
 			break;

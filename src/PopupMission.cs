@@ -9,7 +9,6 @@ using tofu.god.model;
 public class PopupMission : MonoBehaviour {
 	public static PopupMission Instance;
 	public Transform listMission;
-	public MissionItem missionPrefab;
 
 	List<MissionItem> missionItems = new List<MissionItem>();
 
@@ -29,7 +28,7 @@ public class PopupMission : MonoBehaviour {
 		foreach(MissionItem row in missionItems) Destroy(row.gameObject);
 		missionItems.Clear();
 		for(int i = 0; i < listUserMission.Count; i++){
-			MissionItem item = Instantiate(missionPrefab) as MissionItem;
+			MissionItem item = Instantiate(Resources.Load("MissionItem", typeof(MissionItem))) as MissionItem;
 			item.transform.parent = listMission;
 			item.transform.localPosition = new Vector3(0, -130 * i, 0);
 			item.setMissionItem(listUserMission[i]);

@@ -514,13 +514,13 @@ public class ShopItemPrefab : MonoBehaviour
 
 	public void showOffer()
 	{
-		// The tick turns off when seconds reaches 0 after the decrement. So the display shows
-		// values down to 1, then "Hết hạn".
+		// The tick turns off when seconds reaches 0 or less after the decrement. So the display
+		// shows values down to 1, then "Hết hạn" (at once for an offer ending now).
 		if (seconds >= 0 && shopId != 3)
 		{
 			timeOrPaymentMethodText.text = string.Empty + Config.formatTime(seconds);
 			seconds--;
-			if (seconds == 0)
+			if (seconds <= 0)
 			{
 				CancelInvoke("showOffer");
 				timeOrPaymentMethodText.text = "Hết hạn";

@@ -1547,8 +1547,8 @@ public class TaLaScreen : MonoBehaviour
 						haButton.gameObject.SetActive(false);
 						guiButton.SetActive(false);
 					}else{
-						// Destroys only the CardGame component; the GameObject stays in the scene.
-						Destroy(card);
+						// The pile card is put away with its object.
+						Destroy(card.gameObject);
 					}
 				}else{
 					Vector3 temp = new Vector3(listPosChiaBai[i].x, listPosChiaBai[i].y, 450);
@@ -2329,8 +2329,7 @@ public class TaLaScreen : MonoBehaviour
 		
 		int UID = -1;
 				
-		// With waiting players, results are applied once per non-matching wait id. With two or
-		// more waiting ids a result can be applied and collected twice.
+		// With waiting players, results are applied to everyone else.
 		if(listPlayerWaitID.Count > 0)
 		{
 			xepBaiButton.SetActive(false);
@@ -2340,9 +2339,7 @@ public class TaLaScreen : MonoBehaviour
 			{
 				for(int j = 0; j < listResult.Length; j ++)
 				{
-					for(int k = 0; k < listPlayerWaitID.Count; k ++)
-					{
-						if(listPlayer[i].user != null && listResult[j] != null && listPlayer[i].user.id == listResult[j].userId && listPlayer[i].user.id != listPlayerWaitID[k])
+						if(listPlayer[i].user != null && listResult[j] != null && listPlayer[i].user.id == listResult[j].userId && !listPlayerWaitID.Contains(listPlayer[i].user.id))
 						{
 							listPlayer[i].SetMatchEndTL(listResult[j].rank, listResult[j].totalGold, listResult[j].type);
 							
@@ -2354,7 +2351,6 @@ public class TaLaScreen : MonoBehaviour
 							}
 							if(listResult[j].totalGold > 0)listplayergame.Add (listPlayer[i]);
 						}
-					}
 				}
 			}
 		}
@@ -2837,8 +2833,7 @@ public class TaLaScreen : MonoBehaviour
 			startAuto.SetActive(false);
 			xepBaiButton.SetActive(false);
 			for(int i = 0; i < table.players.Length; i ++){
-				// players[i] is dereferenced without a null check.
-				if(table.players[i].user.id == Config.user.id && table.players[i].state == 0){
+				if(table.players[i] != null && table.players[i].user.id == Config.user.id && table.players[i].state == 0){
 					xepBaiButton.SetActive(true);
 					break;
 				}

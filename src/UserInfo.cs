@@ -30,11 +30,8 @@ public class UserInfo : MonoBehaviour {
 	public tk2dUITextInput inputLinkUser;
 	public tk2dUITextInput inputLinkPass;
 	public Transform listThanhTich;
-	public ThanhTichItem thanhTichPrefab;
-	public GameObject historyPanel;
 	public tk2dTextMesh txtHistoryGame;
 	public Transform listMatchLog;
-	public MatchLogItem matchLogPrefab;
 
 	List<GameObject> thanhTichRows = new List<GameObject>();
 	List<GameObject> matchLogRows = new List<GameObject>();
@@ -57,7 +54,6 @@ public class UserInfo : MonoBehaviour {
 		inputPhone.Text = Config.user.phone;
 		if(!Config.user.avatarUrl.Equals(string.Empty))
 			StartCoroutine(Config.LoadAvatarURL(avatar, Config.user.avatarUrl));
-		historyPanel.SetActive(false);
 		setBalance();
 		UpdateUserInfoVipTaiphu();
 		ClientRequest.requestUserGameStat();
@@ -82,7 +78,7 @@ public class UserInfo : MonoBehaviour {
 		foreach(GameObject row in thanhTichRows) Destroy(row);
 		thanhTichRows.Clear();
 		for(int i = 0; i < listStat.Count; i++){
-			ThanhTichItem item = Instantiate(thanhTichPrefab) as ThanhTichItem;
+			ThanhTichItem item = Instantiate(Resources.Load("ThanhTichItem", typeof(ThanhTichItem))) as ThanhTichItem;
 			item.transform.parent = listThanhTich;
 			item.transform.localPosition = new Vector3(0, -50 * i, 0);
 			item.setThanhTich(listStat[i], i);
@@ -96,12 +92,12 @@ public class UserInfo : MonoBehaviour {
 	}
 
 	public void setGameHistory(string game, List<MatchLog> listLog){
-		historyPanel.SetActive(true);
+		listMatchLog.gameObject.SetActive(true);
 		txtHistoryGame.text = game;
 		foreach(GameObject row in matchLogRows) Destroy(row);
 		matchLogRows.Clear();
 		for(int i = 0; i < listLog.Count; i++){
-			MatchLogItem item = Instantiate(matchLogPrefab) as MatchLogItem;
+			MatchLogItem item = Instantiate(Resources.Load("MatchLogItem", typeof(MatchLogItem))) as MatchLogItem;
 			item.transform.parent = listMatchLog;
 			item.transform.localPosition = new Vector3(0, -40 * i, 0);
 			item.setMatchLog(listLog[i], i);
@@ -110,7 +106,8 @@ public class UserInfo : MonoBehaviour {
 	}
 
 	public void CloseHistory(){
-		historyPanel.SetActive(false);
+		listMatchLog.gameObject.SetActive(false);
+		txtHistoryGame.text = string.Empty;
 	}
 
 	public void TouchUpdateInfo(){

@@ -18,8 +18,8 @@ public class XocDiaItemChanLe : MonoBehaviour {
 		if (!gameObject.activeSelf) {
 				gameObject.SetActive(true);			
 		}
-		// Shows an_do for a result of 2 or more and an_xam for anything lower.
-		if(matchResult>=2){
+		// matchResult is the red coins of a throw: an_do for chẵn (even), an_xam for lẻ (odd).
+		if(matchResult%2==0){
 			item.SetSprite("an_do");
 		}else{
 			item.SetSprite("an_xam");

@@ -37,7 +37,6 @@ public class XocDiaScreen : MonoBehaviour {
 	/// </summary>
 	static readonly int[] soDoCua = {4, 0, 3, 1};
 	tk2dTextMesh[] listCua;
-	long[] tongCuoc = new long[6];
 	long[] cuocCuaToi = new long[6];
 	/// <summary>
 	/// What this round's bets have taken off each seat's shown chips, by user id.
@@ -75,11 +74,12 @@ public class XocDiaScreen : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Draws the whole table: seats, history, door totals with the given own bets, and the betting
-	/// countdown or the waiting marker.
+	/// Draws the whole table: seats (their chips as the table has them), history, door totals with
+	/// the given own bets, and the betting countdown or the waiting marker.
 	/// </summary>
 	void VeBan(long[] myBets){
 		VeGhe();
+		tienCuoc.Clear();
 		for(int i = 0; i < listHistory.Count; i++){
 			Destroy(listHistory[i].gameObject);
 		}
@@ -249,12 +249,11 @@ public class XocDiaScreen : MonoBehaviour {
 	/// myBets are the bets of player id on each door; the seat shows its chips less them.
 	/// </summary>
 	void CapNhatCuoc(int id, long[] myBets, long[] countBets){
-		tongCuoc = countBets;
 		if(id == Config.user.id){
 			cuocCuaToi = myBets;
 		}
 		for(int i = 0; i < listCua.Length; i++){
-			listCua[i].text = Config.ConvertAmountToShortText(tongCuoc[i]) + "\n" + Config.ConvertAmountToShortText(cuocCuaToi[i]);
+			listCua[i].text = Config.ConvertAmountToShortText(countBets[i]) + "\n" + Config.ConvertAmountToShortText(cuocCuaToi[i]);
 		}
 		long tong = 0;
 		for(int i = 0; i < myBets.Length; i++){
@@ -295,7 +294,7 @@ public class XocDiaScreen : MonoBehaviour {
 		if(thang > 0){
 			text += "\nBạn thắng +" + Config.ConvertAmountToShortText(thang);
 		}else if(thang < 0){
-			text += "\nBạn thua " + Config.ConvertAmountToShortText(thang);
+			text += "\nBạn thua " + Config.ConvertAmountToShortText(-thang);
 		}
 		thongBaoLabel.text = text;
 		ThemLichSu(soDo);

@@ -123,11 +123,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Engine parts a real scene always has (renderer, collider, audio source) are added on demand.
+		// Engine parts a real scene always has (renderer, collider, audio source, the sprite of an
+		// icon object) are added on demand.
 		internal static Component BuiltIn(GameObject go, Type type)
 		{
 			if (type == typeof(Collider)) type = typeof(BoxCollider);
-			if (type != typeof(Renderer) && type != typeof(BoxCollider) && type != typeof(AudioSource)) return null;
+			if (type != typeof(Renderer) && type != typeof(BoxCollider) && type != typeof(AudioSource) && type != typeof(tk2dSprite)) return null;
 			return go.AddComponent(type);
 		}
 

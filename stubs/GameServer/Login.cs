@@ -37,10 +37,11 @@ namespace GameServer
 			Send(70, VersionInfo(build));
 		}
 
+		/// <summary>72 as 70; no answer in maintenance (C_CLIENT_INFO got the alert).</summary>
 		[On((int)MsgId.C_GET_VERSION)]
 		void GetVersion(Request r)
 		{
-			Send(72, VersionInfo(r.Int()));
+			if (!server.Maintenance) Send(72, VersionInfo(r.Int()));
 		}
 
 		byte[] VersionInfo(int build)
@@ -50,10 +51,12 @@ namespace GameServer
 				.String("").String(old ? "Đã có phiên bản mới, vui lòng cập nhật." : "").ToArray();
 		}
 
-		/// <summary>71: config version, ConfigInfo[] from Data/config.txt (key=value lines).</summary>
+		/// <summary>71: config version, ConfigInfo[] from Data/config.txt (key=value lines); no answer
+		/// in maintenance.</summary>
 		[On((int)MsgId.C_SETUP_CONFIG)]
 		void SetupConfig(Request r)
 		{
+			if (server.Maintenance) return;
 			var lines = Server.Lines("config");
 			Writer w = new Writer().Int(server.ConfigVersion).Int(lines.Count);
 			foreach (string line in lines) {
@@ -164,6 +167,7 @@ namespace GameServer
 			sessionId = 1000 + Random.Shared.Next(900000);
 			Send(30, new Writer().User(a).ToArray(), sessionId);
 			SendBalance();
+			DailyGold();
 		}
 	}
 }

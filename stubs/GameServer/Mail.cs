@@ -1,6 +1,7 @@
 // Stand-in game server, mail area: each user's mails (Data/mail.txt) and friend requests
 // (Data/mailfriend.txt); reading, deleting and receiving a mail change its state, receiving a gift
-// adds it to the balance; answers to friend requests and to top-up mails.
+// adds it to the balance; answers to friend requests (an accepted one joins the social area's
+// friends) and to top-up mails.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -79,13 +80,14 @@ namespace GameServer
 			Send(49, new Writer().Int(MyMails.Count(m => m.status == 0)).ToArray());
 		}
 
-		/// <summary>requester id, accept (1) or refuse (0): the request goes; 62 answers.</summary>
+		/// <summary>requester id, accept (1) or refuse (0): the request goes, an accepted requester
+		/// becomes a friend; 62 answers.</summary>
 		[On((int)MsgId.C_FRIEND_UPDATE)]
 		void FriendUpdate(Request r)
 		{
 			int id = r.Int();
-			r.Int();
-			Box.requests.RemoveAll(f => f.userId == user.id && f.id == id);
+			if (Box.requests.RemoveAll(f => f.userId == user.id && f.id == id) > 0 && r.Int() == 1 && !Friends(user.id, id))
+				Social.friends.Add(new[] { user.id, id });
 			Send(62, new byte[0]);
 		}
 

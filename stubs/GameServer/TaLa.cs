@@ -284,12 +284,16 @@ namespace GameServer
 		}
 
 		/// <summary>During a round the first quit registers leaving after it (1012 with 1) and a second
-		/// one cancels (1012 with 0); otherwise 1018 and the user leaves the table.</summary>
+		/// one cancels (1012 with 0); otherwise 1018 and the user leaves the table. Off a phỏm table
+		/// the Xóc Đĩa table is left.</summary>
 		[On((int)MsgId.C_QUIT_TABLE)]
-		void TaLaQuit(Request r)
+		void TableQuit(Request r)
 		{
 			GameTable t = MyPhomTable();
-			if (t == null) return;
+			if (t == null) {
+				QuitXocDia();
+				return;
+			}
 			if (t.state == GameTable.PLAYING) {
 				rounds[t].quitting[0] = !rounds[t].quitting[0];
 				Send(1012, new Writer().Int(rounds[t].quitting[0] ? 1 : 0).ToArray());

@@ -12,7 +12,7 @@ namespace Client.Tests
 {
 	/// <summary>
 	/// Runs the program as the player does, once per test run: the stand-in server in-process on a
-	/// port of its own, the first scene (MSplash), frames ticked on demand, taps by SendMessage,
+	/// free port of its own, the first scene (MSplash), frames ticked on demand, taps by SendMessage,
 	/// server packets fed through PacketListener, and the screen as the player's `look` prints it.
 	/// </summary>
 	public static class Harness
@@ -28,9 +28,9 @@ namespace Client.Tests
 					return;
 				Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "client-tests-" + Environment.ProcessId);
 				Directory.CreateDirectory(Application.persistentDataPath);
-				Config.serverPort = 38190;
-				Server = new Server(Config.serverPort);
+				Server = new Server(0);
 				Server.Start();
+				Config.serverPort = Server.Port;
 				Player.Boot.Start("MSplash");
 				FirstScene = UnityEngine.Object.FindObjectOfType<MSplash>() != null ? LockScene.currentScreen : null;
 			}
@@ -56,12 +56,17 @@ namespace Client.Tests
 				PlayerLoop.Tick(0.05f);
 		}
 
-		/// <summary>Signs in with an account of the server's data, as typed on the login screens.</summary>
+		/// <summary>Signs in with an account of the server's data, as typed on the login screens, and
+		/// leaves the program on the game list.</summary>
 		public static void SignIn(string user = "an", string pass = "123456")
 		{
 			Boot();
-			if (Config.user != null && LockScene.currentScreen != "MMainLoginScreen" && LockScene.currentScreen != "MLoginScreen")
+			if (Config.user != null && LockScene.currentScreen != "MMainLoginScreen" && LockScene.currentScreen != "MLoginScreen") {
+				if (LockScene.currentScreen != "ListGameScreen")
+					Load("ListGameScreen");
+				Assert.True(Until(() => ListGameScreen.Instance != null));
 				return;
+			}
 			Assert.True(Until(() => LockScene.currentScreen == "MMainLoginScreen" || LockScene.currentScreen == "MLoginScreen"), "no login screen");
 			if (LockScene.currentScreen == "MMainLoginScreen")
 				Tap("MMainLoginScreen", "OpenLogin");
@@ -81,13 +86,14 @@ namespace Client.Tests
 			PlayerLoop.Tick(0);
 		}
 
-		/// <summary>Runs act and waits for the next request of the given type at the server.</summary>
+		/// <summary>Runs act and waits for the next request of the given type at the server (its body unread).</summary>
 		public static Request Sent(MsgId type, Action act)
 		{
 			int before = Server.Received.Count(r => r.type == (int)type);
 			act();
 			Assert.True(Until(() => Server.Received.Count(r => r.type == (int)type) > before), "no request " + type);
-			return Server.Received.Last(r => r.type == (int)type);
+			Request r = Server.Received.Last(x => x.type == (int)type);
+			return new Request(r.type, r.sessionId, r.from, r.to, r.bytes);
 		}
 
 		public static GameObject Find(string name)

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using tofu.god.model;
+using GameServer;
 using UnityEngine;
 using Xunit;
+using Card = tofu.god.model.Card;
 
 namespace Client.Tests
 {
@@ -97,6 +98,350 @@ namespace Client.Tests
 			Assert.Equal("5:0 5:1 5:2 6:0 7:0 9:1 9:2 1:1 2:3 12:3", Text(sets));
 			Assert.Equal("5:0 6:0 7:0 5:1 5:2 9:1 9:2 1:1 2:3 12:3", Text(ConfigCardGameManager.sortByCombo(hand, new List<CardGame>(), 1)));
 			Assert.True(hand.All(c => sets.Contains(c)) && sets.Count == hand.Count);
+		}
+	}
+}
+
+namespace Client.Tests
+{
+	/// <summary>The Tá Lả table as the program joins it: server packets in, taps by SendMessage, the
+	/// screen or the request out. Seat k (view k) holds bot 900k; cards are written rank:suit.</summary>
+	public class TaLaTests
+	{
+		static int Me { get { return Config.user.id; } }
+
+		static List<GameServer.Card> S(string list)
+		{
+			return list.Split(' ').Select(x => new GameServer.Card(int.Parse(x.Split(':')[0]), int.Parse(x.Split(':')[1]))).ToList();
+		}
+
+		static Writer Phoms(int userId, params string[] phoms)
+		{
+			return new Writer().Hands(phoms.Select(p => new Hand { userId = userId, cards = S(p) }).ToList());
+		}
+
+		static string HandText(TaLaScreen s)
+		{
+			return string.Join(" ", s.listCardGameInMyHand.Select(c => c.card.rank + ":" + c.card.suit));
+		}
+
+		static CardGame InHand(TaLaScreen s, string card)
+		{
+			return s.listCardGameInMyHand.First(c => c.card.rank + ":" + c.card.suit == card);
+		}
+
+		static bool Shown(GameObject button) { return button.activeInHierarchy; }
+
+		/// <summary>1010 with a phỏm table: the user in seat 0 as master, bots in the next seats.</summary>
+		static TaLaScreen Join(int seats = 4, int state = 0)
+		{
+			Harness.SignIn();
+			Config.gameTID = new TID(0, 3, "phom");
+			GameTable t = new GameTable { id = 5, domain = "phom", name = "Bàn 5", minBet = 1000, cuocLon = 1, state = state };
+			for (int i = 0; i < seats; i++)
+				t.seats[i] = new Seat { user = i == 0 ? Harness.Server.User(Me) : new Account { id = 9000 + i, name = "Bot " + i }, cash = 100000, state = 0 };
+			Harness.Feed(1010, new Writer().Table(t), Me);
+			Assert.True(Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[seats - 1].user != null));
+			return TaLaScreen.Instance;
+		}
+
+		/// <summary>1020: the user plays first with these cards; waits for the deal and the sort.</summary>
+		static TaLaScreen Deal(string cards, int cuocLon = 1, int seats = 4)
+		{
+			TaLaScreen s = Join(seats);
+			Harness.Feed(1020, new Writer().Int(Me).Cards(S(cards)).Int(cuocLon));
+			Assert.True(Until(() => s.Actionfinish && s.chiaXong));
+			return s;
+		}
+
+		/// <summary>Frames until cond holds (at most 20 simulated seconds), at a pace the ping keeps up
+		/// with: the client sends one frame per 200 ms, and two pings unanswered mean a reconnect.</summary>
+		static bool Until(System.Func<bool> cond, float seconds = 20)
+		{
+			for (float t = 0; t < seconds; t += 0.05f) {
+				if (cond())
+					return true;
+				PlayerLoop.Tick(0.05f);
+				System.Threading.Thread.Sleep(12);
+			}
+			return cond();
+		}
+
+		static void Wait(float seconds) { Until(() => false, seconds); }
+
+		static Request Sent(MsgId type, System.Action act)
+		{
+			int before = Harness.Server.Received.Count(r => r.type == (int)type);
+			act();
+			Assert.True(Until(() => Harness.Server.Received.Count(r => r.type == (int)type) > before), "no request " + type);
+			Request got = Harness.Server.Received.Last(r => r.type == (int)type);
+			return new Request(got.type, got.sessionId, got.from, got.to, got.bytes);
+		}
+
+		static void Feed(int type, Writer body, int fromId, int toId = 0, float seconds = 1)
+		{
+			Harness.Feed(type, body, fromId, toId);
+			Wait(seconds);
+		}
+
+		[Fact]
+		public void JoinShowsTheSeatsAndTheMasterStarts()
+		{
+			TaLaScreen s = Join();
+			Assert.Contains("Bot 3", Harness.Screen);
+			Assert.True(Shown(s.startAuto) && Shown(s.startButtonAuto));
+			Assert.Equal("10", s.secondLabel.text);
+			Request start = Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
+			Assert.Equal(5, start.Tid().id);
+			Assert.False(Shown(s.startAuto));
+		}
+
+		[Fact]
+		public void DealTurnCastAndDraw()
+		{
+			TaLaScreen s = Deal("12:3 7:0 5:0 1:1 5:1 5:2 6:0 9:2 9:1 2:3", 2);
+			Assert.Equal("5:0 6:0 7:0 5:1 5:2 9:1 9:2 1:1 2:3 12:3", HandText(s));
+			Assert.Equal("card_5_0", s.listCardGameInMyHand[0].cardSprite.CurrentSpriteName);
+			Assert.Equal("15", s.numcardText.text);
+			Assert.True(Shown(s.cuoclon));
+			Harness.Tap("TaLaScreen", "sortByCombo");
+			Assert.Equal("5:0 5:1 5:2 6:0 7:0 9:1 9:2 1:1 2:3 12:3", HandText(s));
+
+			Feed(1023, null, Me);
+			Assert.True(Shown(s.danhButton) && !Shown(s.bocbaiButton));
+			Harness.Tap("TaLaScreen", "Action");
+			Assert.Contains("Đánh bài không hợp lệ", Harness.Screen);
+			InHand(s, "12:3").SendMessage("OnClick");
+			Assert.Equal(CardGame.IN_CHOICE, InHand(s, "12:3").state);
+			Request cast = Sent(MsgId.M_CAST, () => Harness.Tap("TaLaScreen", "Action"));
+			Assert.Equal(12, cast.Card().rank);
+			Feed(1025, new Writer().Card(new GameServer.Card(12, 3)), Me);
+			Assert.Equal(9, s.listCardGameInMyHand.Count);
+			Assert.Single(s.listCardGameCast);
+
+			Feed(1023, null, 9001);
+			Feed(1024, new Writer().Card(new GameServer.Card(0, 0)), 9001);
+			Feed(1025, new Writer().Card(new GameServer.Card(11, 0)), 9001);
+			Assert.Single(s.listPlayer[1].listCardGameCast);
+			Feed(1023, null, 9003);
+			Feed(1025, new Writer().Card(new GameServer.Card(10, 0)), 9003);
+			Feed(1023, null, Me);
+			Assert.True(Shown(s.bocbaiButton) && !Shown(s.danhButton));
+			Sent(MsgId.M_SKIP, () => Harness.Tap("TaLaScreen", "boc"));
+			Feed(1024, new Writer().Card(new GameServer.Card(4, 0)), Me);
+			Assert.Equal(10, s.listCardGameInMyHand.Count);
+			Assert.Equal("13", s.numcardText.text);
+			Assert.True(Shown(s.danhButton));
+			// a draw of a card already held puts the pile card away
+			int onTable = s.listCardGameOnTableTransform.childCount;
+			Feed(1024, new Writer().Card(new GameServer.Card(4, 0)), Me);
+			Assert.Equal(onTable - 1, s.listCardGameOnTableTransform.childCount);
+		}
+
+		/// <summary>A whole round against the stand-in server's bots, joined through the lobby's request:
+		/// the user draws or eats, casts, lays down and sends whenever the screen offers it.</summary>
+		[Fact]
+		public void PlaysARoundWithTheBots()
+		{
+			Harness.SignIn();
+			Config.gameTID = new TID(0, 3, "phom");
+			Session.BotDelay = 100;
+			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = 1, tid = new TID(1, 2, "phom") });
+			Assert.True(Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
+			TaLaScreen s = TaLaScreen.Instance;
+			long cash = s.listPlayer[0].player.cash;
+			Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
+			int casts = 0, eats = 0;
+			Assert.True(Until(() => {
+				if (LockScene.Instance.gameObject.activeSelf || !s.Actionfinish)
+					return s.U;
+				CardGame eat = s.listPlayer[3].listCardGameCast.LastOrDefault();
+				if (Shown(s.haButton))
+					Harness.Tap("TaLaScreen", "HaBaiClick");
+				else if (Shown(s.guiButton))
+					Harness.Tap("TaLaScreen", "guiButtonClick");
+				else if (Shown(s.bocbaiButton) && eat != null && eat.canScore.gameObject.activeSelf && eats++ >= 0)
+					eat.SendMessage("OnClick");
+				else if (Shown(s.bocbaiButton))
+					Harness.Tap("TaLaScreen", "boc");
+				else if (Shown(s.danhButton)) {
+					s.listCardGameInMyHand.Where(c => c.state == CardGame.IN_CHOICE).ToList().ForEach(c => c.SendMessage("OnClick"));
+					s.listCardGameInMyHand.Last(c => ConfigCardGameManager.checkCardCanCast(s.listCardGameInMyHand, s.listCardTakeScore, c)).SendMessage("OnClick");
+					Harness.Tap("TaLaScreen", "Action");
+					casts++;
+				}
+				return s.U;
+			}, 200), "the round did not end");
+			Assert.Equal(4, casts);
+			Assert.Contains(s.listPlayer, p => p.nhatSprite.gameObject.activeSelf);
+			Assert.True(Until(() => s.listPlayer[0].player.cash != cash, 5));
+			Assert.Equal(Harness.Server.User(Me).gold, Config.balance.gold);
+			Sent(MsgId.C_QUIT_TABLE, () => Harness.Tap("TaLaScreen", "Quit"));
+			Assert.True(Until(() => LockScene.currentScreen == "ManageTableScreen", 15));
+		}
+
+		[Fact]
+		public void EatsTheDiscardThatMakesAPhom()
+		{
+			TaLaScreen s = Deal("2:0 3:0 8:1 8:3 11:2 12:0 1:3 6:1 9:2 10:3");
+			Feed(1025, new Writer().Card(new GameServer.Card(12, 0)), Me);
+			Feed(1025, new Writer().Card(new GameServer.Card(5, 2)), 9001);
+			Feed(1025, new Writer().Card(new GameServer.Card(4, 0)), 9003);
+			Feed(1023, null, Me);
+			CardGame discard = s.listPlayer[3].listCardGameCast[0];
+			Assert.True(discard.canScore.gameObject.activeSelf);
+			Assert.False(s.listPlayer[1].listCardGameCast[0].canScore.gameObject.activeSelf);
+			Request eat = Sent(MsgId.M_SHOW_PHOM, () => discard.SendMessage("OnClick"));
+			Assert.Equal(4, eat.Card().rank);
+			Feed(1060, new Writer().Card(new GameServer.Card(4, 0)), Me, 9003);
+			Assert.Contains(discard, s.listCardGameInMyHand);
+			Assert.Contains(discard, s.listCardTakeScore);
+			Assert.Empty(s.listPlayer[3].listCardGameCast);
+			Assert.True(discard.anim.gameObject.activeSelf && Shown(s.danhButton) && !Shown(s.bocbaiButton));
+			// the eater's gain and the discarder's loss, then a discard moved to even the piles
+			Feed(1028, new Writer().Int(Me).Int(9003).Int(2000), 0, 0, 0.2f);
+			Assert.Equal("+2K", s.listPlayer[0].goldLabel.text);
+			Assert.Equal("-2K", s.listPlayer[3].goldLabel.text);
+			Feed(1063, new Writer().Card(new GameServer.Card(12, 0)).Int(Me).Int(9003), 0);
+			Assert.Empty(s.listCardGameCast);
+			Assert.Equal(12, s.listPlayer[3].listCardGameCast.Single().card.rank);
+			// the taken card stays in hand
+			discard.SendMessage("OnClick");
+			Harness.Tap("TaLaScreen", "Action");
+			Assert.Contains("Đánh bài không hợp lệ", Harness.Screen);
+		}
+
+		[Fact]
+		public void LaysDownAndSendsAfterTheFourthCast()
+		{
+			TaLaScreen s = Deal("0:0 0:1 0:2 3:3 4:2 7:3 8:1 10:0 12:2 12:3");
+			Feed(1064, Phoms(9001, "9:1 10:1 11:1"), 9001);
+			Assert.Single(s.listPlayer[1].listPhom);
+			foreach (string c in new[] { "12:3", "12:2", "10:0", "7:3" })
+				Feed(1025, new Writer().Card(S(c)[0]), Me);
+			Assert.True(Shown(s.haButton) && !Shown(s.danhButton));
+			Assert.Equal("0:0 0:1 0:2", string.Join(" ", s.listCardGameInMyHand.Where(c => c.state == CardGame.IN_CHOICE).Select(c => c.card.rank + ":" + c.card.suit)));
+			List<Hand> ha = Sent(MsgId.L_HA, () => Harness.Tap("TaLaScreen", "HaBaiClick")).Hands();
+			Assert.Equal(3, ha.Single().cards.Count(c => c.rank == 0));
+			Feed(1064, Phoms(Me, "0:0 0:1 0:2"), Me);
+			Assert.Single(s.listPhom);
+			Assert.Equal("3:3 4:2 8:1", HandText(s));
+			Assert.True(Shown(s.guiButton));
+			List<GameServer.Card> gui = Sent(MsgId.L_GUI, () => Harness.Tap("TaLaScreen", "guiButtonClick")).Cards();
+			Assert.Equal("8:1", gui.Single().rank + ":" + gui.Single().suit);
+			Feed(1061, Phoms(9001, "8:1 9:1 10:1 11:1"), Me);
+			Assert.Equal(4, s.listPlayer[1].listPhom[0].Count);
+			Assert.Equal("3:3 4:2", HandText(s));
+		}
+
+		[Fact]
+		public void RoundEndShowsResultsPayoutAndTheTopUp()
+		{
+			TaLaScreen s = Deal("0:0 0:1 0:2 3:3 4:2 7:3 8:1 10:0 12:2 12:3");
+			Assert.True(Shown(s.quickPaymentButton));
+			Harness.Feed(1009, null, Me);
+			Writer end = new Writer().Int(4).MatchPlayerResult(Me, 1, 0, 6000).MatchPlayerResult(9001, 2, 0, -1000)
+				.MatchPlayerResult(9002, 3, 0, -2000).MatchPlayerResult(9003, 4, 4, -3000);
+			end.Hands(new[] { 9001, 9002, 9003 }.Select(id => new Hand { userId = id, cards = S("1:1 2:2") }).ToList());
+			Feed(1021, end, 0);
+			Assert.True(s.listPlayer[0].nhatSprite.gameObject.activeSelf && s.listPlayer[3].mom.gameObject.activeSelf);
+			Assert.Equal("+6K", s.listPlayer[0].goldLabel.text);
+			Assert.Equal("-2K", s.listPlayer[2].goldLabel.text);
+			Feed(50, new Writer().Balance(new Account { id = Me, gold = 106000 }), 0, 0, 4);
+			Assert.Contains("106K", s.listPlayer[0].cashLabel.text);
+			Wait(10);
+			Assert.Equal(0, TaLaScreen.table.state);
+			Assert.NotNull(QuickPaymentPopUp.Instance);
+		}
+
+		[Fact]
+		public void QuitsAndSeesOthersQuit()
+		{
+			TaLaScreen s = Join();
+			Sent(MsgId.C_QUIT_TABLE, () => Harness.Tap("TaLaScreen", "Quit"));
+			Feed(1012, new Writer().Int(1), Me);
+			Assert.Contains("Đăng ký rời phòng thành công", Harness.Screen);
+			Feed(1018, null, 9002);
+			Assert.Null(s.listPlayer[2].user);
+			Assert.True(Shown(s.startAuto));
+			Feed(1006, null, 9001);
+			Assert.False(Shown(s.startButtonAuto));
+			Feed(1018, null, Me);
+			Assert.Equal("ManageTableScreen", LockScene.currentScreen);
+		}
+
+		[Fact]
+		public void ChatAndEmotionsReachTheSeats()
+		{
+			TaLaScreen s = Join();
+			Feed(60, new Writer().String("Chào cả bàn").Int(-1), 9001, 0, 0.2f);
+			Assert.Equal("Chào cả bàn", s.listPlayer[1].chatText.text);
+			Feed(60, new Writer().String("").Int(3), 9002, 0, 0.2f);
+			Assert.True(s.listPlayer[2].emotion.gameObject.activeSelf);
+		}
+
+		/// <summary>26 while on the lobby: the table comes back with the hand, the pile, the discards and
+		/// the taken cards; the first seat is empty.</summary>
+		[Fact]
+		public void ReconnectBringsTheTableBack()
+		{
+			Harness.SignIn();
+			Harness.Load("ManageTableScreen");
+			GameTable t = new GameTable { id = 6, domain = "phom", name = "Bàn 6", minBet = 1000, cuocLon = 3, state = GameTable.PLAYING, currentCard = 9, masterPosition = 1 };
+			for (int i = 1; i < 4; i++)
+				t.seats[i] = new Seat { user = i == 1 ? Harness.Server.User(Me) : new Account { id = 8999 + i, name = "Bot " + i }, cash = 100000, state = 0 };
+			t.cast = new List<Hand> { new Hand { userId = Me, cards = S("12:3 11:2") }, new Hand { userId = 9001, cards = S("1:1") } };
+			t.score = new List<Hand> { new Hand { userId = 9002, cards = S("6:2") } };
+			Feed(26, new Writer().User(Harness.Server.User(Me)).Table(t).Cards(S("0:0 0:1 0:2 3:3 4:2 7:3 8:1 10:0 12:2")).Int(Me), 0);
+			TaLaScreen s = TaLaScreen.Instance;
+			Assert.Equal("TaLaScreen", LockScene.currentScreen);
+			Assert.Equal(9, s.listCardGameInMyHand.Count);
+			Assert.Equal("9", s.numcardText.text);
+			Assert.Equal(2, s.listCardGameCast.Count);
+			Assert.Single(s.listPlayer[2].listCardTakeScore);
+			Assert.Equal("3", s.cuoclontext.text);
+			Assert.True(Shown(s.bocbaiButton));
+		}
+
+		/// <summary>Two players join during a two-player round: the result is applied once, so one
+		/// stream of coins (one a frame) flies from the loser to the winner.</summary>
+		[Fact]
+		public void ResultsLeaveOutPlayersWaitingForTheNextRound()
+		{
+			TaLaScreen s = Deal("0:0 0:1 0:2 3:3 4:2 7:3 8:1 10:0 12:2 12:3", 1, 2);
+			foreach (int id in new[] { 9002, 9003 })
+				Feed(1010, new Writer().MatchPlayer(new Seat { user = new Account { id = id, name = "Bot " + id }, cash = 100000, state = -1 }), id, 0, 0.2f);
+			Assert.Equal(-1, s.listPlayer[3].player.state);
+			Writer end = new Writer().Int(2).MatchPlayerResult(Me, 1, 0, 1000).MatchPlayerResult(9001, 2, 0, -1000);
+			Feed(1021, end.Hands(new List<Hand> { new Hand { userId = 9001, cards = S("1:1") } }), 0, 0, 0.5f);
+			Assert.InRange(PlayerLoop.Objects.Count(o => o != null && o.name == "goldSprite(Clone)"), 5, 11);
+			Assert.False(s.listPlayer[2].nhatSprite.gameObject.activeSelf || s.listPlayer[3].goldLabel.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TestSceneDealsThirteenCardsFaceDown()
+		{
+			Harness.Boot();
+			Harness.Load("testTLMN");
+			Harness.Tap("testTLMN", "Onclick");
+			CardGame[] cards = Harness.Find("testTLMN").GetComponent<testTLMN>().listCardGameOnTableTransform.GetComponentsInChildren<CardGame>();
+			Assert.Equal(13, cards.Select(c => c.card.rank * 4 + c.card.suit).Distinct().Count());
+			Assert.All(cards, c => Assert.Equal("card_back", c.cardSprite.CurrentSpriteName));
+		}
+
+		[Fact]
+		public void SeatsShowThePlayerAndInviteToAnEmptySeat()
+		{
+			TaLaScreen s = Join(3);
+			Request stat = Sent(MsgId.C_GET_USER_STAT, () => s.listPlayer[1].SendMessage("showPopupInfo"));
+			Assert.Equal(9001, stat.Int());
+			ShortInfoPopup popup = ShortInfoPopup.Instance;
+			Assert.Equal("Bot 1", popup.nameLabel.text);
+			Assert.Equal("100K", popup.cashLabel.text);
+			Feed(35, new Writer().UserStat(new Account { id = 9001, name = "Bot 1", level = 7 }, 20, 11), 0, 0, 0.2f);
+			Assert.Equal("Level 7", popup.levelLabel.text);
+			Assert.Equal("11/20", popup.winLabel.text);
+			Assert.Equal(5, Sent(MsgId.C_INVITE_PLAYER, () => s.listPlayer[3].SendMessage("QuickInvite")).to.id);
 		}
 	}
 }
