@@ -7,13 +7,9 @@ using tofu.god.model;
 /// config main.game.items.order, comma separated, each object named after its domain) with its page
 /// dots, and the special offer.
 /// </summary>
-public class ListGameScreen : MonoBehaviour {
+public class ListGameScreen : LobbyScreen {
 	public static ListGameScreen Instance;
 	public bool isLogout;
-	public tk2dTextMesh nameLabel;
-	public tk2dTextMesh goldLabel;
-	public tk2dTextMesh levelLabel;
-	public tk2dTextMesh vipLabel;
 	public GameObject mailBadge;
 	public tk2dTextMesh mailCount;
 	public GameObject notifyBadge;
@@ -41,10 +37,8 @@ public class ListGameScreen : MonoBehaviour {
 	}
 
 	void Start () {
-		nameLabel.text = Config.user.name;
+		ShowUser();
 		levelLabel.text = "Level " + Config.user.level;
-		UpdateGold();
-		UpdateUserInfoVipTaiphu();
 		string[] games = ConfigKeyInfo.getGameItemsOrder().Split(',');
 		for(int i = 0; i < games.Length; i++){
 			ItemGame item = Instantiate(Resources.Load("ItemGame", typeof(ItemGame))) as ItemGame;
@@ -88,31 +82,6 @@ public class ListGameScreen : MonoBehaviour {
 	public void TouchPlayItemGame(string name){
 		Config.gameTID = new TID(0, 3, name);
 		LockScene.Instance.LoadLevel("ManageTableScreen");
-	}
-
-	/// <summary>
-	/// Play-now answer [net]: join the table found, or show why there is none.
-	/// </summary>
-	public void ShowQuickJoin(string failedBet, TableInfo info){
-		ThreadControl.QueueOnMainThread(delegate () {
-			if(info != null){
-				ClientRequest.TableJoin(info);
-			}else{
-				ThongBao.Instance.ShowInfo(failedBet);
-			}
-		});
-	}
-
-	public void UpdateGold(){
-		goldLabel.text = Config.FormatGold(Config.balance.gold);
-	}
-
-	public void UpdateUserStat(){
-		levelLabel.text = "Level " + Config.userStat.level;
-	}
-
-	public void UpdateUserInfoVipTaiphu(){
-		vipLabel.text = "VIP " + Config.user.vip + " " + Config.user.taiphuTitle;
 	}
 
 	public void receiveCasinoMainInfo(int mail, int notify, int support, string favouriteGame, long gold){

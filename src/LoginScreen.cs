@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// What every sign-in screen does with the server's answer: on success keep the account for the
 /// next start (App360Plugin's PlayerPrefs keys) and open the game list; on failure show why.
-/// The account screens put the typed name and password in userName / password.
+/// The account screens put the typed name and password in userName / password (ReadAccount).
+/// Each screen hides the loading overlay when it starts.
 /// </summary>
 public class LoginScreen : MonoBehaviour {
 	protected string userName = string.Empty;
@@ -14,6 +15,22 @@ public class LoginScreen : MonoBehaviour {
 
 	void Awake () {
 		instance = this;
+	}
+
+	void Start () {
+		LockScene.Instance.gameObject.SetActive(false);
+	}
+
+	// The typed account goes to userName / password; false, with a message, when one is empty.
+	protected bool ReadAccount (tk2dUITextInput txtUserName, tk2dUITextInput txtPassword) {
+		userName = txtUserName.Text.Trim();
+		password = txtPassword.Text;
+		if (userName.Equals(string.Empty) || password.Equals(string.Empty)) {
+			Toat.Instance.ShowToat("Vui lòng nhập tên tài khoản và mật khẩu");
+			return false;
+		}
+		LockScene.Instance.gameObject.SetActive(true);
+		return true;
 	}
 
 	// Called from the network thread.

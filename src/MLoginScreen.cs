@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Sign-in with an account name and password.
 /// </summary>
@@ -17,18 +15,8 @@ public class MLoginScreen : LoginScreen {
 		instance = null;
 	}
 
-	void Start () {
-		LockScene.Instance.gameObject.SetActive(false);
-	}
-
 	public void Login () {
-		userName = txtUserName.Text.Trim();
-		password = txtPassword.Text;
-		if (userName.Equals(string.Empty) || password.Equals(string.Empty)) {
-			Toat.Instance.ShowToat("Vui lòng nhập tên tài khoản và mật khẩu");
-			return;
-		}
-		LockScene.Instance.gameObject.SetActive(true);
+		if (!ReadAccount(txtUserName, txtPassword)) return;
 		ClientRequest.AuthenticateMega(App360Plugin.AUTHENTICATE_TYPE_MEGAWIN, string.Empty, string.Empty, 0, userName, password, Config.defaultAvatar);
 	}
 

@@ -18,10 +18,6 @@ public class MMainLoginScreen : LoginScreen {
 		instance = null;
 	}
 
-	void Start () {
-		LockScene.Instance.gameObject.SetActive(false);
-	}
-
 	// Guest tap: the saved guest id, 0 for a new guest.
 	public void LoginGuest () {
 		LockScene.Instance.gameObject.SetActive(true);

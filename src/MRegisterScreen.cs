@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Registration of a new account, which then signs in.
 /// </summary>
@@ -18,18 +16,8 @@ public class MRegisterScreen : LoginScreen {
 		instance = null;
 	}
 
-	void Start () {
-		LockScene.Instance.gameObject.SetActive(false);
-	}
-
 	public void Register () {
-		userName = txtUserName.Text.Trim();
-		password = txtPassword.Text;
-		if (userName.Equals(string.Empty) || password.Equals(string.Empty)) {
-			Toat.Instance.ShowToat("Vui lòng nhập tên tài khoản và mật khẩu");
-			return;
-		}
-		LockScene.Instance.gameObject.SetActive(true);
+		if (!ReadAccount(txtUserName, txtPassword)) return;
 		ClientRequest.Register(userName, password);
 	}
 

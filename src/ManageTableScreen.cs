@@ -6,13 +6,9 @@ using tofu.god.model;
 /// The table list of the game in Config.gameTID: one row per table (Table9Game for tables of more
 /// than four seats, TableGame otherwise), blank rows up to ROWS, play now and table creation.
 /// </summary>
-public class ManageTableScreen : MonoBehaviour {
+public class ManageTableScreen : LobbyScreen {
 	public static ManageTableScreen Instance;
 	const int ROWS = 6;
-	public tk2dTextMesh nameLabel;
-	public tk2dTextMesh goldLabel;
-	public tk2dTextMesh levelLabel;
-	public tk2dTextMesh vipLabel;
 	List<GameObject> rows = new List<GameObject>();
 
 	void Awake () {
@@ -24,9 +20,7 @@ public class ManageTableScreen : MonoBehaviour {
 	}
 
 	void Start () {
-		nameLabel.text = Config.user.name;
-		UpdateGold();
-		UpdateUserInfoVipTaiphu();
+		ShowUser();
 		ClientRequest.TableSearch(new TableFilter(Config.gameTID.domain, 0, 0, true));
 	}
 
@@ -74,19 +68,6 @@ public class ManageTableScreen : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Play-now answer [net]: join the table found, or show why there is none.
-	/// </summary>
-	public void ShowQuickJoin(string failedBet, TableInfo info){
-		ThreadControl.QueueOnMainThread(delegate () {
-			if(info != null){
-				ClientRequest.TableJoin(info);
-			}else{
-				ThongBao.Instance.ShowInfo(failedBet);
-			}
-		});
-	}
-
-	/// <summary>
 	/// After a table error (alert 100) the list is asked again.
 	/// </summary>
 	public void Reset(){
@@ -112,17 +93,5 @@ public class ManageTableScreen : MonoBehaviour {
 
 	public void Back(){
 		LockScene.Instance.LoadLevel("ListGameScreen");
-	}
-
-	public void UpdateGold(){
-		goldLabel.text = Config.FormatGold(Config.balance.gold);
-	}
-
-	public void UpdateUserStat(){
-		levelLabel.text = "Level " + Config.userStat.level;
-	}
-
-	public void UpdateUserInfoVipTaiphu(){
-		vipLabel.text = "VIP " + Config.user.vip + " " + Config.user.taiphuTitle;
 	}
 }

@@ -78,11 +78,7 @@ public class UserInfo : MonoBehaviour {
 		foreach(GameObject row in thanhTichRows) Destroy(row);
 		thanhTichRows.Clear();
 		for(int i = 0; i < listStat.Count; i++){
-			ThanhTichItem item = Instantiate(Resources.Load("ThanhTichItem", typeof(ThanhTichItem))) as ThanhTichItem;
-			item.transform.parent = listThanhTich;
-			item.transform.localPosition = new Vector3(0, -50 * i, 0);
-			item.setThanhTich(listStat[i], i);
-			thanhTichRows.Add(item.gameObject);
+			AddRow<ThanhTichItem>(thanhTichRows, listThanhTich, 50).setThanhTich(listStat[i], i);
 		}
 	}
 
@@ -97,12 +93,17 @@ public class UserInfo : MonoBehaviour {
 		foreach(GameObject row in matchLogRows) Destroy(row);
 		matchLogRows.Clear();
 		for(int i = 0; i < listLog.Count; i++){
-			MatchLogItem item = Instantiate(Resources.Load("MatchLogItem", typeof(MatchLogItem))) as MatchLogItem;
-			item.transform.parent = listMatchLog;
-			item.transform.localPosition = new Vector3(0, -40 * i, 0);
-			item.setMatchLog(listLog[i], i);
-			matchLogRows.Add(item.gameObject);
+			AddRow<MatchLogItem>(matchLogRows, listMatchLog, 40).setMatchLog(listLog[i], i);
 		}
+	}
+
+	// A new row from the prefab named after T, below the rows already there.
+	T AddRow<T>(List<GameObject> rows, Transform parent, float height) where T : Component {
+		T item = Instantiate(Resources.Load(typeof(T).Name, typeof(T))) as T;
+		item.transform.parent = parent;
+		item.transform.localPosition = new Vector3(0, -height * rows.Count, 0);
+		rows.Add(item.gameObject);
+		return item;
 	}
 
 	public void CloseHistory(){

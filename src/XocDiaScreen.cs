@@ -324,17 +324,9 @@ public class XocDiaScreen : MonoBehaviour {
 		ghe.ShowChangeChip();
 	}
 
-	public void SetQuickPayment(List<ShopItem> listItem)
-	{
-		if(listItem.Count <= 0)
-		{
-			quickPaymentButton.SetActive(false);
-			chatButton.transform.localPosition = new Vector3(585,313,250);
-		}
-		else{
-			quickPaymentButton.SetActive(true);
-			chatButton.transform.localPosition = new Vector3(494f,313,250);
-		}
+	public void SetQuickPayment(List<ShopItem> listItem){
+		quickPaymentButton.SetActive(listItem.Count > 0);
+		chatButton.transform.localPosition = listItem.Count > 0 ? new Vector3(494f,313,250) : new Vector3(585,313,250);
 		chatButton.SetActive(true);
 	}
 

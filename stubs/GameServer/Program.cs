@@ -1,5 +1,4 @@
 // Stand-in game server: `dotnet run --project stubs/GameServer [port] [--maintenance]`.
-using System;
 using System.Threading;
 
 namespace GameServer

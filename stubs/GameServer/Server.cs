@@ -96,12 +96,12 @@ namespace GameServer
 		/// <summary>Runs action under the server lock after ms milliseconds, unless the server stopped.</summary>
 		public void Later(int ms, Action action)
 		{
-			new Timer(_ => {
+			System.Threading.Tasks.Task.Delay(ms).ContinueWith(_ => {
 				if (!running) return;
 				lock (this) {
 					try { action(); } catch (Exception e) { Say("error: " + e); }
 				}
-			}, null, ms, Timeout.Infinite);
+			});
 		}
 
 		public Account User(int id) { return Users.FirstOrDefault(u => u.id == id); }

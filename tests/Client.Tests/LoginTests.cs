@@ -16,19 +16,9 @@ namespace Client.Tests
 	{
 		static string Popup { get { return Harness.Find("txtInfo").GetComponent<tk2dTextMesh>().text; } }
 
-		/// <summary>Started: the key, version and config are through and MSplash has moved on.</summary>
-		static void Ready()
-		{
-			Harness.Boot();
-			Assert.True(Harness.Until(() => LockScene.currentScreen != "MSplash"));
-		}
-
 		[Fact]
 		public void AccountSignInReachesTheGameListAndIsKept()
 		{
-			Ready();
-			Harness.Load("MMainLoginScreen");
-			PlayerPrefs.DeleteKey(App360Plugin.OLD_AUTHEN_TYPE);
 			Harness.SignIn("an", "123456");
 			Assert.Equal(1, Config.user.id);
 			Assert.Equal("ListGameScreen", LockScene.currentScreen);
@@ -40,7 +30,7 @@ namespace Client.Tests
 		[Fact]
 		public void AWrongPasswordShowsTheServersMessage()
 		{
-			Ready();
+			Harness.SignedOut();
 			Harness.Load("MLoginScreen");
 			Harness.Find("txtUserName").GetComponent<tk2dUITextInput>().Text = "an";
 			Harness.Find("txtPassword").GetComponent<tk2dUITextInput>().Text = "wrong";
@@ -56,14 +46,13 @@ namespace Client.Tests
 		static byte[] Written(byte[] key, int type, byte[] body, TID from, TID to, int sessionId)
 		{
 			MemoryStream wire = new MemoryStream();
-			// wait until the requests already queued have gone out under the live key
-			for (int n = -1; n != Harness.Server.Received.Count; Thread.Sleep(400))
-				n = Harness.Server.Received.Count;
+			// the requests already queued go out under the live key, a ping's answer comes in under it
+			Harness.Flushed();
+			Assert.True(SpinWait.SpinUntil(() => Config.pingCount == 0, 10000));
 			Config.sessionKey = key;
 			ClientConnection.writer = new BinaryWriter(wire);
 			ClientConnection.writeMessage(type, body, from, to, sessionId);
-			for (int i = 0; i < 100 && wire.Length == 0; i++) Thread.Sleep(10);
-			Thread.Sleep(50);
+			Harness.Flushed();
 			ClientConnection.writer = null;
 			return wire.ToArray();
 		}
@@ -110,9 +99,7 @@ namespace Client.Tests
 		[Fact]
 		public void ANewGuestPicksANameAndSignsIn()
 		{
-			Ready();
-			Harness.Load("MMainLoginScreen");
-			PlayerPrefs.DeleteKey(App360Plugin.GUEST_USER_ID);
+			Harness.SignedOut();
 			Harness.Tap("MMainLoginScreen", "LoginGuest");
 			Assert.True(Harness.Until(() => InputNameGuest.Instance != null && InputNameGuest.Instance.gameObject.activeSelf));
 			Harness.Tick(0.1f);
@@ -126,8 +113,6 @@ namespace Client.Tests
 			Harness.Tap("InputNameGuest", "creatName");
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "ListGameScreen" && Config.user != null && Config.user.name == "Khách Mới"));
 			Assert.True(Config.isGuest);
-			// the next Harness.SignIn signs the account back in
-			Harness.Load("MMainLoginScreen");
 		}
 	}
 }

@@ -234,6 +234,7 @@ namespace Client.Tests
 		[Fact]
 		public void GhepChuGivesALetterAndShowsTheRanking()
 		{
+			Harness.SignIn();
 			int[] held = (int[])Harness.Server.Sessions[0].Social.letters[1].Clone();
 			GhepChuPopup popup = Open<GhepChuPopup>();
 			Assert.True(Harness.Until(() => popup.txtRank.text != ""));

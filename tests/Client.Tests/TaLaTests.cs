@@ -141,7 +141,7 @@ namespace Client.Tests
 			for (int i = 0; i < seats; i++)
 				t.seats[i] = new Seat { user = i == 0 ? Harness.Server.User(Me) : new Account { id = 9000 + i, name = "Bot " + i }, cash = 100000, state = 0 };
 			Harness.Feed(1010, new Writer().Table(t), Me);
-			Assert.True(Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[seats - 1].user != null));
+			Assert.True(Harness.Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[seats - 1].user != null));
 			return TaLaScreen.Instance;
 		}
 
@@ -150,38 +150,14 @@ namespace Client.Tests
 		{
 			TaLaScreen s = Join(seats);
 			Harness.Feed(1020, new Writer().Int(Me).Cards(S(cards)).Int(cuocLon));
-			Assert.True(Until(() => s.Actionfinish && s.chiaXong));
+			Assert.True(Harness.Until(() => s.Actionfinish && s.chiaXong));
 			return s;
-		}
-
-		/// <summary>Frames until cond holds (at most 20 simulated seconds), at a pace the ping keeps up
-		/// with: the client sends one frame per 200 ms, and two pings unanswered mean a reconnect.</summary>
-		static bool Until(System.Func<bool> cond, float seconds = 20)
-		{
-			for (float t = 0; t < seconds; t += 0.05f) {
-				if (cond())
-					return true;
-				PlayerLoop.Tick(0.05f);
-				System.Threading.Thread.Sleep(12);
-			}
-			return cond();
-		}
-
-		static void Wait(float seconds) { Until(() => false, seconds); }
-
-		static Request Sent(MsgId type, System.Action act)
-		{
-			int before = Harness.Server.Received.Count(r => r.type == (int)type);
-			act();
-			Assert.True(Until(() => Harness.Server.Received.Count(r => r.type == (int)type) > before), "no request " + type);
-			Request got = Harness.Server.Received.Last(r => r.type == (int)type);
-			return new Request(got.type, got.sessionId, got.from, got.to, got.bytes);
 		}
 
 		static void Feed(int type, Writer body, int fromId, int toId = 0, float seconds = 1)
 		{
 			Harness.Feed(type, body, fromId, toId);
-			Wait(seconds);
+			Harness.Tick(seconds);
 		}
 
 		[Fact]
@@ -191,7 +167,7 @@ namespace Client.Tests
 			Assert.Contains("Bot 3", Harness.Screen);
 			Assert.True(Shown(s.startAuto) && Shown(s.startButtonAuto));
 			Assert.Equal("10", s.secondLabel.text);
-			Request start = Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
+			Request start = Harness.Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
 			Assert.Equal(5, start.Tid().id);
 			Assert.False(Shown(s.startAuto));
 		}
@@ -213,7 +189,7 @@ namespace Client.Tests
 			Assert.Contains("Đánh bài không hợp lệ", Harness.Screen);
 			InHand(s, "12:3").SendMessage("OnClick");
 			Assert.Equal(CardGame.IN_CHOICE, InHand(s, "12:3").state);
-			Request cast = Sent(MsgId.M_CAST, () => Harness.Tap("TaLaScreen", "Action"));
+			Request cast = Harness.Sent(MsgId.M_CAST, () => Harness.Tap("TaLaScreen", "Action"));
 			Assert.Equal(12, cast.Card().rank);
 			Feed(1025, new Writer().Card(new GameServer.Card(12, 3)), Me);
 			Assert.Equal(9, s.listCardGameInMyHand.Count);
@@ -227,7 +203,7 @@ namespace Client.Tests
 			Feed(1025, new Writer().Card(new GameServer.Card(10, 0)), 9003);
 			Feed(1023, null, Me);
 			Assert.True(Shown(s.bocbaiButton) && !Shown(s.danhButton));
-			Sent(MsgId.M_SKIP, () => Harness.Tap("TaLaScreen", "boc"));
+			Harness.Sent(MsgId.M_SKIP, () => Harness.Tap("TaLaScreen", "boc"));
 			Feed(1024, new Writer().Card(new GameServer.Card(4, 0)), Me);
 			Assert.Equal(10, s.listCardGameInMyHand.Count);
 			Assert.Equal("13", s.numcardText.text);
@@ -247,12 +223,12 @@ namespace Client.Tests
 			Config.gameTID = new TID(0, 3, "phom");
 			Session.BotDelay = 100;
 			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = 1, tid = new TID(1, 2, "phom") });
-			Assert.True(Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
+			Assert.True(Harness.Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
 			TaLaScreen s = TaLaScreen.Instance;
 			long cash = s.listPlayer[0].player.cash;
-			Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
+			Harness.Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
 			int casts = 0, eats = 0;
-			Assert.True(Until(() => {
+			Assert.True(Harness.Until(() => {
 				if (LockScene.Instance.gameObject.activeSelf || !s.Actionfinish)
 					return s.U;
 				CardGame eat = s.listPlayer[3].listCardGameCast.LastOrDefault();
@@ -274,10 +250,10 @@ namespace Client.Tests
 			}, 200), "the round did not end");
 			Assert.Equal(4, casts);
 			Assert.Contains(s.listPlayer, p => p.nhatSprite.gameObject.activeSelf);
-			Assert.True(Until(() => s.listPlayer[0].player.cash != cash, 5));
+			Assert.True(Harness.Until(() => s.listPlayer[0].player.cash != cash, 5));
 			Assert.Equal(Harness.Server.User(Me).gold, Config.balance.gold);
-			Sent(MsgId.C_QUIT_TABLE, () => Harness.Tap("TaLaScreen", "Quit"));
-			Assert.True(Until(() => LockScene.currentScreen == "ManageTableScreen", 15));
+			Harness.Sent(MsgId.C_QUIT_TABLE, () => Harness.Tap("TaLaScreen", "Quit"));
+			Assert.True(Harness.Until(() => LockScene.currentScreen == "ManageTableScreen", 15));
 		}
 
 		[Fact]
@@ -291,7 +267,7 @@ namespace Client.Tests
 			CardGame discard = s.listPlayer[3].listCardGameCast[0];
 			Assert.True(discard.canScore.gameObject.activeSelf);
 			Assert.False(s.listPlayer[1].listCardGameCast[0].canScore.gameObject.activeSelf);
-			Request eat = Sent(MsgId.M_SHOW_PHOM, () => discard.SendMessage("OnClick"));
+			Request eat = Harness.Sent(MsgId.M_SHOW_PHOM, () => discard.SendMessage("OnClick"));
 			Assert.Equal(4, eat.Card().rank);
 			Feed(1060, new Writer().Card(new GameServer.Card(4, 0)), Me, 9003);
 			Assert.Contains(discard, s.listCardGameInMyHand);
@@ -321,13 +297,13 @@ namespace Client.Tests
 				Feed(1025, new Writer().Card(S(c)[0]), Me);
 			Assert.True(Shown(s.haButton) && !Shown(s.danhButton));
 			Assert.Equal("0:0 0:1 0:2", string.Join(" ", s.listCardGameInMyHand.Where(c => c.state == CardGame.IN_CHOICE).Select(c => c.card.rank + ":" + c.card.suit)));
-			List<Hand> ha = Sent(MsgId.L_HA, () => Harness.Tap("TaLaScreen", "HaBaiClick")).Hands();
+			List<Hand> ha = Harness.Sent(MsgId.L_HA, () => Harness.Tap("TaLaScreen", "HaBaiClick")).Hands();
 			Assert.Equal(3, ha.Single().cards.Count(c => c.rank == 0));
 			Feed(1064, Phoms(Me, "0:0 0:1 0:2"), Me);
 			Assert.Single(s.listPhom);
 			Assert.Equal("3:3 4:2 8:1", HandText(s));
 			Assert.True(Shown(s.guiButton));
-			List<GameServer.Card> gui = Sent(MsgId.L_GUI, () => Harness.Tap("TaLaScreen", "guiButtonClick")).Cards();
+			List<GameServer.Card> gui = Harness.Sent(MsgId.L_GUI, () => Harness.Tap("TaLaScreen", "guiButtonClick")).Cards();
 			Assert.Equal("8:1", gui.Single().rank + ":" + gui.Single().suit);
 			Feed(1061, Phoms(9001, "8:1 9:1 10:1 11:1"), Me);
 			Assert.Equal(4, s.listPlayer[1].listPhom[0].Count);
@@ -349,7 +325,7 @@ namespace Client.Tests
 			Assert.Equal("-2K", s.listPlayer[2].goldLabel.text);
 			Feed(50, new Writer().Balance(new Account { id = Me, gold = 106000 }), 0, 0, 4);
 			Assert.Contains("106K", s.listPlayer[0].cashLabel.text);
-			Wait(10);
+			Harness.Tick(10);
 			Assert.Equal(0, TaLaScreen.table.state);
 			Assert.NotNull(QuickPaymentPopUp.Instance);
 		}
@@ -358,7 +334,7 @@ namespace Client.Tests
 		public void QuitsAndSeesOthersQuit()
 		{
 			TaLaScreen s = Join();
-			Sent(MsgId.C_QUIT_TABLE, () => Harness.Tap("TaLaScreen", "Quit"));
+			Harness.Sent(MsgId.C_QUIT_TABLE, () => Harness.Tap("TaLaScreen", "Quit"));
 			Feed(1012, new Writer().Int(1), Me);
 			Assert.Contains("Đăng ký rời phòng thành công", Harness.Screen);
 			Feed(1018, null, 9002);
@@ -433,7 +409,7 @@ namespace Client.Tests
 		public void SeatsShowThePlayerAndInviteToAnEmptySeat()
 		{
 			TaLaScreen s = Join(3);
-			Request stat = Sent(MsgId.C_GET_USER_STAT, () => s.listPlayer[1].SendMessage("showPopupInfo"));
+			Request stat = Harness.Sent(MsgId.C_GET_USER_STAT, () => s.listPlayer[1].SendMessage("showPopupInfo"));
 			Assert.Equal(9001, stat.Int());
 			ShortInfoPopup popup = ShortInfoPopup.Instance;
 			Assert.Equal("Bot 1", popup.nameLabel.text);
@@ -441,7 +417,7 @@ namespace Client.Tests
 			Feed(35, new Writer().UserStat(new Account { id = 9001, name = "Bot 1", level = 7 }, 20, 11), 0, 0, 0.2f);
 			Assert.Equal("Level 7", popup.levelLabel.text);
 			Assert.Equal("11/20", popup.winLabel.text);
-			Assert.Equal(5, Sent(MsgId.C_INVITE_PLAYER, () => s.listPlayer[3].SendMessage("QuickInvite")).to.id);
+			Assert.Equal(5, Harness.Sent(MsgId.C_INVITE_PLAYER, () => s.listPlayer[3].SendMessage("QuickInvite")).to.id);
 		}
 	}
 }

@@ -102,10 +102,13 @@ namespace Client.Tests
 			Assert.Equal("Nhà cái đang xóc", s.thongBaoLabel.text);
 			Harness.Tick(6f);
 			Assert.Equal(1.2f, s.dia.transform.localScale.x, 2);
-			Harness.Sent(MsgId.X_START_BET, () => Harness.Tick(1.5f));
-			Assert.Equal(1f, s.dia.transform.localScale.x, 2);
-			Assert.Equal("Đặt cược", s.thongBaoLabel.text);
-			Assert.InRange(int.Parse(s.secondLabel.text), 1, 15);
+			// the betting opens on the frames, before the network answers (frames run ahead of it)
+			Harness.Sent(MsgId.X_START_BET, () => {
+				Harness.Tick(1.5f);
+				Assert.Equal(1f, s.dia.transform.localScale.x, 2);
+				Assert.Equal("Đặt cược", s.thongBaoLabel.text);
+				Assert.InRange(int.Parse(s.secondLabel.text), 1, 15);
+			});
 		}
 
 		[Fact]

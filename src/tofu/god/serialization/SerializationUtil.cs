@@ -85,22 +85,22 @@ namespace tofu.god.serialization
 
 		public static byte[] SerializeArray(TofuSerializable[] array)
 		{
-			MemoryStream stream = new MemoryStream();
-			BinaryWriter writer = new BinaryWriter(stream);
-			WriteInt(writer, array.Length);
-			foreach (TofuSerializable obj in array) {
-				WriteObject(writer, obj);
-			}
-			return stream.ToArray();
+			return WriteArray(array, WriteObject);
 		}
 
 		public static byte[] SerializeLongArray(long[] array)
 		{
+			return WriteArray(array, WriteLong);
+		}
+
+		// An int count, then the elements.
+		static byte[] WriteArray<T>(T[] array, Action<BinaryWriter, T> write)
+		{
 			MemoryStream stream = new MemoryStream();
 			BinaryWriter writer = new BinaryWriter(stream);
 			WriteInt(writer, array.Length);
-			foreach (long value in array) {
-				WriteLong(writer, value);
+			foreach (T value in array) {
+				write(writer, value);
 			}
 			return stream.ToArray();
 		}
@@ -115,36 +115,30 @@ namespace tofu.god.serialization
 
 		public static TofuSerializable[] deserializeArray(BinaryReader input, Type type)
 		{
-			TofuSerializable[] array = new TofuSerializable[ReadInt(input)];
-			for (int i = 0; i < array.Length; i++) {
-				array[i] = deserialize(input, type);
-			}
-			return array;
+			return ReadArray(input, i => deserialize(i, type));
 		}
 
 		public static int[] deserializeIntArray(BinaryReader input)
 		{
-			int[] array = new int[ReadInt(input)];
-			for (int i = 0; i < array.Length; i++) {
-				array[i] = ReadInt(input);
-			}
-			return array;
+			return ReadArray(input, ReadInt);
 		}
 
 		public static long[] deserializeLongArray(BinaryReader input)
 		{
-			long[] array = new long[ReadInt(input)];
-			for (int i = 0; i < array.Length; i++) {
-				array[i] = ReadLong(input);
-			}
-			return array;
+			return ReadArray(input, ReadLong);
 		}
 
 		public static string[] deserializeStringArray(BinaryReader input)
 		{
-			string[] array = new string[ReadInt(input)];
+			return ReadArray(input, ReadString);
+		}
+
+		// An int count, then that many elements.
+		static T[] ReadArray<T>(BinaryReader input, Func<BinaryReader, T> read)
+		{
+			T[] array = new T[ReadInt(input)];
 			for (int i = 0; i < array.Length; i++) {
-				array[i] = ReadString(input);
+				array[i] = read(input);
 			}
 			return array;
 		}
