@@ -77,8 +77,8 @@ namespace Client.Tests
 		}
 
 		/// <summary>The program quits (its last requests out, the old server gone: the reading side
-		/// stops) and starts again as a new install; the splash's reconnect takes the same connection
-		/// object to the new server.</summary>
+		/// stops) and starts again as a new install, signed out; its own reconnect (as after a stale
+		/// ping) takes the one connection object to the new server.</summary>
 		static void Restart()
 		{
 			Assert.True(SpinWait.SpinUntil(() => !ClientConnection.runningGame || Outbox == 0, 10000), "requests not sent");
@@ -161,7 +161,8 @@ namespace Client.Tests
 			PlayerLoop.Tick(0);
 		}
 
-		/// <summary>Runs act and waits for the next request of the given type at the server (its body unread).</summary>
+		/// <summary>Runs act and waits for the next request of the given type at the server (its body
+		/// unread); the server may not have handled it yet.</summary>
 		public static Request Sent(MsgId type, Action act)
 		{
 			int before = Server.Received.Count(r => r.type == (int)type);

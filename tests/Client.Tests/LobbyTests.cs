@@ -15,7 +15,6 @@ namespace Client.Tests
 		static ListGameScreen List()
 		{
 			Harness.SignIn();
-			Harness.Load("ListGameScreen");
 			Assert.True(Harness.Until(() => ListGameScreen.Instance.offerLabel.text != "" && ListGameScreen.Instance.rankLabel.text != ""));
 			return ListGameScreen.Instance;
 		}
@@ -39,12 +38,6 @@ namespace Client.Tests
 		static string Id(MonoBehaviour row)
 		{
 			return row is TableGame ? ((TableGame)row).idLabel.text : ((Table9Game)row).idLabel.text;
-		}
-
-		/// <summary>The request's body from the start (the server's handler has read it).</summary>
-		static Request Body(Request r)
-		{
-			return new Request(r.type, r.sessionId, r.from, r.to, r.bytes);
 		}
 
 		static void Quit()
@@ -95,10 +88,9 @@ namespace Client.Tests
 			Assert.Equal("nguoiTrang nguoiTrang nguoiDen nguoiDen", string.Join(" ", first.playerCountIcons.Select(i => i.CurrentSpriteName)));
 			// blank rows fill the list
 			Assert.Equal(6, ManageTableScreen.Instance.GetComponentsInChildren<TableGame>().Length);
-			Request join = Body(Harness.Sent(MsgId.C_JOIN_TABLE, () => first.SendMessage("Click")));
+			Request join = Harness.Sent(MsgId.C_JOIN_TABLE, () => first.SendMessage("Click"));
 			Assert.Equal(1, join.Int());
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "TaLaScreen"));
-			Quit();
 		}
 
 		[Fact]
@@ -116,21 +108,15 @@ namespace Client.Tests
 		public void PlayNowJoinsTheFirstFreeTableTheUserCanAfford()
 		{
 			Tables("phom");
-			Request join = Body(Harness.Sent(MsgId.C_JOIN_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow")));
+			Request join = Harness.Sent(MsgId.C_JOIN_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow"));
 			Assert.Equal(1, join.Int());
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "TaLaScreen"));
 			Quit();
 			// with too few chips for every free table the answer is a message
-			Account me = Harness.Server.User(Config.user.id);
-			long gold = me.gold;
 			Tables("phom");
-			me.gold = 500;
-			try {
-				Harness.Tap("ManageTableScreen", "PlayNow");
-				Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Bạn không đủ chip để vào bàn nào."));
-			} finally {
-				me.gold = gold;
-			}
+			Harness.Server.User(Config.user.id).gold = 500;
+			Harness.Tap("ManageTableScreen", "PlayNow");
+			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Bạn không đủ chip để vào bàn nào."));
 			Assert.Equal("ManageTableScreen", LockScene.currentScreen);
 		}
 
@@ -140,7 +126,7 @@ namespace Client.Tests
 			MonoBehaviour[] rows = Tables("xocdia");
 			Table9Game full = rows.OfType<Table9Game>().First();
 			Assert.Equal("(9/9)", full.txtPlayers.text);
-			Request create = Body(Harness.Sent(MsgId.C_CREATE_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow")));
+			Request create = Harness.Sent(MsgId.C_CREATE_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow"));
 			Assert.Equal("An Nguyen", create.String());
 			// the lowest bet of the user's channel: 500.000 chips are in "Trung lưu"
 			Assert.Equal(10000, create.Int());
@@ -148,7 +134,6 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => Rows().Length == 1 && ((Table9Game)Rows()[0]).txtPlayers.text == "(0/9)"));
 			Harness.Sent(MsgId.C_JOIN_TABLE, () => Rows()[0].SendMessage("Click"));
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "XocDiaScreen"));
-			Quit();
 		}
 
 		[Fact]

@@ -28,18 +28,6 @@ namespace Client.Tests
 			return popup.GetComponentsInChildren<ItemMailScript>().First(r => r.mail.id == mailId);
 		}
 
-		static Request Body(Request r)
-		{
-			r.body.BaseStream.Position = 0;
-			return r;
-		}
-
-		static void Close(MonoBehaviour popup)
-		{
-			popup.SendMessage("Close");
-			Harness.Tick(0.1f);
-		}
-
 		[Fact]
 		public void TheListShowsEachRequestThenEachMail()
 		{
@@ -51,7 +39,6 @@ namespace Client.Tests
 			Assert.True(first.transform.localPosition.y < request.transform.localPosition.y);
 			Assert.Equal("iconQua", Row(popup, 2).iconMail.CurrentSpriteName);
 			Assert.True(Row(popup, 3).buttonReceive.activeSelf);
-			Close(popup);
 		}
 
 		[Fact]
@@ -59,16 +46,14 @@ namespace Client.Tests
 		{
 			MailPopup popup = Open();
 			ItemMailScript row = Row(popup, 1);
-			Request read = Body(Harness.Sent(MsgId.C_UPDATE_MAIL, () => row.SendMessage("ViewDetail")));
+			Request read = Harness.Sent(MsgId.C_UPDATE_MAIL, () => row.SendMessage("ViewDetail"));
 			Assert.Equal(1, read.Int());
 			Assert.Equal(1, read.Int());
 			DetailMailPopup detail = Object.FindObjectOfType<DetailMailPopup>();
 			Assert.Equal("Chào mừng bạn đến với trò chơi.", detail.txtContent.text);
 			Assert.Equal("Đóng", detail.txtTextButton.text);
 			Assert.True(row.buttonDelete.activeSelf && !row.buttonViewDetail.activeSelf);
-			Assert.Equal(1, Mail(1).status);
-			detail.SendMessage("TouchCloseorReceive");
-			Close(popup);
+			Assert.True(Harness.Until(() => Mail(1).status == 1));
 		}
 
 		[Fact]
@@ -85,8 +70,6 @@ namespace Client.Tests
 			Harness.Sent(MsgId.C_UPDATE_MAIL, () => ClientRequest.sendUserReceiveMail(2));
 			Harness.Tick(0.5f);
 			Assert.Equal(gold + 10000, Config.balance.gold);
-			detail.SendMessage("TouchCloseorReceive");
-			Close(popup);
 		}
 
 		[Fact]
@@ -97,8 +80,7 @@ namespace Client.Tests
 			Harness.Sent(MsgId.C_UPDATE_MAIL, () => Row(popup, 4).SendMessage("Delete"));
 			Harness.Tick(0.1f);
 			Assert.Equal(rows - 1, popup.GetComponentsInChildren<ItemMailScript>().Length);
-			Assert.Null(Mail(4));
-			Close(popup);
+			Assert.True(Harness.Until(() => Mail(4) == null));
 		}
 
 		[Fact]
@@ -106,14 +88,13 @@ namespace Client.Tests
 		{
 			MailPopup popup = Open();
 			ItemMailFriendScript request = popup.GetComponentInChildren<ItemMailFriendScript>();
-			Request update = Body(Harness.Sent(MsgId.C_FRIEND_UPDATE, () => request.SendMessage("TouchYes")));
+			Request update = Harness.Sent(MsgId.C_FRIEND_UPDATE, () => request.SendMessage("TouchYes"));
 			Assert.Equal(3, update.Int());
 			Assert.Equal(1, update.Int());
 			Assert.True(Harness.Until(() => !LockScene.Instance.gameObject.activeSelf));
 			Assert.Equal("Đã trả lời lời mời kết bạn.", ThongBao.Instance.txtInfo.text);
 			Assert.Empty(popup.GetComponentsInChildren<ItemMailFriendScript>());
 			Assert.Contains(Harness.Server.Sessions.First(s => s.user != null).Social.friends, f => f[0] == Config.user.id && f[1] == 3);
-			Close(popup);
 		}
 
 		[Fact]
@@ -123,11 +104,10 @@ namespace Client.Tests
 			Row(popup, 3).SendMessage("Recieve");
 			TopupMailPopup topup = Object.FindObjectOfType<TopupMailPopup>();
 			Assert.Equal("Nạp thẻ hôm nay được thêm 50% Ruby.", topup.txtContent.text);
-			Request sent = Body(Harness.Sent(MsgId.C_SHOP_TOPUP_MAIL, () => topup.SendMessage("Confirm")));
+			Request sent = Harness.Sent(MsgId.C_SHOP_TOPUP_MAIL, () => topup.SendMessage("Confirm"));
 			Assert.Equal(3, sent.Int());
 			Assert.Equal("card", sent.String());
 			Assert.True(Harness.Until(() => Object.FindObjectOfType<TopupMailPopup>() == null));
-			Close(popup);
 		}
 
 		[Fact]

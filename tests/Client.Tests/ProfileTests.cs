@@ -14,8 +14,6 @@ namespace Client.Tests
 		static T Open<T>() where T : MonoBehaviour
 		{
 			Harness.SignIn();
-			if (LockScene.currentScreen != "ListGameScreen")
-				Harness.Load("ListGameScreen");
 			Harness.Tap("ListGameScreen", "OpenPopup", typeof(T).Name);
 			T popup = UnityEngine.Object.FindObjectOfType<T>();
 			Assert.NotNull(popup);
@@ -51,7 +49,6 @@ namespace Client.Tests
 			Harness.Tick(0.5f);
 			Assert.Equal(3, info.GetComponentsInChildren<MatchLogItem>().Length);
 			Assert.Equal(asked + 1, Harness.Server.Received.Count(r => r.type == (int)MsgId.C_HISTORY_GAME));
-			Close(info);
 		}
 
 		[Fact]
@@ -74,11 +71,6 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Đổi mật khẩu thành công"));
 			Assert.Equal("654321", Me.password);
 			Assert.Equal("654321", PlayerPrefs.GetString(App360Plugin.MEGAWIN_PASSWORD));
-			info.inputOldPass.Text = "654321";
-			info.inputNewPass.Text = "123456";
-			info.SendMessage("TouchChangePass");
-			Assert.True(Harness.Until(() => Me.password == "123456"));
-			Close(info);
 		}
 
 		[Fact]
@@ -90,35 +82,26 @@ namespace Client.Tests
 			info.SendMessage("TouchLink");
 			Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Tài khoản đã được liên kết"));
 			Account me = Me;
-			try {
-				me.guest = true;
-				me.username = "";
-				info.inputLinkUser.Text = "binh";
-				info.inputLinkPass.Text = "sai";
-				info.SendMessage("TouchLink");
-				Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Mật khẩu tài khoản liên kết không đúng"));
-				info.inputLinkPass.Text = "123456";
-				info.SendMessage("TouchLink");
-				Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Tài khoản đã thuộc về Binh Tran. Chuyển sang tài khoản này?"));
-				ThongBao.Instance.SendMessage("CancelClick");
-				info.inputLinkUser.Text = "an_moi";
-				info.inputLinkPass.Text = "abcdef";
-				info.SendMessage("TouchLink");
-				Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text.StartsWith("Liên kết tài khoản an_moi")));
-				long gold = me.gold;
-				ThongBao.Instance.SendMessage("OkClick");
-				Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Liên kết tài khoản thành công" && ThongBao.Instance.txtInfo.text == "Chúc mừng bạn nhận được 20.000 Chip."));
-				Assert.True(Harness.Until(() => Config.balance.gold == gold + 20000));
-				Assert.Equal("an_moi", PlayerPrefs.GetString(App360Plugin.MEGAWIN_USER_NAME));
-				Assert.False(me.guest);
-			} finally {
-				me.guest = false;
-				me.username = "an";
-				me.password = "123456";
-				PlayerPrefs.SetString(App360Plugin.MEGAWIN_USER_NAME, "an");
-				PlayerPrefs.SetString(App360Plugin.MEGAWIN_PASSWORD, "123456");
-			}
-			Close(info);
+			me.guest = true;
+			me.username = "";
+			info.inputLinkUser.Text = "binh";
+			info.inputLinkPass.Text = "sai";
+			info.SendMessage("TouchLink");
+			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Mật khẩu tài khoản liên kết không đúng"));
+			info.inputLinkPass.Text = "123456";
+			info.SendMessage("TouchLink");
+			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Tài khoản đã thuộc về Binh Tran. Chuyển sang tài khoản này?"));
+			ThongBao.Instance.SendMessage("CancelClick");
+			info.inputLinkUser.Text = "an_moi";
+			info.inputLinkPass.Text = "abcdef";
+			info.SendMessage("TouchLink");
+			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text.StartsWith("Liên kết tài khoản an_moi")));
+			long gold = me.gold;
+			ThongBao.Instance.SendMessage("OkClick");
+			Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Liên kết tài khoản thành công" && ThongBao.Instance.txtInfo.text == "Chúc mừng bạn nhận được 20.000 Chip."));
+			Assert.True(Harness.Until(() => Config.balance.gold == gold + 20000));
+			Assert.Equal("an_moi", PlayerPrefs.GetString(App360Plugin.MEGAWIN_USER_NAME));
+			Assert.False(me.guest);
 		}
 
 		[Fact]
@@ -140,7 +123,6 @@ namespace Client.Tests
 			popup.SendMessage("TouchAddFriend");
 			Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Gửi lời mời kết bạn thành công"));
 			Assert.Contains(Harness.Server.Sessions[0].Box.requests, f => f.userId == 2 && f.id == Config.user.id);
-			Close(popup);
 		}
 
 		[Fact]
@@ -170,7 +152,6 @@ namespace Client.Tests
 			xocdia.SendMessage("sendGetReward");
 			Assert.True(Harness.Until(() => Harness.Server.Received.Count >= before + 2 && !LockScene.Instance.gameObject.activeSelf));
 			Assert.Equal(gold + 15000, Me.gold);
-			Close(popup);
 		}
 
 		[Fact]
@@ -195,8 +176,6 @@ namespace Client.Tests
 			detail.SendMessage("TouchSend");
 			Assert.True(Harness.Until(() => detail.txtMessages.text == "Bạn: Thẻ đã trừ tiền\nBạn: Mã thẻ 1234\nHỗ trợ: Chúng tôi đã nhận được tin nhắn và sẽ trả lời bạn sớm nhất."));
 			Assert.Equal("", detail.inputMessage.Text);
-			Close(detail);
-			Close(popup);
 		}
 
 		[Fact]
@@ -210,7 +189,6 @@ namespace Client.Tests
 			Close(guide);
 			RankRewardPopup rank = Open<RankRewardPopup>();
 			Assert.True(Harness.Until(() => rank.txtRewards.text == "Top 1: 1.000.000 Chip\nTop 2-5: 500.000 Chip\nTop 6-20: 100.000 Chip\n"));
-			Close(rank);
 		}
 
 		[Fact]
@@ -228,7 +206,6 @@ namespace Client.Tests
 			Assert.Equal("Giá 0 chip/lượt", popup.txtFree.text);
 			Assert.Equal("cham_nho", popup.dots[0].itemDot.CurrentSpriteName);
 			Assert.Equal(Config.FormatGold(Config.balance.gold), ListGameScreen.Instance.goldLabel.text);
-			Close(popup);
 		}
 
 		[Fact]
@@ -246,7 +223,6 @@ namespace Client.Tests
 			Assert.Equal("Đã ghép " + now.Min(), popup.txtCount.text);
 			popup.SendMessage("TouchXepHang");
 			Assert.True(Harness.Until(() => popup.txtXepHang.text.StartsWith("1. Binh Tran - Chip x 500.000\n")));
-			Close(popup);
 		}
 	}
 }

@@ -22,8 +22,6 @@ namespace Client.Tests
 		static SwitchGemScreen Open()
 		{
 			Harness.SignIn();
-			if (LockScene.currentScreen != "ListGameScreen")
-				Harness.Load("ListGameScreen");
 			Harness.Sent(MsgId.C_SHOP_GEM, () => Harness.Tap("ListGameScreen", "OpenShop"));
 			SwitchGemScreen screen = SwitchGemScreen.Instance;
 			Assert.True(Harness.Until(() => Tiles(screen).Length == Shop.List("gem").Count));
@@ -40,11 +38,6 @@ namespace Client.Tests
 		static void Tab(SwitchGemScreen screen, string tab, MsgId request)
 		{
 			Harness.Sent(request, () => screen.SendMessage(tab));
-		}
-
-		static Request Body(Request r)
-		{
-			return new Request(r.type, r.sessionId, r.from, r.to, r.bytes);
 		}
 
 		static void Back()
@@ -94,7 +87,7 @@ namespace Client.Tests
 			Shows("Bạn chưa nhập đủ loại thẻ, mã thẻ và số seri.");
 			card.SendMessage("Viettel");
 			card.serialInput.Text = "987654321";
-			Request r = Body(Harness.Sent(MsgId.C_CARD_PAYMENT_INFO, () => card.SendMessage("Send")));
+			Request r = Harness.Sent(MsgId.C_CARD_PAYMENT_INFO, () => card.SendMessage("Send"));
 			Assert.Equal(sent + 1, Harness.Server.Received.Count(x => x.type == (int)MsgId.C_CARD_PAYMENT_INFO));
 			Assert.Equal("viettel", r.String());
 			Assert.Equal("123456789", r.String());
@@ -112,7 +105,7 @@ namespace Client.Tests
 			Config.mnc = "04";
 			Tile(screen, "sms10").SendMessage("requestShortcode");
 			Assert.Equal("Bạn có muốn mua 10 RUBY với mức giá 10.000 VNĐ?", ThongBao.Instance.txtInfo.text);
-			Request r = Body(Harness.Sent(MsgId.C_SMS_METHOD, () => ThongBao.Instance.OkClick()));
+			Request r = Harness.Sent(MsgId.C_SMS_METHOD, () => ThongBao.Instance.OkClick());
 			Assert.Equal("viettel", r.String());
 			Assert.Equal(10000, r.Int());
 			Assert.True(Harness.Until(() => PluginAPI.Instance.smsBody == "NAP " + Me.id + " 10000 viettel"));
@@ -123,7 +116,7 @@ namespace Client.Tests
 			Tile(screen, "sms10").SendMessage("requestShortcode");
 			PopUpSMS sms = Object.FindObjectOfType<PopUpSMS>();
 			Assert.Equal("10 Ruby: 10.000 VNĐ", sms.txtInfo.text);
-			r = Body(Harness.Sent(MsgId.C_SMS_METHOD, () => sms.SendMessage("Mobifone")));
+			r = Harness.Sent(MsgId.C_SMS_METHOD, () => sms.SendMessage("Mobifone"));
 			Assert.Equal("mobifone", r.String());
 			Assert.True(Harness.Until(() => PluginAPI.Instance.smsBody.EndsWith("mobifone")));
 			Config.mcc = Config.mnc = string.Empty;
@@ -203,9 +196,6 @@ namespace Client.Tests
 			Me.gem = 200;
 			ClientRequest.BuyVip("vip2");
 			Assert.True(Harness.Until(() => VipScreen.Instance.txtVip.text == "VIP 2"));
-			// back to no VIP for the other tests
-			Me.vip = Config.user.vip = 0;
-			Harness.Load("ListGameScreen");
 		}
 
 		[Fact]
@@ -249,8 +239,6 @@ namespace Client.Tests
 		public void AQuestOfferIsTakenOnce()
 		{
 			Harness.SignIn();
-			if (LockScene.currentScreen != "ListGameScreen")
-				Harness.Load("ListGameScreen");
 			Assert.True(Harness.Until(() => ListGameScreen.Instance.offerButton.activeSelf));
 			Harness.Sent(MsgId.C_SHOP_OFFER, () => Harness.Tap("ListGameScreen", "TouchSpecialOffer"));
 			Assert.True(Harness.Until(() => SpecialOfferPopup.Instance != null && Tiles(SpecialOfferPopup.Instance).Length == 2));
@@ -265,8 +253,6 @@ namespace Client.Tests
 			quest = Tiles(SpecialOfferPopup.Instance).First(t => t.shopitem.method == "quest");
 			Assert.Equal("nut_xam", quest.BGValue.CurrentSpriteName);
 			Assert.False(quest.button.GetComponent<BoxCollider>().enabled);
-			SpecialOfferPopup.Instance.CloseEnd();
-			Harness.Tick(0.1f);
 		}
 
 		[Fact]
@@ -318,7 +304,6 @@ namespace Client.Tests
 			Assert.Equal((popup.countDownSeconds - 1) + "", popup.txtCountDown.text);
 			Harness.Sent(MsgId.C_SHOP_QUICK_CANCEL, () => Harness.Tick(popup.countDownSeconds));
 			Assert.True(QuickPaymentPopUp.Instance == null);
-			Harness.Load("ListGameScreen");
 		}
 	}
 }
