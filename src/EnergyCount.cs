@@ -39,8 +39,13 @@ public class EnergyCount : MonoBehaviour {
 	}
 
 	// Every 5 seconds of wall-clock time (frames may run faster than the network answers). The
-	// server echoes the counter in the session id; PacketListener case 3 checks the echo.
+	// server echoes the counter in the session id; PacketListener case 3 checks the echo. A lost
+	// connection, or pings gone unanswered, connects again.
 	void Ping () {
+		if (!ClientConnection.runningGame || Config.pingCount > 3) {
+			StartCoroutine(DoReconnect());
+			return;
+		}
 		if ((DateTime.Now - lastPing).TotalSeconds < 5) {
 			return;
 		}
@@ -89,6 +94,9 @@ public class EnergyCount : MonoBehaviour {
 			} else {
 				MSplash.Instance.onAutoLoginFailure();
 			}
+		} else {
+			// Signed out (a reconnect on a login screen): nothing more to wait for.
+			LockScene.Instance.gameObject.SetActive(false);
 		}
 	}
 
@@ -111,6 +119,11 @@ public class EnergyCount : MonoBehaviour {
 		ClientConnection.client.Close();
 		while (ClientConnection.runningGame) yield return null;
 		ClientConnection.reConnectSV();
+		// No server yet: try again every few seconds under the overlay.
+		while (!ClientConnection.getInstance().connect) {
+			yield return new WaitForSeconds(3f);
+			ClientConnection.reConnectSV();
+		}
 	}
 
 	public void ShowEffectPayment () {

@@ -170,6 +170,7 @@ public class ListGameScreen : LobbyScreen {
 	public void callReconnect(){
 		isLogout = false;
 		PlayerPrefs.DeleteKey(App360Plugin.OLD_AUTHEN_TYPE);
+		Config.user = null;
 		LockScene.Instance.LoadLevel("MMainLoginScreen");
 	}
 }

@@ -1,8 +1,9 @@
 using TCP;
 
 /// <summary>
-/// The start scene: connects to the server under the overlay; EnergyCount goes on from the key
-/// handshake (version, setup config) to the saved account's sign-in, or to the login screen.
+/// The start scene: connects to the server under the overlay (a failed connect is shown and tried
+/// again); EnergyCount goes on from the key handshake (version, setup config) to the saved
+/// account's sign-in, or to the login screen.
 /// </summary>
 public class MSplash : LoginScreen {
 	public tk2dTextMesh txtInfo;
@@ -22,6 +23,22 @@ public class MSplash : LoginScreen {
 		txtInfo.text = "Đang kết nối...";
 		LockScene.Instance.gameObject.SetActive(true);
 		ClientConnection.getConnection(Config.serverHost, Config.serverPort);
+	}
+
+	// The connect failed (no server): say so; closing the message connects again.
+	void Update () {
+		ClientConnection connection = ClientConnection.getInstance();
+		if (connection != null && connection.errorConnection == 1) {
+			connection.errorConnection = 0;
+			LockScene.Instance.gameObject.SetActive(false);
+			ThongBao.Instance.ShowInfo("Không kết nối được máy chủ, vui lòng thử lại.", "Đóng", null, gameObject, null, "ConnectAgain", null);
+		}
+	}
+
+	void ConnectAgain () {
+		ThongBao.Instance.Ok();
+		LockScene.Instance.gameObject.SetActive(true);
+		ClientConnection.reConnectSV();
 	}
 
 	public void setServerMaintain (string log) {

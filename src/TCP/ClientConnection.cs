@@ -196,6 +196,8 @@ namespace TCP
 							}
 						}
 					}
+					else
+						Thread.Sleep(200);
 				}
 				catch(Exception e)
 				{

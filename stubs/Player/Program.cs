@@ -1,5 +1,6 @@
 // Stand-in for the Unity player that hosts the client: it builds the first scene, runs the
-// frames in real time and turns typed lines into taps (see README.md for the lines).
+// frames in real time and turns typed lines into taps (see README.md for the lines); it ends
+// when the program quits.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -113,6 +114,8 @@ namespace Player
 				DateTime now = DateTime.Now;
 				PlayerLoop.Tick((float)(now - last).TotalSeconds);
 				last = now;
+				if (Application.QuitRequested)
+					break;
 				if (now < waitUntil || !lines.TryTake(out string cmd))
 					continue;
 				string[] w = cmd.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
