@@ -148,7 +148,8 @@ namespace GameServer
 		}
 
 		/// <summary>user id, scope id, language: a signed-in user logs in. 30: User, the session id in
-		/// the header; then 50, the balance.</summary>
+		/// the header; 50, the balance, and the daily gold wait for the client's next request (the
+		/// screen 30 opens asks at once), as the client reads them only once that screen is up.</summary>
 		[On((int)MsgId.C_AUTHEN_USER)]
 		void Login(Request r)
 		{
@@ -166,6 +167,16 @@ namespace GameServer
 			user = a;
 			sessionId = 1000 + Random.Shared.Next(900000);
 			Send(30, new Writer().User(a).ToArray(), sessionId);
+			balanceHeld = true;
+		}
+
+		bool balanceHeld;
+
+		/// <summary>Before any request but a ping: the balance and daily gold held back at the login.</summary>
+		void SendHeldBalance(Request r)
+		{
+			if (!balanceHeld || r.type == (int)MsgId.C_PING) return;
+			balanceHeld = false;
 			SendBalance();
 			DailyGold();
 		}

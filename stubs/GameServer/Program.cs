@@ -14,7 +14,7 @@ namespace GameServer
 				else port = int.Parse(a);
 			}
 			Server server = new Server(port);
-			server.Maintenance = maintenance;
+			server.Maintenance |= maintenance;
 			server.Start();
 			Thread.Sleep(Timeout.Infinite);
 		}

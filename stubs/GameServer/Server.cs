@@ -24,10 +24,10 @@ namespace GameServer
 		/// <summary>Users that proved who they are (password, registration or guest id) since start.</summary>
 		public readonly HashSet<int> SignedIn = new HashSet<int>();
 
-		/// <summary>On: version and sign-in requests get SHOW_ALERT code 30 with MaintenanceMessage.</summary>
+		/// <summary>On: version and sign-in requests get SHOW_ALERT code 30 with MaintenanceMessage; set in Data/server.txt.</summary>
 		public bool Maintenance;
 		public string MaintenanceMessage = "Máy chủ đang bảo trì, vui lòng quay lại sau.";
-		/// <summary>Clients with a lower build get version status 1 (update required).</summary>
+		/// <summary>Clients with a lower build get version status 1 (update required); set in Data/server.txt.</summary>
 		public int MinClientBuild = 1;
 		public int ServerVersion = 1;
 		public string UpdateLink = "http://127.0.0.1/update";
@@ -48,6 +48,10 @@ namespace GameServer
 				a.level = int.Parse(f[6]);
 				a.vip = int.Parse(f[7]);
 				Users.Add(a);
+			}
+			foreach (string[] f in Records("server")) {
+				if (f[0] == "min.client.build") MinClientBuild = int.Parse(f[1]);
+				else if (f[0] == "maintenance") Maintenance = f[1] == "1";
 			}
 		}
 

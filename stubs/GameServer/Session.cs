@@ -74,6 +74,7 @@ namespace GameServer
 						continue;
 					}
 					lock (server) {
+						SendHeldBalance(r);
 						try {
 							handler.Invoke(this, new object[] { r });
 						} catch (TargetInvocationException e) {
