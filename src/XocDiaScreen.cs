@@ -12,7 +12,7 @@ using tofu.god.model;
 public class XocDiaScreen : MonoBehaviour {
 
 	public static Table table;
-	public MatchPlayerGameXocdia[] listPlayer;
+	public MatchPlayerGameXocdia[] listPlayer = new MatchPlayerGameXocdia[9];
 	public DiaScript dia;
 	public XocDiaLoadTest loadTest;
 	public XocDiaItemChanLe historyPrefab;

@@ -154,21 +154,24 @@ namespace UnityEngine
 			return AddComponent(child, t, new List<Type>(path) { t });
 		}
 
-		// Null public or [SerializeField] fields of Unity object types get blank placeholders.
+		// Null public or [SerializeField] fields of Unity object types get blank placeholders; so do the
+		// null entries of such an array field that already has a length.
 		static void Fill(MonoBehaviour mb, List<Type> path)
 		{
 			for (Type t = mb.GetType(); t.Assembly != typeof(Scene).Assembly; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(All))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(mb) != null) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					Type ft = f.FieldType;
+					Array a = f.GetValue(mb) as Array;
+					if (f.GetValue(mb) != null && (a == null || !IsPlaceholderType(ft.GetElementType()))) continue;
 					if (ft == typeof(Vector2[]) || ft == typeof(Vector3[])) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 4));
 					else if (IsPlaceholderType(ft)) f.SetValue(mb, Placeholder(ft, f.Name, mb.gameObject, path));
 					else if (ft.IsArray && IsPlaceholderType(ft.GetElementType()))
 					{
-						Array a = Array.CreateInstance(ft.GetElementType(), 4);
-						for (int i = 0; i < 4; i++) a.SetValue(Placeholder(ft.GetElementType(), f.Name, mb.gameObject, path), i);
+						if (a == null) a = Array.CreateInstance(ft.GetElementType(), 4);
+						for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) a.SetValue(Placeholder(ft.GetElementType(), f.Name, mb.gameObject, path), i);
 						f.SetValue(mb, a);
 					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsPlaceholderType(ft.GetGenericArguments()[0]))
