@@ -4,7 +4,8 @@
 // balances), bet and double (3001), revert (3002), cancel (3003), boss register / unregister
 // (3004), leaving. Doors as in the client's XocDiaScreen: 0 chẵn, 1 lẻ, 2 bốn đỏ, 3 bốn trắng,
 // 4 ba đỏ, 5 ba trắng. History entries are the red coins of each throw. While no user is boss the
-// system is, and the betting opens XocDiaShake ms after 3000; a user boss opens it (X_START_BET).
+// system is, and the betting opens XocDiaShake ms after 3000; a user boss opens it (X_START_BET). Who
+// joins during the shake gets 3000 when the betting opens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +29,8 @@ namespace GameServer
 			/// <summary>Each user's bets of this round in the order placed, one door array each.</summary>
 			public Dictionary<int, List<long[]>> bets = new Dictionary<int, List<long[]>>();
 			public HashSet<int> leaving = new HashSet<int>();
+			/// <summary>The seats 3000 went to this round.</summary>
+			public List<Seat> started = new List<Seat>();
 
 			public long[] Own(int userId)
 			{
@@ -79,15 +82,20 @@ namespace GameServer
 			round.number++;
 			round.bets.Clear();
 			round.shaking = true;
+			round.started = t.seats.Where(s => s != null).ToList();
 			t.totals = new long[6];
 			ToTable(t, 3000, new byte[0], 0);
 			if (t.bossId == 0) XocDiaLater(t, XocDiaShake, () => XocDiaOpenBets(t));
 		}
 
+		/// <summary>Once a round; who joined during the shake gets its 3000 now.</summary>
 		void XocDiaOpenBets(GameTable t)
 		{
-			xocDiaRounds[t].shaking = false;
+			XocDiaRound round = xocDiaRounds[t];
+			if (!round.shaking) return;
+			round.shaking = false;
 			t.state = GameTable.PLAYING;
+			foreach (Seat s in t.seats.Where(s => s != null && !round.started.Contains(s))) s.session.Send(3000, new byte[0]);
 			XocDiaLater(t, t.timePlay * 1000, () => XocDiaEnd(t));
 		}
 

@@ -15,13 +15,13 @@ namespace Client.Tests
 		static long[] Doors(params long[] v) { return v.Concat(new long[6 - v.Length]).ToArray(); }
 
 		/// <summary>An xocdia table of 9 seats: the user (10000 chips) first, Binh (the boss, 20000 chips)
-		/// two seats on, history 4, 1, 0 red coins.</summary>
+		/// seven seats on (the eighth of the nine), history 4, 1, 0 red coins.</summary>
 		static GameTable Table(int state, long[] totals)
 		{
 			GameTable t = new GameTable { id = 11, domain = "xocdia", name = "Xóc đĩa 1", minBet = 1000, maxPlayers = 9, seats = new Seat[9],
 				state = state, bossId = Binh, timePlay = 15, results = new List<int> { 4, 1, 0 }, totals = totals };
 			t.seats[0] = new Seat { user = Harness.Server.User(Me), cash = 10000 };
-			t.seats[2] = new Seat { user = Harness.Server.User(Binh), cash = 20000 };
+			t.seats[7] = new Seat { user = Harness.Server.User(Binh), cash = 20000 };
 			return t;
 		}
 
@@ -46,9 +46,9 @@ namespace Client.Tests
 		{
 			XocDiaScreen s = Join();
 			Assert.Equal("An Nguyen", s.listPlayer[0].txtName.text);
-			Assert.Equal("Binh Tran", s.listPlayer[2].txtName.text);
+			Assert.Equal("Binh Tran", s.listPlayer[7].txtName.text);
 			Assert.False(s.listPlayer[1].userObj.activeSelf);
-			Assert.True(s.listPlayer[2].homeObj.activeSelf);
+			Assert.True(s.listPlayer[7].homeObj.activeSelf);
 			Assert.False(s.listPlayer[0].homeObj.activeSelf);
 			// history in red coins: 4 and 0 are chẵn, 1 is lẻ
 			Assert.Equal(new[] { "an_do", "an_xam", "an_do" }, History(s));
@@ -78,7 +78,7 @@ namespace Client.Tests
 			Harness.Sent(MsgId.X_BOSS_REGISTER, () => Harness.Tap("XocDiaScreen", "DangKyCai"));
 			Harness.Feed(3004, new Writer().Int(Me));
 			Assert.True(s.listPlayer[0].homeObj.activeSelf);
-			Assert.False(s.listPlayer[2].homeObj.activeSelf);
+			Assert.False(s.listPlayer[7].homeObj.activeSelf);
 			Assert.True(s.huyCaiButton.activeSelf);
 			Assert.False(s.dangKyCaiButton.activeSelf);
 
@@ -93,11 +93,11 @@ namespace Client.Tests
 		{
 			XocDiaScreen s = Join();
 			Harness.Feed(1009, null, Binh);
-			Assert.True(s.listPlayer[2].waitPlayerText.gameObject.activeSelf);
+			Assert.True(s.listPlayer[7].waitPlayerText.gameObject.activeSelf);
 			Harness.Feed(3004, new Writer().Int(Me));
 			Harness.Feed(3000, null);
 			Assert.False(s.loadTest.gameObject.activeSelf);
-			Assert.False(s.listPlayer[2].waitPlayerText.gameObject.activeSelf);
+			Assert.False(s.listPlayer[7].waitPlayerText.gameObject.activeSelf);
 			Assert.Equal("0\n0", s.cuaChan.text);
 			Assert.Equal("Nhà cái đang xóc", s.thongBaoLabel.text);
 			Harness.Tick(6f);
@@ -130,7 +130,7 @@ namespace Client.Tests
 			Harness.Feed(3001, new Writer().Int(Binh).Longs(Doors(5000)).Longs(Doors(5000, 1000)));
 			Assert.Equal("5K\n0", s.cuaChan.text);
 			Assert.Equal("1K\n1K", s.cuaLe.text);
-			Assert.Equal(15000, s.listPlayer[2].matchPlayer.cash);
+			Assert.Equal(15000, s.listPlayer[7].matchPlayer.cash);
 
 			Harness.Sent(MsgId.X_DOUBLE, () => Harness.Tap("XocDiaScreen", "GapDoi"));
 			Harness.Sent(MsgId.X_CANCEL, () => Harness.Tap("XocDiaScreen", "HuyCuoc"));
@@ -147,6 +147,7 @@ namespace Client.Tests
 			// lẻ and ba đỏ win: three red coins
 			Harness.Feed(1021, new Writer().Int(7).Ints(new[] { 1, 4 }).Longs(Doors(0, 1000, 0, 0, 3000)));
 			Harness.Feed(50, new Writer().Balance(new Account { id = Me, gold = 14000 }));
+			Harness.Feed(50, new Writer().Balance(new Account { id = Binh, gold = 16000 }));
 			Harness.Tick(0.5f);
 			Assert.Equal("", s.listPlayer[0].goldLabel.text);
 			Assert.True(Harness.Until(() => s.thongBaoLabel.text.StartsWith("Cửa thắng")));
@@ -156,10 +157,39 @@ namespace Client.Tests
 			Assert.True(s.loadTest.gameObject.activeSelf);
 			Harness.Tick(0.1f);
 			Assert.Equal("+4K", s.listPlayer[0].goldLabel.text);
+			Assert.Equal("-4K", s.listPlayer[7].goldLabel.text);
 			Harness.Tick(3f);
 			Assert.False(s.listPlayer[0].goldLabel.gameObject.activeSelf);
 			Assert.Equal(14000, s.listPlayer[0].matchPlayer.cash);
 			Assert.EndsWith("14K", s.listPlayer[0].txtChip.text);
+		}
+
+		[Fact]
+		public void AJoinDuringTheShakeBetsWhenTheBettingOpens()
+		{
+			Harness.SignIn();
+			int pause = Session.XocDiaPause, shake = Session.XocDiaShake;
+			Session.XocDiaPause = 100;
+			Session.XocDiaShake = 3000;
+			try {
+				Harness.Server.Tables.Add(new GameTable { id = 99, domain = "xocdia", minBet = 1000, maxPlayers = 9, seats = new Seat[9], timePlay = 15 });
+				tofu.god.model.TableInfo info = new tofu.god.model.TableInfo { id = 99 };
+				Config.gameTID = new TID(0, 3, "xocdia");
+				ClientRequest.TableJoin(info);
+				Assert.True(Harness.Until(() => XocDiaScreen.Instance != null && XocDiaScreen.Instance.thongBaoLabel.text == "Nhà cái đang xóc"));
+				// out and in again while the dish shakes: the round goes on without the user
+				Harness.Sent(MsgId.C_QUIT_TABLE, () => ClientRequest.TableQuit());
+				Assert.True(Harness.Until(() => LockScene.currentScreen == "ManageTableScreen"));
+				ClientRequest.TableJoin(info);
+				Assert.True(Harness.Until(() => XocDiaScreen.Instance != null && XocDiaScreen.Instance.thongBaoLabel.text == "Chờ ván mới"));
+				Assert.True(Harness.Until(() => XocDiaScreen.Instance.thongBaoLabel.text == "Nhà cái đang xóc"));
+				Assert.True(Harness.Until(() => XocDiaScreen.Instance.thongBaoLabel.text == "Đặt cược"));
+				Harness.Tap("XocDiaScreen", "CuaChan");
+				Assert.True(Harness.Until(() => XocDiaScreen.Instance.cuaChan.text == "1K\n1K"));
+			} finally {
+				Session.XocDiaPause = pause;
+				Session.XocDiaShake = shake;
+			}
 		}
 
 		[Theory]
