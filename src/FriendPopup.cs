@@ -48,6 +48,10 @@ public class FriendPopup : MonoBehaviour {
 	}
 
 	public void TouchAddFriend(){
+		if(inputFriendId.Text == string.Empty){
+			ThongBao.Instance.ShowInfo("Bạn chưa nhập ID người chơi");
+			return;
+		}
 		ClientRequest.sendAddFriend(int.Parse(inputFriendId.Text));
 	}
 

@@ -158,6 +158,10 @@ public class ListGameScreen : LobbyScreen {
 		LockScene.Instance.LoadLevel("SwitchGemScreen");
 	}
 
+	public void OpenMail(){
+		LockScene.Instance.LoadLevel("MailScreen");
+	}
+
 	public void Logout(){
 		isLogout = true;
 		callReconnect();

@@ -23,8 +23,14 @@ public class MailScreen : MonoBehaviour
 
 	public void showMail(int page)
 	{
+		Mail mail = mailPopup.mails[page - 1];
+		// A received gift (status 3) has nothing left to claim.
+		if (mail.status == 3)
+		{
+			mail.type = 0;
+		}
 		popupDetailMail.gameObject.SetActive(true);
-		popupDetailMail.setMail(page, mailPopup.mails.Count, mailPopup.mails[page - 1]);
+		popupDetailMail.setMail(page, mailPopup.mails.Count, mail);
 	}
 
 	public void nextMail(int index)

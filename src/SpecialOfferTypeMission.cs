@@ -12,6 +12,14 @@ public class SpecialOfferTypeMission : MonoBehaviour
 		Instance = this;
 	}
 
+	/// <summary>
+	/// The button that takes the quest.
+	/// </summary>
+	public void receiveOffer()
+	{
+		ClientRequest.creditQuestCollect();
+	}
+
 	public void Close()
 	{
 		Destroy(gameObject);

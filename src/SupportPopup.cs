@@ -45,6 +45,10 @@ public class SupportPopup : MonoBehaviour {
 	}
 
 	public void TouchCreate(){
+		if(inputTitle.Text == string.Empty || inputContent.Text == string.Empty){
+			ThongBao.Instance.ShowInfo("Bạn chưa nhập tiêu đề hoặc nội dung");
+			return;
+		}
 		ClientRequest.sendCreateSupport(inputTitle.Text, inputPhone.Text, inputContent.Text);
 	}
 

@@ -27,7 +27,16 @@ public class SwitchGemScreen : MonoBehaviour
 	void Start()
 	{
 		UpdateGold();
-		TabGem();
+		// A mission going to the shop names its tab: 2 chips, otherwise rubies.
+		if (Config.shopType == 2)
+		{
+			TabChip();
+		}
+		else
+		{
+			TabGem();
+		}
+		Config.shopType = 0;
 	}
 
 	/// <summary>
@@ -61,6 +70,7 @@ public class SwitchGemScreen : MonoBehaviour
 		items.Clear();
 		txtTaiPhu.text = string.Empty;
 		giftCodePanel.SetActive(isGiftCode);
+		txtMyGiftCode.gameObject.SetActive(isGiftCode);
 	}
 
 	void TabGem()

@@ -78,7 +78,7 @@ public class ThanhTichItem : MonoBehaviour {
 			LockScene.Instance.gameObject.SetActive(true);
 			ClientRequest.RequestGameHistory(ugs.game);
 		}else{
-			UserInfo.Instance.setGameHistory(ugs.game,listGameMatchLog);
+			UserInfo.Instance.setGameHistory(nameGame.text,listGameMatchLog);
 		}
 		
 	}

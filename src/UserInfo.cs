@@ -84,7 +84,7 @@ public class UserInfo : MonoBehaviour {
 
 	public void getGameHistory(string game, List<MatchLog> listLog){
 		ThanhTichItem.currentSelect.getListMatchLog(listLog);
-		setGameHistory(game, listLog);
+		setGameHistory(ThanhTichItem.currentSelect.nameGame.text, listLog);
 	}
 
 	public void setGameHistory(string game, List<MatchLog> listLog){
@@ -124,6 +124,10 @@ public class UserInfo : MonoBehaviour {
 	}
 
 	public void TouchChangePass(){
+		if(inputNewPass.Text == string.Empty){
+			ThongBao.Instance.ShowInfo("Mật khẩu mới không được để trống");
+			return;
+		}
 		LockScene.Instance.gameObject.SetActive(true);
 		ClientRequest.changePassword(inputOldPass.Text, inputNewPass.Text);
 	}
@@ -195,9 +199,8 @@ public class UserInfo : MonoBehaviour {
 			PlayerPrefs.SetString(App360Plugin.MEGAWIN_PASSWORD, inputLinkPass.Text);
 		}
 		PlayerPrefs.Save();
-		txtName.text = user.name;
-		txtId.text = "ID: " + user.id;
 		Toat.Instance.ShowToat("Liên kết tài khoản thành công");
+		LockScene.Instance.ReloadLevel();
 	}
 
 	public void LinkUserError(string message){

@@ -91,10 +91,18 @@ namespace GameServer
 			Send(62, new byte[0]);
 		}
 
-		/// <summary>mail id, payment type: the top-up request is taken (98).</summary>
+		/// <summary>mail id, payment type: the user's own top-up mail (type 2) is taken and read (98);
+		/// any other id is refused (SHOW_ALERT 60).</summary>
 		[On((int)MsgId.C_SHOP_TOPUP_MAIL)]
 		void ShopTopupMail(Request r)
 		{
+			int id = r.Int();
+			MailRecord m = MyMails.FirstOrDefault(x => x.id == id && x.type == 2);
+			if (m == null) {
+				Alert(60, "Thư nạp tiền không hợp lệ");
+				return;
+			}
+			if (m.status == 0) m.status = MAIL_READ;
 			Send(98, new byte[0]);
 		}
 	}

@@ -95,13 +95,14 @@ namespace GameServer
 			Send(42, new byte[0]);
 		}
 
-		/// <summary>old, new password: 10012 1 when the old one is right (the new one is set), else 0.</summary>
+		/// <summary>old, new password: 10012 1 when the old one is right and the new one not empty (the
+		/// new one is set), else 0.</summary>
 		[On((int)MsgId.C_CHANGE_PASS)]
 		void ChangePassword(Request r)
 		{
 			string old = r.String();
 			string pass = r.String();
-			bool ok = !user.guest && user.password == old;
+			bool ok = !user.guest && user.password == old && pass != "";
 			if (ok) user.password = pass;
 			Send(10012, new Writer().Int(ok ? 1 : 0).ToArray());
 		}
@@ -182,8 +183,8 @@ namespace GameServer
 			SendFriends();
 		}
 
-		/// <summary>user id: a request in that user's mail (61 answers), or SHOW_ALERT 0 when there is
-		/// no such other user or they are friends already.</summary>
+		/// <summary>user id: a request in that user's mail, one at most (61 answers), or SHOW_ALERT 0 when
+		/// there is no such other user or they are friends already.</summary>
 		[On((int)MsgId.C_ADD_FRIEND)]
 		void AddFriend(Request r)
 		{
@@ -192,7 +193,8 @@ namespace GameServer
 				Alert(0, a == null || a == user ? "Không tìm thấy người chơi" : "Hai bạn đã là bạn bè");
 				return;
 			}
-			Box.requests.Add(new FriendRequest { userId = a.id, id = user.id, name = user.name, avatarUrl = user.avatarUrl });
+			if (!Box.requests.Any(f => f.userId == a.id && f.id == user.id))
+				Box.requests.Add(new FriendRequest { userId = a.id, id = user.id, name = user.name, avatarUrl = user.avatarUrl });
 			Send(61, new byte[0]);
 		}
 

@@ -108,13 +108,18 @@ namespace Client.Tests
 			Assert.Equal(3, sent.Int());
 			Assert.Equal("card", sent.String());
 			Assert.True(Harness.Until(() => Object.FindObjectOfType<TopupMailPopup>() == null));
+			Assert.Equal(1, Mail(3).status);
+			// only the user's own top-up mail is taken
+			Harness.Sent(MsgId.C_SHOP_TOPUP_MAIL, () => ClientRequest.SendShopTopupMail(1, "card"));
+			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Thư nạp tiền không hợp lệ"));
 		}
 
 		[Fact]
-		public void TheMailSceneBrowsesOneByOne()
+		public void TheMailSceneBrowsesOneByOneAndDeletesAReceivedGift()
 		{
 			Harness.SignIn();
-			Harness.Sent(MsgId.C_GET_MAIL, () => Harness.Load("MailScreen"));
+			Harness.Sent(MsgId.C_UPDATE_MAIL, () => ClientRequest.sendUserReceiveMail(2));
+			Harness.Sent(MsgId.C_GET_MAIL, () => Harness.Tap("ListGameScreen", "OpenMail"));
 			MailScreen screen = Object.FindObjectOfType<MailScreen>();
 			int count = Box.mails.Count(m => m.userId == Config.user.id);
 			Assert.True(Harness.Until(() => screen.mailPopup.mails.Count == count));
@@ -129,6 +134,13 @@ namespace Client.Tests
 			Assert.Equal(screen.mailPopup.mails[1].title, page.txtTitle.text);
 			page.SendMessage("prevMail");
 			Assert.Equal(screen.mailPopup.mails[0].content, page.txtContent.text);
+			page.SendMessage("nextMail");
+			Assert.Equal(2, page.mail.id);
+			Assert.False(page.btnReceive.activeSelf);
+			Harness.Sent(MsgId.C_UPDATE_MAIL, () => page.SendMessage("Delete"));
+			Assert.True(Harness.Until(() => Mail(2) == null));
+			Assert.Equal(count - 1, screen.mailPopup.mails.Count);
+			screen.mailPopup.GetComponentsInChildren<ItemMailScript>()[0].SendMessage("ShowDetailMail");
 			page.SendMessage("closeMail");
 			Assert.True(Harness.Until(() => Object.FindObjectOfType<ListGameScreen>() != null));
 		}

@@ -40,6 +40,7 @@ namespace Client.Tests
 			phom.SendMessage("showHistory");
 			Assert.True(Harness.Until(() => info.GetComponentsInChildren<MatchLogItem>().Length == 3));
 			Assert.Equal("Thắng 50.000 - Ù tròn", info.GetComponentsInChildren<MatchLogItem>()[0].log.text);
+			Assert.Equal("Tá Lả", info.txtHistoryGame.text);
 			// the second look at a game comes from the row's cache
 			int asked = Harness.Server.Received.Count(r => r.type == (int)MsgId.C_HISTORY_GAME);
 			ThanhTichItem xocdia = info.GetComponentsInChildren<ThanhTichItem>().First(r => r.nameGame.text == "Xóc Đĩa");
@@ -48,6 +49,7 @@ namespace Client.Tests
 			phom.SendMessage("showHistory");
 			Harness.Tick(0.5f);
 			Assert.Equal(3, info.GetComponentsInChildren<MatchLogItem>().Length);
+			Assert.Equal("Tá Lả", info.txtHistoryGame.text);
 			Assert.Equal(asked + 1, Harness.Server.Received.Count(r => r.type == (int)MsgId.C_HISTORY_GAME));
 		}
 
@@ -61,6 +63,9 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Cập nhật thông tin thành công"));
 			Assert.Equal("Chơi vui", Me.status);
 			Assert.Equal("Chơi vui", Config.user.status);
+			info.inputOldPass.Text = "123456";
+			info.SendMessage("TouchChangePass");
+			Assert.Equal("Mật khẩu mới không được để trống", ThongBao.Instance.txtInfo.text);
 			info.inputOldPass.Text = "sai";
 			info.inputNewPass.Text = "654321";
 			info.SendMessage("TouchChangePass");
@@ -102,6 +107,8 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => Config.balance.gold == gold + 20000));
 			Assert.Equal("an_moi", PlayerPrefs.GetString(App360Plugin.MEGAWIN_USER_NAME));
 			Assert.False(me.guest);
+			// the game list comes back with the linked user
+			Assert.True(Harness.Until(() => UserInfo.Instance == null && ListGameScreen.Instance != null));
 		}
 
 		[Fact]
@@ -122,7 +129,13 @@ namespace Client.Tests
 			popup.inputFriendId.Text = "2";
 			popup.SendMessage("TouchAddFriend");
 			Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Gửi lời mời kết bạn thành công"));
-			Assert.Contains(Harness.Server.Sessions[0].Box.requests, f => f.userId == 2 && f.id == Config.user.id);
+			// asked twice, one request
+			Harness.Sent(MsgId.C_ADD_FRIEND, () => popup.SendMessage("TouchAddFriend"));
+			Harness.Tick(0.5f);
+			Assert.Single(Harness.Server.Sessions[0].Box.requests, f => f.userId == 2 && f.id == Config.user.id);
+			popup.inputFriendId.Text = "";
+			popup.SendMessage("TouchAddFriend");
+			Assert.Equal("Bạn chưa nhập ID người chơi", ThongBao.Instance.txtInfo.text);
 		}
 
 		[Fact]
@@ -159,6 +172,8 @@ namespace Client.Tests
 		{
 			SupportPopup popup = Open<SupportPopup>();
 			Assert.True(Harness.Until(() => popup.txtList.text.StartsWith("1. Không nhận được quà - Hỗ trợ: Quà đã được gửi")));
+			popup.SendMessage("TouchCreate");
+			Assert.Equal("Bạn chưa nhập tiêu đề hoặc nội dung", ThongBao.Instance.txtInfo.text);
 			popup.inputTitle.Text = "Lỗi nạp thẻ";
 			popup.inputPhone.Text = "0912345678";
 			popup.inputContent.Text = "Thẻ đã trừ tiền";
@@ -167,6 +182,7 @@ namespace Client.Tests
 			Assert.Equal("Gửi yêu cầu hỗ trợ thành công", Toat.Instance.txtToat.text);
 			// not two tickets within five minutes
 			popup.inputTitle.Text = "Lần nữa";
+			popup.inputContent.Text = "Thẻ đã trừ tiền";
 			popup.SendMessage("TouchCreate");
 			Assert.True(Harness.Until(() => Toat.Instance.txtToat.text == "Bạn không được gửi 2 hỗ trợ liên tiếp trong vòng 5 phút."));
 			popup.SendMessage("ViewSupport", "2");
@@ -203,7 +219,7 @@ namespace Client.Tests
 			long won = Config.balance.gold - gold;
 			Assert.Equal(won > 0 ? "Chúc mừng bạn nhận được " + Config.FormatGold(won) + " chip" : "Chúc bạn may mắn lần sau", popup.txtResult.text);
 			Assert.Equal(Me.gold, Config.balance.gold);
-			Assert.Equal("Giá 0 chip/lượt", popup.txtFree.text);
+			Assert.Equal("Giá 10.000 chip/lượt", popup.txtFree.text);
 			Assert.Equal("cham_nho", popup.dots[0].itemDot.CurrentSpriteName);
 			Assert.Equal(Config.FormatGold(Config.balance.gold), ListGameScreen.Instance.goldLabel.text);
 		}

@@ -72,6 +72,8 @@ namespace Client.Tests
 			Tab(screen, "TabGiftCode", MsgId.C_MY_GIFT_CODE);
 			Assert.True(Harness.Until(() => screen.txtMyGiftCode.text == "AN2024"));
 			Assert.True(screen.giftCodePanel.activeSelf);
+			Tab(screen, "TabGem", MsgId.C_SHOP_GEM);
+			Assert.False(screen.txtMyGiftCode.gameObject.activeSelf);
 			Back();
 		}
 
@@ -253,6 +255,32 @@ namespace Client.Tests
 			quest = Tiles(SpecialOfferPopup.Instance).First(t => t.shopitem.method == "quest");
 			Assert.Equal("nut_xam", quest.BGValue.CurrentSpriteName);
 			Assert.False(quest.button.GetComponent<BoxCollider>().enabled);
+		}
+
+		[Fact]
+		public void AQuestOfferPopupTakesTheQuest()
+		{
+			Harness.SignIn();
+			Harness.Feed(90, new Writer().Offer(2, Config.user.id, Offer.TYPE_QUEST, "Nhiệm vụ", "Chơi 5 ván", 0));
+			Assert.True(Harness.Until(() => ListGameScreen.Instance.offerLabel.text == "Nhiệm vụ"));
+			Harness.Tap("ListGameScreen", "TouchSpecialOffer");
+			Assert.NotNull(SpecialOfferTypeMission.Instance);
+			long gold = Config.balance.gold;
+			Harness.Sent(MsgId.C_QUEST_COLLECT, () => SpecialOfferTypeMission.Instance.SendMessage("receiveOffer"));
+			Assert.True(Harness.Until(() => Config.balance.gold == gold + 20000 && SpecialOfferTypeMission.Instance == null));
+		}
+
+		[Fact]
+		public void AMissionOpensTheShopOnItsTab()
+		{
+			Harness.SignIn();
+			Harness.Tap("ListGameScreen", "OpenPopup", "PopupMission");
+			PopupMission popup = Object.FindObjectOfType<PopupMission>();
+			Assert.True(Harness.Until(() => popup.GetComponentsInChildren<MissionItem>().Length == 4));
+			popup.GetComponentsInChildren<MissionItem>().First(m => m.getMissionId() == 7).SendMessage("TouchItemMission");
+			Assert.Equal("Đến cửa hàng", ThongBao.Instance.okButton.text);
+			Harness.Sent(MsgId.C_SHOP_CHIP, () => ThongBao.Instance.SendMessage("OkClick"));
+			Assert.True(Harness.Until(() => SwitchGemScreen.Instance != null && Tiles(SwitchGemScreen.Instance).Length == Shop.List("chip").Count));
 		}
 
 		[Fact]
