@@ -406,6 +406,7 @@ public class XocDiaScreen : MonoBehaviour {
 	public IEnumerator showReconnect(Table _table, long[] myBets){
 		table = _table;
 		VeBan(myBets);
+		LockScene.Instance.gameObject.SetActive(false);
 		yield break;
 	}
 }

@@ -165,6 +165,7 @@ namespace GameServer
 			}
 			user = a;
 			sessionId = 1000 + Random.Shared.Next(900000);
+			if (Rejoin()) return;
 			Send(30, new Writer().User(a).ToArray(), sessionId);
 			SendBalance();
 			DailyGold();

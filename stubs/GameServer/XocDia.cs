@@ -262,11 +262,15 @@ namespace GameServer
 			t.seats[Array.FindIndex(t.seats, s => s != null && s.session == this)] = null;
 		}
 
+		/// <summary>The seat stays until the round ends (a sign-in again takes it back, Reconnect.cs); a
+		/// boss leaves now, as the round waits on the boss's dish.</summary>
 		[OnClose]
 		void XocDiaClosed()
 		{
 			GameTable t = MyXocDiaTable();
-			if (t != null) LeaveXocDia(t);
+			if (t == null) return;
+			if (t.bossId == user.id) LeaveXocDia(t);
+			else xocDiaRounds[t].leaving.Add(user.id);
 		}
 	}
 }

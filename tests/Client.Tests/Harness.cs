@@ -99,6 +99,16 @@ namespace Client.Tests
 			Assert.True(SpinWait.SpinUntil(() => Outbox == 0, 10000), "requests not sent");
 		}
 
+		/// <summary>The server drops the signed-in user's connection; the program reconnects (as after a
+		/// stale ping) and signs the same user in again.</summary>
+		public static void CutConnection()
+		{
+			Server.Sessions.ToArray().First(s => s.user != null && s.user.id == Config.user.id).Close();
+			Assert.True(SpinWait.SpinUntil(() => !ClientConnection.runningGame, 10000), "connection not lost");
+			// the reconnect of a stale ping: the program does not yet notice a lost connection by itself
+			EnergyCount.Instance.Reconnect();
+		}
+
 		static int Outbox { get { return ((ICollection)outbox.GetValue(null)).Count; } }
 
 		/// <summary>Ticks frames (with real time for the network) until cond holds; false on time-out.</summary>

@@ -356,27 +356,35 @@ namespace Client.Tests
 			Assert.True(s.listPlayer[2].emotion.gameObject.activeSelf);
 		}
 
-		/// <summary>26 while on the lobby: the table comes back with the hand, the pile, the discards and
-		/// the taken cards; the first seat is empty.</summary>
+		/// <summary>The connection drops on the user's turn in a round with the server's bots: signed in
+		/// again, the table comes back as it was (hand, pile, discards) and the round goes on.</summary>
 		[Fact]
 		public void ReconnectBringsTheTableBack()
 		{
 			Harness.SignIn();
-			Harness.Load("ManageTableScreen");
-			GameTable t = new GameTable { id = 6, domain = "phom", name = "Bàn 6", minBet = 1000, cuocLon = 3, state = GameTable.PLAYING, currentCard = 9, masterPosition = 1 };
-			for (int i = 1; i < 4; i++)
-				t.seats[i] = new Seat { user = i == 1 ? Harness.Server.User(Me) : new Account { id = 8999 + i, name = "Bot " + i }, cash = 100000, state = 0 };
-			t.cast = new List<Hand> { new Hand { userId = Me, cards = S("12:3 11:2") }, new Hand { userId = 9001, cards = S("1:1") } };
-			t.score = new List<Hand> { new Hand { userId = 9002, cards = S("6:2") } };
-			Feed(26, new Writer().User(Harness.Server.User(Me)).Table(t).Cards(S("0:0 0:1 0:2 3:3 4:2 7:3 8:1 10:0 12:2")).Int(Me), 0);
+			Config.gameTID = new TID(0, 3, "phom");
+			Session.BotDelay = 100;
+			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = 1, tid = new TID(1, 2, "phom") });
+			Assert.True(Harness.Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
 			TaLaScreen s = TaLaScreen.Instance;
-			Assert.Equal("TaLaScreen", LockScene.currentScreen);
-			Assert.Equal(9, s.listCardGameInMyHand.Count);
-			Assert.Equal("9", s.numcardText.text);
-			Assert.Equal(2, s.listCardGameCast.Count);
-			Assert.Single(s.listPlayer[2].listCardTakeScore);
-			Assert.Equal("3", s.cuoclontext.text);
-			Assert.True(Shown(s.bocbaiButton));
+			Harness.Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
+			Assert.True(Harness.Until(() => s.chiaXong && s.Actionfinish && (Shown(s.danhButton) || Shown(s.bocbaiButton))));
+			if (Shown(s.danhButton)) {
+				s.listCardGameInMyHand.Last(c => ConfigCardGameManager.checkCardCanCast(s.listCardGameInMyHand, s.listCardTakeScore, c)).SendMessage("OnClick");
+				Harness.Tap("TaLaScreen", "Action");
+			}
+			Assert.True(Harness.Until(() => Shown(s.bocbaiButton)), "no turn after the bots");
+			System.Func<string> table = () => string.Join(" ", s.listCardGameInMyHand.Select(c => c.card.rank + ":" + c.card.suit).OrderBy(c => c))
+				+ " / " + s.numcardText.text + " / " + s.listCardGameCast.Count + " " + string.Join(",", s.listPlayer.Select(p => p.listCardGameCast.Count));
+			string before = table();
+			int session = Config.sessionId;
+			Harness.CutConnection();
+			Assert.True(Harness.Until(() => Config.sessionId != session && !LockScene.Instance.gameObject.activeSelf), "no reconnect");
+			Assert.True(Harness.Until(() => Shown(s.bocbaiButton)));
+			Assert.Same(s, TaLaScreen.Instance);
+			Assert.Equal(before, table());
+			Harness.Sent(MsgId.M_SKIP, () => Harness.Tap("TaLaScreen", "boc"));
+			Assert.True(Harness.Until(() => s.listCardGameInMyHand.Count == 10 && Shown(s.danhButton)), "the round did not go on");
 		}
 
 		/// <summary>Two players join during a two-player round: the result is applied once, so one

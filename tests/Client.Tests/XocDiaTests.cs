@@ -174,18 +174,30 @@ namespace Client.Tests
 			Assert.Equal(red, XocDiaScreen.SoMatDo(arrMatchWin));
 		}
 
+		/// <summary>The connection drops after a bet on a table of the server: signed in again, the table
+		/// comes back with the door totals and the user's own bets, and the user bets on in that round.</summary>
 		[Fact]
 		public void AReconnectBringsBackTheTableAndOwnBets()
 		{
 			Harness.SignIn();
-			Harness.Load("ManageTableScreen");
-			Harness.Feed(26, new Writer().User(Harness.Server.User(Me)).Table(Table(GameTable.PLAYING, Doors(0, 3000)))
-				.Cards(new List<Card>()).Int(0).Longs(Doors(0, 2000)));
-			Assert.True(Harness.Until(() => XocDiaScreen.Instance != null && XocDiaScreen.Instance.cuaLe.text == "3K\n2K"));
+			Session.XocDiaPause = Session.XocDiaShake = 100;
+			Config.gameTID = new TID(0, 3, "xocdia");
+			ClientRequest.TableTLBaseCreate("Bàn của An", 1000, 0, 0, 0);
+			Assert.True(Harness.Until(() => Harness.Server.Tables.Any(t => t.name == "Bàn của An")));
+			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = Harness.Server.Tables.Last().id, tid = new TID(0, 2, "xocdia") });
+			Assert.True(Harness.Until(() => XocDiaScreen.Instance != null && XocDiaScreen.Instance.thongBaoLabel.text == "Đặt cược"), "no betting");
 			XocDiaScreen s = XocDiaScreen.Instance;
-			Assert.Equal(8000, s.listPlayer[0].matchPlayer.cash);
+			Harness.Sent(MsgId.X_BET, () => Harness.Tap("XocDiaScreen", "CuaLe"));
+			Assert.True(Harness.Until(() => s.cuaLe.text == "1K\n1K"));
+			int session = Config.sessionId;
+			Harness.CutConnection();
+			Assert.True(Harness.Until(() => Config.sessionId != session && !LockScene.Instance.gameObject.activeSelf), "no reconnect");
+			Assert.Same(s, XocDiaScreen.Instance);
+			Assert.Equal("1K\n1K", s.cuaLe.text);
+			Assert.Equal(Config.balance.gold - 1000, s.listPlayer[0].matchPlayer.cash);
 			Assert.Equal("Đặt cược", s.thongBaoLabel.text);
-			Assert.Equal(3, History(s).Length);
+			Harness.Sent(MsgId.X_BET, () => Harness.Tap("XocDiaScreen", "CuaLe"));
+			Assert.True(Harness.Until(() => s.cuaLe.text == "2K\n2K"), "the round did not go on");
 		}
 	}
 }
