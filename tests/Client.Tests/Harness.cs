@@ -99,14 +99,12 @@ namespace Client.Tests
 			Assert.True(SpinWait.SpinUntil(() => Outbox == 0, 10000), "requests not sent");
 		}
 
-		/// <summary>The server drops the signed-in user's connection; the program reconnects (as after a
-		/// stale ping) and signs the same user in again.</summary>
+		/// <summary>The server drops the connection; the program notices, reconnects and signs the same
+		/// user (if any) in again.</summary>
 		public static void CutConnection()
 		{
-			Server.Sessions.ToArray().First(s => s.user != null && s.user.id == Config.user.id).Close();
+			foreach (Session s in Server.Sessions.ToArray()) s.Close();
 			Assert.True(SpinWait.SpinUntil(() => !ClientConnection.runningGame, 10000), "connection not lost");
-			// the reconnect of a stale ping: the program does not yet notice a lost connection by itself
-			EnergyCount.Instance.Reconnect();
 		}
 
 		static int Outbox { get { return ((ICollection)outbox.GetValue(null)).Count; } }

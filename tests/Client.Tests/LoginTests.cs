@@ -82,11 +82,6 @@ namespace Client.Tests
 			Harness.Tick(0.1f);
 		}
 
-		static void Cut()
-		{
-			foreach (Session s in Harness.Server.Sessions.ToArray()) s.Close();
-		}
-
 		[Fact]
 		public void AStalePingOrALostConnectionReconnectsAndSignsInAgainUntilSignedOut()
 		{
@@ -100,14 +95,14 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => Config.user != null && LockScene.currentScreen == "ListGameScreen" && !LockScene.Instance.gameObject.activeSelf));
 			Assert.NotNull(Config.sessionKey);
 			// the server cuts the connection in the middle of the game list
-			login = Harness.Sent(MsgId.C_AUTHEN_USER, Cut);
+			login = Harness.Sent(MsgId.C_AUTHEN_USER, Harness.CutConnection);
 			Assert.Equal("1", login.String());
 			Assert.True(Harness.Until(() => Config.user != null && LockScene.currentScreen == "ListGameScreen" && !LockScene.Instance.gameObject.activeSelf));
 			Harness.Sent(MsgId.C_GET_MAIL, () => Harness.Tap("ListGameScreen", "OpenPopup", "MailPopup"));
 			// signed out, a reconnect signs no one in
 			Harness.Tap("ListGameScreen", "Logout");
 			int logins = Harness.Server.Received.Count(r => r.type == (int)MsgId.C_AUTHEN_USER);
-			Harness.Sent(MsgId.C_SETUP_CONFIG, Cut);
+			Harness.Sent(MsgId.C_SETUP_CONFIG, Harness.CutConnection);
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "MMainLoginScreen" && !LockScene.Instance.gameObject.activeSelf));
 			Harness.Flushed();
 			Assert.Null(Config.user);
