@@ -1,7 +1,8 @@
 // Stand-in game server, Tá Lả (phỏm) tables: join (the user and three bots, the user master),
-// deal, turns, draw, eat, discard, lay down, send, results and payout, quit, chat. Bots draw and
-// discard on their turns, BotDelay ms apart. The table's cast / score hands are the discard piles
-// and the taken cards of each seat; seat 0 is the user and plays first with 10 cards.
+// deal, turns, draw, eat (paid with 1028), discard, lay down, send, Ù, results and payout (1009 to
+// a user left short of the table's bet), quit, chat. Bots draw and discard on their turns, BotDelay
+// ms apart. The table's cast / score hands are the discard piles and the taken cards of each seat;
+// seat 0 is the user; the last round's winner (at first the user) plays first with 10 cards.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +13,9 @@ namespace GameServer
 	{
 		/// <summary>Milliseconds between two bot steps.</summary>
 		public static int BotDelay = 700;
+		/// <summary>The next deal's deck from the top (first player's 10 cards, then 9 a seat in seat
+		/// order from the first, then the pile) instead of a shuffled one; used once.</summary>
+		public static List<Card> Deck;
 		static readonly Dictionary<GameTable, PhomRound> rounds = new Dictionary<GameTable, PhomRound>();
 
 		class PhomRound
@@ -19,6 +23,8 @@ namespace GameServer
 			public int number;
 			public List<Card> deck = new List<Card>();
 			public int turn;
+			/// <summary>The seat that plays first: the last round's winner.</summary>
+			public int first;
 			public bool drawn;
 			public int[] discards = new int[4];
 			public List<Hand> laid = new List<Hand>();
@@ -69,25 +75,33 @@ namespace GameServer
 			if (t == null || t.state == GameTable.PLAYING) return;
 			PhomRound round = rounds[t];
 			round.number++;
-			round.turn = 0;
+			round.turn = round.first;
 			round.drawn = true;
 			round.discards = new int[4];
 			round.laid.Clear();
 			Random random = new Random(t.id * 1000 + round.number);
-			round.deck = Enumerable.Range(0, 52).Select(i => new Card(i % 13, i / 13)).OrderBy(c => random.Next()).ToList();
+			round.deck = Deck ?? Enumerable.Range(0, 52).Select(i => new Card(i % 13, i / 13)).OrderBy(c => random.Next()).ToList();
+			Deck = null;
 			t.cast.Clear();
 			t.score.Clear();
-			for (int i = 0; i < 4; i++) {
+			for (int k = 0; k < 4; k++) {
+				int i = (round.first + k) % 4;
 				t.seats[i].state = 0;
-				t.seats[i].cards = round.deck.Take(i == 0 ? 10 : 9).ToList();
+				t.seats[i].cards = round.deck.Take(k == 0 ? 10 : 9).ToList();
 				round.deck.RemoveRange(0, t.seats[i].cards.Count);
+			}
+			for (int i = 0; i < 4; i++) {
 				t.cast.Add(new Hand { userId = t.seats[i].user.id });
 				t.score.Add(new Hand { userId = t.seats[i].user.id });
 			}
 			t.currentCard = round.deck.Count;
 			t.state = GameTable.PLAYING;
-			Send(1020, new Writer().Int(user.id).Cards(t.seats[0].cards).Int(t.cuocLon).ToArray());
-			ToTable(t, 1023, new byte[0], user.id);
+			Seat first = t.seats[round.first];
+			Send(1020, new Writer().Int(first.user.id).Cards(t.seats[0].cards).Int(t.cuocLon).ToArray());
+			if (U(t, round.first)) return;
+			ToTable(t, 1023, new byte[0], first.user.id);
+			// a bot that plays first casts once the client's deal (about 2.3 s) is over
+			if (first.bot) BotStep(t, round.number, () => BotCast(t), 4);
 		}
 
 		/// <summary>The user draws the next card of the deck.</summary>
@@ -108,9 +122,21 @@ namespace GameServer
 			round.drawn = true;
 			t.seats[seat].cards.Add(c);
 			ToTable(t, 1024, new Writer().Card(c).ToArray(), t.seats[seat].user.id);
+			U(t, seat);
 		}
 
-		/// <summary>The user eats the previous player's last discard instead of drawing.</summary>
+		/// <summary>Ù: a hand of 10 (dealt to the first player, or after a draw or an eat) that is all
+		/// phỏm ends the round with that seat the winner.</summary>
+		bool U(GameTable t, int seat)
+		{
+			List<Card> cards = t.seats[seat].cards;
+			if (Phoms(cards).Sum(p => p.Count) < cards.Count) return false;
+			EndRound(t, seat);
+			return true;
+		}
+
+		/// <summary>The user eats the previous player's last discard instead of drawing; that player pays
+		/// the eater one bet (1028: eater, eaten, amount).</summary>
 		[On((int)MsgId.M_SHOW_PHOM)]
 		void TaLaEat(Request r)
 		{
@@ -123,7 +149,12 @@ namespace GameServer
 			t.seats[0].cards.Add(c);
 			t.score[0].cards.Add(c);
 			rounds[t].drawn = true;
-			ToTable(t, 1060, new Writer().Card(c).ToArray(), user.id, t.seats[Prev(0)].user.id);
+			Seat eaten = t.seats[Prev(0)];
+			ToTable(t, 1060, new Writer().Card(c).ToArray(), user.id, eaten.user.id);
+			Pay(t.seats[0], Bet(t));
+			Pay(eaten, -Bet(t));
+			ToTable(t, 1028, new Writer().Int(user.id).Int(eaten.user.id).Int((int)Bet(t)).ToArray(), 0);
+			U(t, 0);
 		}
 
 		[On((int)MsgId.M_CAST)]
@@ -204,9 +235,9 @@ namespace GameServer
 			if (t.seats[round.turn].bot) BotStep(t, round.number, () => BotDraw(t));
 		}
 
-		void BotStep(GameTable t, int number, Action step)
+		void BotStep(GameTable t, int number, Action step, int steps = 1)
 		{
-			server.Later(BotDelay, () => {
+			server.Later(BotDelay * steps, () => {
 				if (rounds.ContainsKey(t) && rounds[t].number == number && t.state == GameTable.PLAYING) step();
 			});
 		}
@@ -255,32 +286,42 @@ namespace GameServer
 			return found;
 		}
 
+		static long Bet(GameTable t) { return Math.Max(t.minBet, 1) * t.cuocLon; }
+
+		static void Pay(Seat s, long gold)
+		{
+			s.cash += gold;
+			s.user.gold += gold;
+		}
+
 		/// <summary>1021: results ranked by points left in hand (móm, no phỏm laid, last), each loser
-		/// paying minBet per place below first; Hand[] of what each holds; then 50 per seat.</summary>
-		void EndRound(GameTable t)
+		/// paying the bet per place below first; after an Ù of seat u (type 1) each other seat pays it 5
+		/// bets. Hand[] of what each holds; then 50 per seat, and 1009 when the user has less than the
+		/// table's bet left. The winner plays first next round.</summary>
+		void EndRound(GameTable t, int u = -1)
 		{
 			PhomRound round = rounds[t];
-			List<int> order = Enumerable.Range(0, 4)
-				.OrderBy(i => round.laid.Any(h => h.userId == t.seats[i].user.id) ? 0 : 1)
+			List<int> order = Enumerable.Range(0, 4).OrderBy(i => i == u ? 0 : 1)
+				.ThenBy(i => round.laid.Any(h => h.userId == t.seats[i].user.id) ? 0 : 1)
 				.ThenBy(i => Points(t.seats[i].cards)).ToList();
-			long bet = Math.Max(t.minBet, 1) * t.cuocLon;
 			Writer w = new Writer().Int(4);
 			long won = 0;
 			for (int place = 3; place >= 0; place--) {
 				Seat s = t.seats[order[place]];
-				bool mom = !round.laid.Any(h => h.userId == s.user.id);
-				long gold = place == 0 ? won : -(mom ? 4 : place) * bet;
+				bool mom = u < 0 && !round.laid.Any(h => h.userId == s.user.id);
+				long gold = place == 0 ? won : -(u >= 0 ? 5 : mom ? 4 : place) * Bet(t);
 				won -= gold;
-				s.cash += gold;
-				s.user.gold += gold;
+				Pay(s, gold);
 				s.state = -1;
-				w.MatchPlayerResult(s.user.id, place + 1, mom ? 4 : 0, gold);
+				w.MatchPlayerResult(s.user.id, place + 1, place == 0 && u >= 0 ? 1 : mom ? 4 : 0, gold);
 			}
 			w.Hands(t.seats.Select(s => new Hand { userId = s.user.id, cards = s.cards }).ToList());
 			t.state = GameTable.FREE;
+			round.first = order[0];
 			ToTable(t, 1021, w.ToArray(), 0);
 			foreach (Seat s in t.seats) ToTable(t, 50, new Writer().Balance(s.user).ToArray(), 0);
 			if (round.quitting[0]) Leave(t);
+			else if (user.gold < t.minBet) Send(1009, new byte[0], 0, user.id);
 		}
 
 		/// <summary>During a round the first quit registers leaving after it (1012 with 1) and a second

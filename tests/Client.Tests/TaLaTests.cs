@@ -154,6 +154,53 @@ namespace Client.Tests
 			return s;
 		}
 
+		/// <summary>The server's next deal from these hands in turn order, then the other cards.</summary>
+		static void Stack(string hands)
+		{
+			List<GameServer.Card> deck = S(hands);
+			Session.Deck = deck.Concat(Enumerable.Range(0, 52).Select(i => new GameServer.Card(i % 13, i / 13))
+				.Where(c => !deck.Any(d => d.rank == c.rank && d.suit == c.suit))).ToList();
+		}
+
+		/// <summary>Sits at the stand-in server's table 1 with its bots (bot steps 100 ms apart).</summary>
+		static TaLaScreen Sit()
+		{
+			Harness.SignIn();
+			Config.gameTID = new TID(0, 3, "phom");
+			Session.BotDelay = 100;
+			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = 1, tid = new TID(1, 2, "phom") });
+			Assert.True(Harness.Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
+			return TaLaScreen.Instance;
+		}
+
+		/// <summary>Plays the user's part of a round until its end: draws or eats, casts, lays down and
+		/// sends whenever the screen offers it; the number of casts.</summary>
+		static int PlayRound(TaLaScreen s)
+		{
+			int casts = 0;
+			Assert.True(Harness.Until(() => {
+				if (LockScene.Instance.gameObject.activeSelf || !s.Actionfinish)
+					return s.U;
+				CardGame eat = s.listPlayer[3].listCardGameCast.LastOrDefault();
+				if (Shown(s.haButton))
+					Harness.Tap("TaLaScreen", "HaBaiClick");
+				else if (Shown(s.guiButton))
+					Harness.Tap("TaLaScreen", "guiButtonClick");
+				else if (Shown(s.bocbaiButton) && eat != null && eat.canScore.gameObject.activeSelf)
+					eat.SendMessage("OnClick");
+				else if (Shown(s.bocbaiButton))
+					Harness.Tap("TaLaScreen", "boc");
+				else if (Shown(s.danhButton)) {
+					s.listCardGameInMyHand.Where(c => c.state == CardGame.IN_CHOICE).ToList().ForEach(c => c.SendMessage("OnClick"));
+					s.listCardGameInMyHand.Last(c => ConfigCardGameManager.checkCardCanCast(s.listCardGameInMyHand, s.listCardTakeScore, c)).SendMessage("OnClick");
+					Harness.Tap("TaLaScreen", "Action");
+					casts++;
+				}
+				return s.U;
+			}, 200), "the round did not end");
+			return casts;
+		}
+
 		static void Feed(int type, Writer body, int fromId, int toId = 0, float seconds = 1)
 		{
 			Harness.Feed(type, body, fromId, toId);
@@ -219,36 +266,10 @@ namespace Client.Tests
 		[Fact]
 		public void PlaysARoundWithTheBots()
 		{
-			Harness.SignIn();
-			Config.gameTID = new TID(0, 3, "phom");
-			Session.BotDelay = 100;
-			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = 1, tid = new TID(1, 2, "phom") });
-			Assert.True(Harness.Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
-			TaLaScreen s = TaLaScreen.Instance;
+			TaLaScreen s = Sit();
 			long cash = s.listPlayer[0].player.cash;
 			Harness.Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
-			int casts = 0, eats = 0;
-			Assert.True(Harness.Until(() => {
-				if (LockScene.Instance.gameObject.activeSelf || !s.Actionfinish)
-					return s.U;
-				CardGame eat = s.listPlayer[3].listCardGameCast.LastOrDefault();
-				if (Shown(s.haButton))
-					Harness.Tap("TaLaScreen", "HaBaiClick");
-				else if (Shown(s.guiButton))
-					Harness.Tap("TaLaScreen", "guiButtonClick");
-				else if (Shown(s.bocbaiButton) && eat != null && eat.canScore.gameObject.activeSelf && eats++ >= 0)
-					eat.SendMessage("OnClick");
-				else if (Shown(s.bocbaiButton))
-					Harness.Tap("TaLaScreen", "boc");
-				else if (Shown(s.danhButton)) {
-					s.listCardGameInMyHand.Where(c => c.state == CardGame.IN_CHOICE).ToList().ForEach(c => c.SendMessage("OnClick"));
-					s.listCardGameInMyHand.Last(c => ConfigCardGameManager.checkCardCanCast(s.listCardGameInMyHand, s.listCardTakeScore, c)).SendMessage("OnClick");
-					Harness.Tap("TaLaScreen", "Action");
-					casts++;
-				}
-				return s.U;
-			}, 200), "the round did not end");
-			Assert.Equal(4, casts);
+			Assert.Equal(4, PlayRound(s));
 			Assert.Contains(s.listPlayer, p => p.nhatSprite.gameObject.activeSelf);
 			Assert.True(Harness.Until(() => s.listPlayer[0].player.cash != cash, 5));
 			Assert.Equal(Harness.Server.User(Me).gold, Config.balance.gold);
@@ -256,28 +277,33 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "ManageTableScreen", 15));
 		}
 
+		/// <summary>At the server's table: bot 3 casts its highest card outside its phỏm, 4:0, after
+		/// drawing 0:3; eating it pays one bet.</summary>
 		[Fact]
 		public void EatsTheDiscardThatMakesAPhom()
 		{
-			TaLaScreen s = Deal("2:0 3:0 8:1 8:3 11:2 12:0 1:3 6:1 9:2 10:3");
-			Feed(1025, new Writer().Card(new GameServer.Card(12, 0)), Me);
-			Feed(1025, new Writer().Card(new GameServer.Card(5, 2)), 9001);
-			Feed(1025, new Writer().Card(new GameServer.Card(4, 0)), 9003);
-			Feed(1023, null, Me);
+			TaLaScreen s = Sit();
+			long gold = Harness.Server.User(Me).gold;
+			Stack("2:0 3:0 8:1 8:3 11:2 12:0 1:3 6:1 9:2 10:3 5:0 7:1 4:2 9:3 11:0 12:1 6:2 2:3 10:1 6:0 4:1 8:2 5:3 9:0 11:1 12:2 3:3 7:2 "
+				+ "4:0 0:1 1:1 2:1 3:1 0:2 1:0 2:2 3:2 0:0 1:2 0:3");
+			Harness.Tap("TaLaScreen", "StartTable");
+			Assert.True(Harness.Until(() => s.Actionfinish && Shown(s.danhButton)));
+			InHand(s, "12:0").SendMessage("OnClick");
+			Harness.Tap("TaLaScreen", "Action");
+			Assert.True(Harness.Until(() => Shown(s.bocbaiButton) && s.listPlayer[3].listCardGameCast.Count == 1));
 			CardGame discard = s.listPlayer[3].listCardGameCast[0];
 			Assert.True(discard.canScore.gameObject.activeSelf);
 			Assert.False(s.listPlayer[1].listCardGameCast[0].canScore.gameObject.activeSelf);
 			Request eat = Harness.Sent(MsgId.M_SHOW_PHOM, () => discard.SendMessage("OnClick"));
 			Assert.Equal(4, eat.Card().rank);
-			Feed(1060, new Writer().Card(new GameServer.Card(4, 0)), Me, 9003);
+			// the eater's gain and the discarder's loss, then a discard moved to even the piles
+			Assert.True(Harness.Until(() => s.listPlayer[0].goldLabel.text == "+1K" && Shown(s.danhButton)));
+			Assert.Equal("-1K", s.listPlayer[3].goldLabel.text);
+			Assert.Equal(gold + 1000, Harness.Server.User(Me).gold);
 			Assert.Contains(discard, s.listCardGameInMyHand);
 			Assert.Contains(discard, s.listCardTakeScore);
 			Assert.Empty(s.listPlayer[3].listCardGameCast);
-			Assert.True(discard.anim.gameObject.activeSelf && Shown(s.danhButton) && !Shown(s.bocbaiButton));
-			// the eater's gain and the discarder's loss, then a discard moved to even the piles
-			Feed(1028, new Writer().Int(Me).Int(9003).Int(2000), 0, 0, 0.2f);
-			Assert.Equal("+2K", s.listPlayer[0].goldLabel.text);
-			Assert.Equal("-2K", s.listPlayer[3].goldLabel.text);
+			Assert.True(discard.anim.gameObject.activeSelf && !Shown(s.bocbaiButton));
 			Feed(1063, new Writer().Card(new GameServer.Card(12, 0)).Int(Me).Int(9003), 0);
 			Assert.Empty(s.listCardGameCast);
 			Assert.Equal(12, s.listPlayer[3].listCardGameCast.Single().card.rank);
@@ -311,11 +337,9 @@ namespace Client.Tests
 		}
 
 		[Fact]
-		public void RoundEndShowsResultsPayoutAndTheTopUp()
+		public void RoundEndShowsResultsAndPayout()
 		{
 			TaLaScreen s = Deal("0:0 0:1 0:2 3:3 4:2 7:3 8:1 10:0 12:2 12:3");
-			Assert.True(Shown(s.quickPaymentButton));
-			Harness.Feed(1009, null, Me);
 			Writer end = new Writer().Int(4).MatchPlayerResult(Me, 1, 0, 6000).MatchPlayerResult(9001, 2, 0, -1000)
 				.MatchPlayerResult(9002, 3, 0, -2000).MatchPlayerResult(9003, 4, 4, -3000);
 			end.Hands(new[] { 9001, 9002, 9003 }.Select(id => new Hand { userId = id, cards = S("1:1 2:2") }).ToList());
@@ -327,7 +351,37 @@ namespace Client.Tests
 			Assert.Contains("106K", s.listPlayer[0].cashLabel.text);
 			Harness.Tick(10);
 			Assert.Equal(0, TaLaScreen.table.state);
-			Assert.NotNull(QuickPaymentPopUp.Instance);
+		}
+
+		/// <summary>Bot 1 draws into an all-phỏm hand: Ù, each seat pays it 5 bets and the user, left
+		/// with less than the table's bet, gets the top-up. Bot 1 plays first in the next round and lays
+		/// its fives down before the user's fourth cast; the user sends 5:3 to them.</summary>
+		[Fact]
+		public void UEndsTheRoundAndTheWinnerPlaysFirstNext()
+		{
+			Harness.SignIn();
+			Harness.Server.User(Me).gold = 5000;
+			TaLaScreen s = Sit();
+			Stack("3:0 5:1 7:2 9:3 11:0 4:1 6:2 8:3 10:0 12:1 0:0 0:1 0:2 1:0 1:1 1:2 2:0 2:1 2:2 "
+				+ "4:0 6:1 8:2 10:3 12:0 5:2 7:3 9:0 11:1 5:0 7:1 9:2 11:3 6:0 8:1 10:2 12:3 3:1 0:3");
+			Harness.Tap("TaLaScreen", "StartTable");
+			Assert.True(Harness.Until(() => s.Actionfinish && Shown(s.danhButton)));
+			InHand(s, "12:1").SendMessage("OnClick");
+			Harness.Tap("TaLaScreen", "Action");
+			Assert.True(Harness.Until(() => s.listPlayer[1].u.gameObject.activeSelf && s.listPlayer[1].listPhom.Count == 3));
+			Assert.Equal("-5K", s.listPlayer[0].goldLabel.text);
+			Assert.True(Shown(s.quickPaymentButton));
+			Assert.True(Harness.Until(() => QuickPaymentPopUp.Instance != null, 15));
+			Assert.True(QuickPaymentPopUp.Instance.isNotEnoughMoney);
+
+			Stack("5:0 5:1 5:2 7:3 9:0 10:1 11:2 12:3 8:0 6:1 3:0 2:1 0:1 1:1 8:1 0:2 2:2 3:2 11:0 12:0 12:1 10:2 10:3 9:1 9:3 7:0 7:1 4:0 "
+				+ "0:0 1:0 2:0 5:3 12:2 11:1 9:2 8:3 3:1 1:3 6:0 2:3 4:3 8:2 10:0 4:1 6:3 0:3 4:2 1:2 11:3 3:3 7:2 6:2");
+			Harness.Tap("TaLaScreen", "StartTable");
+			Assert.True(Harness.Until(() => s.chiaXong && s.listPlayer[1].listCardGameCast.Count == 1));
+			Assert.Equal(9, s.listCardGameInMyHand.Count);
+			PlayRound(s);
+			Request r = Harness.Server.Received.Last(x => x.type == (int)MsgId.L_GUI);
+			Assert.Contains(new Request(r.type, r.sessionId, r.from, r.to, r.bytes).Cards(), c => c.rank == 5 && c.suit == 3);
 		}
 
 		[Fact]
