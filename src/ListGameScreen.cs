@@ -44,6 +44,7 @@ public class ListGameScreen : LobbyScreen {
 			ItemGame item = Instantiate(Resources.Load("ItemGame", typeof(ItemGame))) as ItemGame;
 			item.name = games[i];
 			item.gameObject.name = games[i];
+			item.transform.parent = transform;
 			itemGames.Add(item);
 			ItemDotGame dot = Instantiate(Resources.Load("ItemDotGame", typeof(ItemDotGame))) as ItemDotGame;
 			dot.transform.parent = transform;
@@ -56,6 +57,7 @@ public class ListGameScreen : LobbyScreen {
 		ClientRequest.requestNotification();
 		ClientRequest.sendUserRank("gold", 0);
 		ClientRequest.sendUserRankTable();
+		ClientRequest.requestUserStat(Config.user.id);
 		ClientRequest.requestSpecialOfferInfo();
 	}
 

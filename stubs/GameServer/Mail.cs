@@ -50,7 +50,8 @@ namespace GameServer
 		}
 
 		/// <summary>mail id, kind: 1 read (status 1), 2 delete, 3 receive: a gift not yet received adds
-		/// its chips and rubies (48 type 3, then 50); the mail is then status 3.</summary>
+		/// its chips and rubies (48 type 3, then 50); the mail is then status 3. Then 10203 with the
+		/// mails not yet read.</summary>
 		[On((int)MsgId.C_UPDATE_MAIL)]
 		void UpdateMail(Request r)
 		{
@@ -71,6 +72,7 @@ namespace GameServer
 					SendBalance();
 				}
 			}
+			Send(10203, new Writer().Int(MyMails.Count(x => x.status == 0)).ToArray());
 		}
 
 		/// <summary>49: the number of mails not yet read.</summary>

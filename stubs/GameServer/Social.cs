@@ -278,7 +278,8 @@ namespace GameServer
 			Send(10401, new Writer().Int(1).Int(t.id).ToArray());
 		}
 
-		/// <summary>ticket id: 10403 1 and its messages (now read), or 0 for a ticket not the user's.</summary>
+		/// <summary>ticket id: 10403 1 and its messages (now read), then 10204 with the tickets whose
+		/// answers are still unread; 10403 0 for a ticket not the user's.</summary>
 		[On((int)MsgId.C_SUPORT_MESSAGE_VIEW)]
 		void SupportView(Request r)
 		{
@@ -290,10 +291,11 @@ namespace GameServer
 			}
 			t.unread = 0;
 			Send(10403, new Writer().Int(1).Strings(t.messages).ToArray());
+			Send(10204, new Writer().Int(MyTickets.Count(x => x.unread > 0)).ToArray());
 		}
 
-		/// <summary>ticket id, text: added (10402 1), then the staff's answer (10404); 10402 0 for a
-		/// ticket not the user's.</summary>
+		/// <summary>ticket id, text: added (10402 1); a second later the staff's answer (10404), unread
+		/// until the ticket is viewed (10204); 10402 0 for a ticket not the user's.</summary>
 		[On((int)MsgId.C_SUPORT_MESSAGE)]
 		void SupportMessage(Request r)
 		{
@@ -307,8 +309,12 @@ namespace GameServer
 			t.messages.Add("Bạn: " + content);
 			Send(10402, new Writer().Int(1).ToArray());
 			string reply = Social.Setting("support.reply")[1];
-			t.messages.Add(reply);
-			Send(10404, new Writer().Int(t.id).String(reply).ToArray());
+			server.Later(1000, () => {
+				t.messages.Add(reply);
+				t.unread++;
+				Send(10404, new Writer().Int(t.id).String(reply).ToArray());
+				Send(10204, new Writer().Int(MyTickets.Count(x => x.unread > 0)).ToArray());
+			});
 		}
 
 		[On((int)MsgId.C_GUIDE)]

@@ -53,8 +53,7 @@ namespace Client.Tests
 			Assert.True(Harness.Until(() => Notifications.Instance.titleLabel.text != "" && screen.mailCount.text != ""));
 			string look = Harness.Screen;
 			Assert.Contains("goldLabel \"" + Config.FormatGold(Harness.Server.User(Config.user.id).gold) + "\"", look);
-			Assert.Contains("\nphom", look);
-			Assert.Contains("\nxocdia", look);
+			Assert.Equal(new[] { "phom", "xocdia" }, screen.GetComponentsInChildren<ItemGame>().Select(g => g.name));
 			Assert.Equal("3", screen.mailCount.text);
 			Assert.True(screen.mailBadge.activeSelf);
 			Assert.False(screen.supportBadge.activeSelf);

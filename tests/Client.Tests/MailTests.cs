@@ -54,6 +54,8 @@ namespace Client.Tests
 			Assert.Equal("Đóng", detail.txtTextButton.text);
 			Assert.True(row.buttonDelete.activeSelf && !row.buttonViewDetail.activeSelf);
 			Assert.True(Harness.Until(() => Mail(1).status == 1));
+			// the game list's badge counts one unread mail less
+			Assert.True(Harness.Until(() => ListGameScreen.Instance.mailCount.text == "2"));
 		}
 
 		[Fact]

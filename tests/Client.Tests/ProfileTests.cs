@@ -152,6 +152,9 @@ namespace Client.Tests
 			xocdia.SendMessage("sendGetReward");
 			Assert.True(Harness.Until(() => Harness.Server.Received.Count >= before + 2 && !LockScene.Instance.gameObject.activeSelf));
 			Assert.Equal(gold + 15000, Me.gold);
+			// the game list asks for the user's stat and shows its level
+			Harness.Load("ListGameScreen");
+			Assert.True(Harness.Until(() => ListGameScreen.Instance != null && ListGameScreen.Instance.levelLabel.text == "Level 6"));
 		}
 
 		[Fact]
@@ -176,6 +179,14 @@ namespace Client.Tests
 			detail.SendMessage("TouchSend");
 			Assert.True(Harness.Until(() => detail.txtMessages.text == "Bạn: Thẻ đã trừ tiền\nBạn: Mã thẻ 1234\nHỗ trợ: Chúng tôi đã nhận được tin nhắn và sẽ trả lời bạn sớm nhất."));
 			Assert.Equal("", detail.inputMessage.Text);
+			// the answer is unread on the game list's badge, then and after a reload, until the ticket is viewed
+			Assert.True(Harness.Until(() => ListGameScreen.Instance.supportCount.text == "1"));
+			Harness.Load("ListGameScreen");
+			Assert.True(Harness.Until(() => ListGameScreen.Instance != null && ListGameScreen.Instance.supportCount.text == "1"));
+			popup = Open<SupportPopup>();
+			Assert.True(Harness.Until(() => popup.txtList.text.Contains("2. Lỗi nạp thẻ (*)")));
+			popup.SendMessage("ViewSupport", "2");
+			Assert.True(Harness.Until(() => !ListGameScreen.Instance.supportBadge.activeSelf));
 		}
 
 		[Fact]
