@@ -84,11 +84,11 @@ namespace GameServer
 			SendShop(85, list);
 		}
 
-		/// <summary>86: the chip list; a credit tile's status is the loans the user has left.</summary>
+		/// <summary>86: the chip list.</summary>
 		[On((int)MsgId.C_SHOP_CHIP)]
 		void ShopChip(Request r)
 		{
-			SendShop(86, Shop.List("chip"), i => i.method == "credit" ? CreditsLeft(i) : i.status);
+			SendShop(86, Shop.List("chip"));
 		}
 
 		[On((int)MsgId.C_SHOP_VIP)]
@@ -117,10 +117,11 @@ namespace GameServer
 			SendShop(89, Shop.List("offer"), i => Shop.questsTaken.Contains(user.id + "|" + i.id) ? 0 : i.status);
 		}
 
+		/// <summary>91: the quick list; a credit tile's status is the loans the user has left.</summary>
 		[On((int)MsgId.C_SHOP_QUICK)]
 		void ShopQuick(Request r)
 		{
-			SendShop(91, Shop.List("quick"));
+			SendShop(91, Shop.List("quick"), i => i.method == "credit" ? CreditsLeft(i) : i.status);
 		}
 
 		[On((int)MsgId.C_SHOP_QUICK_CANCEL)]
@@ -234,12 +235,12 @@ namespace GameServer
 			return credit.status - taken;
 		}
 
-		/// <summary>Credit: the chip list's credit tile lends its chips (status: loans allowed); 93
+		/// <summary>Credit: the quick list's credit tile lends its chips (status: loans allowed); 93
 		/// (the debt, a text) and 50, or SHOW_ALERT 5 when none is left.</summary>
 		[On((int)MsgId.C_QUEST_LOGINFACEBOOK)]
 		void Credit(Request r)
 		{
-			ShopRecord credit = Shop.List("chip").FirstOrDefault(i => i.method == "credit");
+			ShopRecord credit = Shop.List("quick").FirstOrDefault(i => i.method == "credit");
 			if (credit == null || CreditsLeft(credit) <= 0) {
 				Alert(NO_MONEY, "Bạn đã hết lượt ứng tiền.");
 				return;

@@ -60,7 +60,7 @@ namespace Client.Tests
 			Assert.Equal("20.000 VND", Tile(screen, "card20").valueText.text);
 			Assert.Contains("iap", Config.listPaymentType);
 			Tab(screen, "TabChip", MsgId.C_SHOP_CHIP);
-			Assert.True(Harness.Until(() => Tiles(screen).Length == 3));
+			Assert.True(Harness.Until(() => Tiles(screen).Length == 2));
 			Assert.Equal("¶10", Tile(screen, "gem10").valueText.text);
 			Tab(screen, "TabVip", MsgId.C_SHOP_VIP);
 			Assert.True(Harness.Until(() => screen.GetComponentsInChildren<VipItemGame>().Length == 2));
@@ -162,7 +162,7 @@ namespace Client.Tests
 			SwitchGemScreen screen = Open();
 			Me.gem = 15;
 			Tab(screen, "TabChip", MsgId.C_SHOP_CHIP);
-			Assert.True(Harness.Until(() => Tiles(screen).Length == 3));
+			Assert.True(Harness.Until(() => Tiles(screen).Length == 2));
 			long gold = Config.balance.gold;
 			Harness.Sent(MsgId.C_EXCHANGE_GEM, () => Tile(screen, "gem10").SendMessage("clickGoldPayment"));
 			Assert.True(Harness.Until(() => screen.gemvl.text == "5"));
@@ -221,18 +221,23 @@ namespace Client.Tests
 		[Fact]
 		public void CreditIsLentThenRepaid()
 		{
-			SwitchGemScreen screen = Open();
-			Tab(screen, "TabChip", MsgId.C_SHOP_CHIP);
-			Assert.True(Harness.Until(() => Tiles(screen).Length == 3));
+			// the credit tile is in the quick shop of a table, with the loans left
+			Harness.SignIn();
+			Harness.Tap("phom", "TouchPlayGame");
+			Harness.Sent(MsgId.C_JOIN_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow"));
+			Assert.True(Harness.Until(() => TaLaScreen.Instance != null));
+			Harness.Sent(MsgId.C_SHOP_QUICK, () => Harness.Tap("TaLaScreen", "RequestQuickShop"));
+			Assert.True(Harness.Until(() => Tiles(QuickPaymentPopUp.Instance).Length == 3));
+			ShopItemPrefab credit = Tiles(QuickPaymentPopUp.Instance).First(t => t.shopitem.method == "credit");
+			Assert.Equal("Còn 3 lần", credit.valueText.text);
 			long gold = Config.balance.gold;
-			Harness.Sent(MsgId.C_QUEST_LOGINFACEBOOK, () => Tile(screen, "credit").SendMessage("clickCreditRequest"));
+			Harness.Sent(MsgId.C_QUEST_LOGINFACEBOOK, () => credit.SendMessage("clickCreditRequest"));
 			Assert.True(Harness.Until(() => Config.balance.gold == gold + 50000));
 			Assert.Equal("Bạn đã ứng tiền. Số chip đang nợ:\n50.000 Chip", ThongBao.Instance.txtInfo.text);
 			Assert.Equal("Trả nợ", ThongBao.Instance.okButton.text);
 			Harness.Sent(MsgId.C_QUEST_RETIRE, () => ThongBao.Instance.OkClick());
 			Shows("Bạn đã trả hết nợ.");
 			Assert.Equal(gold, Config.balance.gold);
-			Back();
 		}
 
 		[Fact]
@@ -297,7 +302,7 @@ namespace Client.Tests
 			QuickPaymentPopUp popup = QuickPaymentPopUp.Instance;
 			Assert.True(Harness.Until(() => Tiles(popup).Length == Shop.List("quick").Count));
 			Assert.False(popup.info.gameObject.activeSelf);
-			Assert.Equal(new List<string> { "Thẻ cào", "SMS" }, Tiles(popup).Select(x => x.timeOrPaymentMethodText.text).ToList());
+			Assert.Equal(new List<string> { "Thẻ cào", "SMS", "Ứng tiền" }, Tiles(popup).Select(x => x.timeOrPaymentMethodText.text).ToList());
 			popup.isNotEnoughMoney = true;
 			popup.RunCountDown();
 			Harness.Tick(1.1f);
