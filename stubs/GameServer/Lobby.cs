@@ -1,8 +1,9 @@
 // Stand-in game server, lobby area: main info (10200), notifications (2), announcements (10000,
 // once a session), rank (73) and event rank (200), the special offer (90) from Data/lobby.txt;
 // the tables of Data/tables.txt: list (1001), play now (1007, or alert 101 when the game has no
-// free table), create (1008) and join, which hands the user to the game's own join:
-// JoinTaLa (TaLa.cs) for "phom", JoinXocDia (XocDia.cs) for "xocdia".
+// free table the user can afford), create (1008) and join, which hands the user to the game's own
+// join: JoinTaLa (TaLa.cs) for "phom", JoinXocDia (XocDia.cs) for "xocdia". A table's size is its
+// taken seats: the data's, plus each join, less each leave (the games' joins and leaves count).
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -110,20 +111,14 @@ namespace GameServer
 
 		static bool Free(GameTable t) { return t.size < t.maxPlayers; }
 
-		/// <summary>1007 with the first free table the user can afford, or with a message when every
-		/// free one costs more; alert 101 when the game has no free table (the client creates one).</summary>
+		/// <summary>1007 with the first free table the user can afford; alert 101 when the game has
+		/// none (the client creates one).</summary>
 		[On((int)MsgId.C_PLAY_NOW)]
 		void PlayNow(Request r)
 		{
-			List<GameTable> free = server.GameTables(r.to.domain).Where(Free).ToList();
-			GameTable t = free.FirstOrDefault(x => x.minBet <= user.gold);
-			if (free.Count == 0) Alert(101, "Không còn bàn trống, đang tạo bàn mới.");
-			else if (t != null) Send(1007, new Writer().String("").TableInfo(t).ToArray());
-			else {
-				Writer w = new Writer().String("Bạn không đủ chip để vào bàn nào.");
-				w.Obj(false);
-				Send(1007, w.ToArray());
-			}
+			GameTable t = server.GameTables(r.to.domain).FirstOrDefault(x => Free(x) && x.minBet <= user.gold);
+			if (t == null) Alert(101, "Không còn bàn trống, đang tạo bàn mới.");
+			else Send(1007, new Writer().String("").TableInfo(t).ToArray());
 		}
 
 		/// <summary>name, bet, then the game's own fields: a new empty table of the header's game, seated

@@ -28,6 +28,7 @@ namespace GameServer
 		/// <summary>1010 with the table: the user in seat 0 as master, bots in the other seats.</summary>
 		public void JoinTaLa(GameTable t)
 		{
+			t.size++;
 			t.seats = new Seat[4];
 			t.seats[0] = new Seat { user = user, cash = user.gold, state = -1, session = this };
 			for (int i = 1; i < 4; i++) t.seats[i] = new Seat { user = Bot(i), cash = Bot(i).gold, state = -1, bot = true };
@@ -306,7 +307,18 @@ namespace GameServer
 		{
 			ToTable(t, 1018, new byte[0], user.id);
 			t.seats = new Seat[4];
+			t.size--;
 			rounds[t].quitting[0] = false;
+		}
+
+		/// <summary>A user gone from a phỏm table leaves it; a round in play ends unplayed.</summary>
+		[OnClose]
+		void TaLaClosed()
+		{
+			GameTable t = MyPhomTable();
+			if (t == null) return;
+			t.state = GameTable.FREE;
+			Leave(t);
 		}
 
 		/// <summary>60: text and emotion id, echoed to the user's table (of any game).</summary>

@@ -47,6 +47,7 @@ namespace GameServer
 			Seat seat = new Seat { user = user, cash = user.gold, session = this };
 			ToTable(t, 1010, new Writer().MatchPlayer(seat).ToArray(), user.id);
 			t.seats[Array.IndexOf(t.seats, null)] = seat;
+			t.size++;
 			if (!round.running) {
 				round.running = true;
 				t.state = GameTable.FREE;
@@ -260,6 +261,7 @@ namespace GameServer
 			if (t.bossId == user.id) XocDiaNoBoss(t);
 			ToTable(t, 1018, new byte[0], user.id);
 			t.seats[Array.FindIndex(t.seats, s => s != null && s.session == this)] = null;
+			t.size--;
 		}
 
 		[OnClose]

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -38,6 +40,20 @@ namespace Client.Tests
 		static string Id(MonoBehaviour row)
 		{
 			return row is TableGame ? ((TableGame)row).idLabel.text : ((Table9Game)row).idLabel.text;
+		}
+
+		static string Seats(MonoBehaviour row)
+		{
+			return string.Join(" ", ((TableGame)row).playerCountIcons.Select(i => i.CurrentSpriteName));
+		}
+
+		/// <summary>A request of another player on a connection of its own, once the server answered.</summary>
+		static void Other(TcpClient client, Session other, MsgId type, Writer body)
+		{
+			int before = client.Available;
+			byte[] frame = Frame.Build((int)type, body.ToArray(), 0, null, null, other.key);
+			client.GetStream().Write(frame, 0, frame.Length);
+			Assert.True(SpinWait.SpinUntil(() => client.Available > before, 5000));
 		}
 
 		static void Quit()
@@ -82,11 +98,23 @@ namespace Client.Tests
 			MonoBehaviour[] rows = Tables("phom");
 			Assert.Equal("phom", Config.gameTID.domain);
 			Assert.Equal(new[] { "1", "2", "3", "4" }, rows.Select(Id));
-			TableGame first = (TableGame)rows[0];
-			Assert.Equal("Tá lả vui vẻ", first.nameTableLabel.text);
-			Assert.Equal("nguoiTrang nguoiTrang nguoiDen nguoiDen", string.Join(" ", first.playerCountIcons.Select(i => i.CurrentSpriteName)));
+			Assert.Equal("Tá lả vui vẻ", ((TableGame)rows[0]).nameTableLabel.text);
+			Assert.Equal("nguoiTrang nguoiTrang nguoiDen nguoiDen", Seats(rows[0]));
 			// blank rows fill the list
 			Assert.Equal(6, ManageTableScreen.Instance.GetComponentsInChildren<TableGame>().Length);
+			// another player (binh) sits at table 1 and leaves: the list asked again follows
+			using (TcpClient client = new TcpClient(Config.serverHost, Harness.Server.Port)) {
+				Session other = null;
+				Assert.True(Harness.Until(() => client.Available > 0 && (other = Harness.Server.Sessions.FirstOrDefault(x => x.user == null)) != null));
+				other.user = Harness.Server.User(2);
+				foreach (MsgId type in new[] { MsgId.C_JOIN_TABLE, MsgId.C_QUIT_TABLE }) {
+					Other(client, other, type, new Writer().Int(1));
+					Harness.Tap("ManageTableScreen", "Reset");
+					string seats = type == MsgId.C_JOIN_TABLE ? "nguoiTrang nguoiTrang nguoiTrang nguoiDen" : "nguoiTrang nguoiTrang nguoiDen nguoiDen";
+					Assert.True(Harness.Until(() => Rows().Length == 4 && Seats(Rows()[0]) == seats), type + "");
+				}
+			}
+			TableGame first = (TableGame)Rows()[0];
 			Request join = Harness.Sent(MsgId.C_JOIN_TABLE, () => first.SendMessage("Click"));
 			Assert.Equal(1, join.Int());
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "TaLaScreen"));
@@ -104,19 +132,24 @@ namespace Client.Tests
 		}
 
 		[Fact]
-		public void PlayNowJoinsTheFirstFreeTableTheUserCanAfford()
+		public void PlayNowJoinsTheFirstFreeTableTheUserCanAffordOrCreatesOne()
 		{
 			Tables("phom");
 			Request join = Harness.Sent(MsgId.C_JOIN_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow"));
 			Assert.Equal(1, join.Int());
 			Assert.True(Harness.Until(() => LockScene.currentScreen == "TaLaScreen"));
 			Quit();
-			// with too few chips for every free table the answer is a message
+			// with every table full the Tá Lả create request goes out (cược lớn 1) and the new table joins
 			Tables("phom");
-			Harness.Server.User(Config.user.id).gold = 500;
-			Harness.Tap("ManageTableScreen", "PlayNow");
-			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Bạn không đủ chip để vào bàn nào."));
-			Assert.Equal("ManageTableScreen", LockScene.currentScreen);
+			foreach (GameTable t in Harness.Server.GameTables("phom"))
+				t.size = t.maxPlayers;
+			Request create = Harness.Sent(MsgId.C_CREATE_TABLE, () => Harness.Tap("ManageTableScreen", "PlayNow"));
+			Assert.Equal("An Nguyen", create.String());
+			Assert.Equal(new[] { 10000, 0, 0, 0, 1 }, new[] { create.Int(), create.Int(), create.Int(), create.Int(), create.Int() });
+			Assert.Equal("phom", create.to.domain);
+			Assert.True(Harness.Until(() => Rows().Length == 1 && Seats(Rows()[0]) == "nguoiDen nguoiDen nguoiDen nguoiDen"));
+			Harness.Sent(MsgId.C_JOIN_TABLE, () => Rows()[0].SendMessage("Click"));
+			Assert.True(Harness.Until(() => LockScene.currentScreen == "TaLaScreen"));
 		}
 
 		[Fact]
