@@ -415,12 +415,7 @@ namespace Client.Tests
 		[Fact]
 		public void ReconnectBringsTheTableBack()
 		{
-			Harness.SignIn();
-			Config.gameTID = new TID(0, 3, "phom");
-			Session.BotDelay = 100;
-			ClientRequest.TableJoin(new tofu.god.model.TableInfo { id = 1, tid = new TID(1, 2, "phom") });
-			Assert.True(Harness.Until(() => TaLaScreen.Instance != null && TaLaScreen.Instance.listPlayer[3].user != null));
-			TaLaScreen s = TaLaScreen.Instance;
+			TaLaScreen s = Sit();
 			Harness.Sent(MsgId.M_START, () => Harness.Tap("TaLaScreen", "StartTable"));
 			Assert.True(Harness.Until(() => s.chiaXong && s.Actionfinish && (Shown(s.danhButton) || Shown(s.bocbaiButton))));
 			if (Shown(s.danhButton)) {
