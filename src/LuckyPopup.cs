@@ -16,6 +16,7 @@ public class LuckyPopup : MonoBehaviour {
 
 	int freeSpin;
 	bool spinning;
+	long goldBefore;
 
 	void Awake () {
 		Instance = this;
@@ -41,6 +42,7 @@ public class LuckyPopup : MonoBehaviour {
 
 	public void TouchSpin(){
 		if(spinning) return;
+		goldBefore = Config.balance.gold;
 		LockScene.Instance.gameObject.SetActive(true);
 		ClientRequest.SendLuckySpin();
 	}
@@ -58,14 +60,15 @@ public class LuckyPopup : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The prize is what the balance grew by (Config.lastAddGold); a slot without prize leaves it 0.
+	/// The prize is the slot's chips: what the balance changed by, plus the ticket of a paid spin.
 	/// </summary>
 	void SpinEnd(){
 		spinning = false;
 		foreach(ItemDot dot in dots) dot.SetRotateEnd();
+		long prize = Config.balance.gold - goldBefore + (freeSpin > 0 ? 0 : ConfigKeyInfo.getLuckyTicketPrice());
 		if(freeSpin > 0) freeSpin--;
 		ShowFree();
-		if(Config.lastAddGold > 0) txtResult.text = "Chúc mừng bạn nhận được " + Config.FormatGold(Config.lastAddGold) + " chip";
+		if(prize > 0) txtResult.text = "Chúc mừng bạn nhận được " + Config.FormatGold(prize) + " chip";
 		else txtResult.text = "Chúc bạn may mắn lần sau";
 		if(ListGameScreen.Instance != null) ListGameScreen.Instance.UpdateGold();
 	}

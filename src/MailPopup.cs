@@ -129,8 +129,10 @@ public class MailPopup : MonoBehaviour
 		ThongBao.Instance.ShowInfo("Đã trả lời lời mời kết bạn.");
 	}
 
+	/// <summary>In the mail scene the list is its main view and closing it leaves the scene.</summary>
 	void Close()
 	{
-		Destroy(gameObject);
+		if (MailScreen.Instance != null) LockScene.Instance.LoadLevelBack();
+		else Destroy(gameObject);
 	}
 }

@@ -3,7 +3,8 @@
 // the tables of Data/tables.txt: list (1001), play now (1007, or alert 101 when the game has no
 // free table the user can afford), create (1008) and join, which hands the user to the game's own
 // join: JoinTaLa (TaLa.cs) for "phom", JoinXocDia (XocDia.cs) for "xocdia". A table's size is its
-// taken seats: the data's, plus each join, less each leave (the games' joins and leaves count).
+// taken seats: the data's, with each Xóc Đĩa join and leave counted; a Tá Lả table is full while its
+// one user sits at it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

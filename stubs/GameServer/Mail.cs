@@ -72,6 +72,11 @@ namespace GameServer
 					SendBalance();
 				}
 			}
+			SendUnreadMail();
+		}
+
+		void SendUnreadMail()
+		{
 			Send(10203, new Writer().Int(MyMails.Count(x => x.status == 0)).ToArray());
 		}
 
@@ -93,7 +98,7 @@ namespace GameServer
 			Send(62, new byte[0]);
 		}
 
-		/// <summary>mail id, payment type: the user's own top-up mail (type 2) is taken and read (98);
+		/// <summary>mail id, payment type: the user's own top-up mail (type 2) is taken and read (98, then 10203);
 		/// any other id is refused (SHOW_ALERT 60).</summary>
 		[On((int)MsgId.C_SHOP_TOPUP_MAIL)]
 		void ShopTopupMail(Request r)
@@ -106,6 +111,7 @@ namespace GameServer
 			}
 			if (m.status == 0) m.status = MAIL_READ;
 			Send(98, new byte[0]);
+			SendUnreadMail();
 		}
 	}
 }

@@ -29,19 +29,22 @@ namespace GameServer
 			public int[] discards = new int[4];
 			public List<Hand> laid = new List<Hand>();
 			public bool[] quitting = new bool[4];
+			/// <summary>The table's seats taken before the user sat down.</summary>
+			public int size;
 		}
 
-		/// <summary>1010 with the table: the user in seat 0 as master, bots in the other seats.</summary>
+		/// <summary>1010 with the table: the user in seat 0 as master, bots in the other seats. A table
+		/// takes one user: it is full until the user leaves.</summary>
 		public void JoinTaLa(GameTable t)
 		{
-			t.size++;
 			t.seats = new Seat[4];
 			t.seats[0] = new Seat { user = user, cash = user.gold, state = -1, session = this };
 			for (int i = 1; i < 4; i++) t.seats[i] = new Seat { user = Bot(i), cash = Bot(i).gold, state = -1, bot = true };
 			t.masterPosition = 0;
 			t.state = GameTable.FREE;
 			if (t.cuocLon == 0) t.cuocLon = 1;
-			rounds[t] = new PhomRound { number = rounds.ContainsKey(t) ? rounds[t].number : 0 };
+			rounds[t] = new PhomRound { number = rounds.ContainsKey(t) ? rounds[t].number : 0, size = t.size };
+			t.size = t.maxPlayers;
 			Send(1010, new Writer().Table(t).ToArray(), 0, user.id);
 		}
 
@@ -348,7 +351,7 @@ namespace GameServer
 		{
 			ToTable(t, 1018, new byte[0], user.id);
 			t.seats = new Seat[4];
-			t.size--;
+			t.size = rounds[t].size;
 			rounds[t].quitting[0] = false;
 		}
 

@@ -102,7 +102,7 @@ namespace Client.Tests
 			Assert.Equal("nguoiTrang nguoiTrang nguoiDen nguoiDen", Seats(rows[0]));
 			// blank rows fill the list
 			Assert.Equal(6, ManageTableScreen.Instance.GetComponentsInChildren<TableGame>().Length);
-			// another player (binh) sits at table 1 and leaves: the list asked again follows
+			// another player (binh) sits at table 1, which is then full, and leaves: the list asked again follows
 			using (TcpClient client = new TcpClient(Config.serverHost, Harness.Server.Port)) {
 				Session other = null;
 				Assert.True(Harness.Until(() => client.Available > 0 && (other = Harness.Server.Sessions.FirstOrDefault(x => x.user == null)) != null));
@@ -110,8 +110,12 @@ namespace Client.Tests
 				foreach (MsgId type in new[] { MsgId.C_JOIN_TABLE, MsgId.C_QUIT_TABLE }) {
 					Other(client, other, type, new Writer().Int(1));
 					Harness.Tap("ManageTableScreen", "Reset");
-					string seats = type == MsgId.C_JOIN_TABLE ? "nguoiTrang nguoiTrang nguoiTrang nguoiDen" : "nguoiTrang nguoiTrang nguoiDen nguoiDen";
+					string seats = type == MsgId.C_JOIN_TABLE ? "nguoiTrang nguoiTrang nguoiTrang nguoiTrang" : "nguoiTrang nguoiTrang nguoiDen nguoiDen";
 					Assert.True(Harness.Until(() => Rows().Length == 4 && Seats(Rows()[0]) == seats), type + "");
+					if (type == MsgId.C_JOIN_TABLE) {
+						Harness.Sent(MsgId.C_SEARCH_TABLE, () => Rows()[0].SendMessage("Click"));
+						Assert.Equal("Bàn đã đầy.", Toat.Instance.txtToat.text);
+					}
 				}
 			}
 			TableGame first = (TableGame)Rows()[0];

@@ -111,6 +111,7 @@ namespace Client.Tests
 			Assert.Equal("card", sent.String());
 			Assert.True(Harness.Until(() => Object.FindObjectOfType<TopupMailPopup>() == null));
 			Assert.Equal(1, Mail(3).status);
+			Assert.True(Harness.Until(() => ListGameScreen.Instance.mailCount.text == "2"));
 			// only the user's own top-up mail is taken
 			Harness.Sent(MsgId.C_SHOP_TOPUP_MAIL, () => ClientRequest.SendShopTopupMail(1, "card"));
 			Assert.True(Harness.Until(() => ThongBao.Instance.txtInfo.text == "Thư nạp tiền không hợp lệ"));
@@ -142,8 +143,9 @@ namespace Client.Tests
 			Harness.Sent(MsgId.C_UPDATE_MAIL, () => page.SendMessage("Delete"));
 			Assert.True(Harness.Until(() => Mail(2) == null));
 			Assert.Equal(count - 1, screen.mailPopup.mails.Count);
-			screen.mailPopup.GetComponentsInChildren<ItemMailScript>()[0].SendMessage("ShowDetailMail");
-			page.SendMessage("closeMail");
+			// the page view is hidden again: the list's close leaves the scene
+			Assert.False(page.gameObject.activeSelf);
+			screen.mailPopup.SendMessage("Close");
 			Assert.True(Harness.Until(() => Object.FindObjectOfType<ListGameScreen>() != null));
 		}
 	}

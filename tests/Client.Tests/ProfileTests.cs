@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -233,6 +234,13 @@ namespace Client.Tests
 			Assert.Equal("Giá 10.000 chip/lượt", popup.txtFree.text);
 			Assert.Equal("cham_nho", popup.dots[0].itemDot.CurrentSpriteName);
 			Assert.Equal(Config.FormatGold(Config.balance.gold), ListGameScreen.Instance.goldLabel.text);
+			// a paid spin on a 2.000 slot shows 2.000 and costs the ticket less the slot
+			List<long> slots = Harness.Server.Sessions[0].Social.slots;
+			for (int i = 0; i < slots.Count; i++) slots[i] = 2000;
+			gold = Config.balance.gold;
+			popup.SendMessage("TouchSpin");
+			Assert.True(Harness.Until(() => popup.txtResult.text == "Chúc mừng bạn nhận được 2.000 chip"));
+			Assert.Equal(gold - 8000, Config.balance.gold);
 		}
 
 		[Fact]
