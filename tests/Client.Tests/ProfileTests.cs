@@ -239,6 +239,7 @@ namespace Client.Tests
 			for (int i = 0; i < slots.Count; i++) slots[i] = 2000;
 			gold = Config.balance.gold;
 			popup.SendMessage("TouchSpin");
+			Assert.True(Harness.Until(() => popup.txtResult.text == ""));
 			Assert.True(Harness.Until(() => popup.txtResult.text == "Chúc mừng bạn nhận được 2.000 chip"));
 			Assert.Equal(gold - 8000, Config.balance.gold);
 		}
