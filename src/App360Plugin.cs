@@ -34,6 +34,7 @@ public class App360Plugin:MonoBehaviour {
 	public const string SAVE_AVATAR_URL = "SAVE_AVATAR_URL";
 
 	private int guestUserId;
+	private int getUserDataTries;
 	public bool lockApplicationPause = false;
 	public static SessionManager sessionManager;
 	private App360SDK.Api.App360SDK app360sdk;
@@ -77,6 +78,8 @@ public class App360Plugin:MonoBehaviour {
 
 	void OnDestroy()
 	{
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
 	}
 
 	/**login vao server*/
@@ -363,7 +366,11 @@ public class App360Plugin:MonoBehaviour {
 				var dict =  JSONNode.Parse(www.text);
 				string avatarUrl = dict["image"]["url"];
 
-				avatarUrl = avatarUrl.Substring(0,avatarUrl.Length-2) + "200";
+				// A reply with no image url keeps the game service's own avatar.
+				if(avatarUrl == null)
+					avatarUrl = SA_Singleton<UM_GameServiceManager>.instance.player.AvatarUrl;
+				else
+					avatarUrl = avatarUrl.Substring(0,avatarUrl.Length-2) + "200";
 				Debug.LogError("avatar google download = " + avatarUrl);
 
 				PlayerPrefs.SetString(SAVE_AVATAR_URL, avatarUrl);
@@ -418,6 +425,7 @@ public class App360Plugin:MonoBehaviour {
 	//FACEBOOK
 	public void InitFB(){
 		lockApplicationPause = true;
+		getUserDataTries = 0;
 		if(!FB.IsInitialized){
 			FB.Init(InitFBSuccess);
 		}else{
@@ -484,6 +492,7 @@ public class App360Plugin:MonoBehaviour {
 			FB.API("/me?fields=id,name,picture",Facebook.HttpMethod.GET, CallbackGetUserData );
 		}else{
 			Debug.Log("User cancelled login");
+			lockApplicationPause = false;
 		}
 	}
 
@@ -491,12 +500,19 @@ public class App360Plugin:MonoBehaviour {
 	{
 		if(result == null){
 			Debug.Log("getuserinfo result null");
-			FB.API("/me?fields=id,name,picture",Facebook.HttpMethod.GET, CallbackGetUserData );
+			// Asked twice more, then the sign-in stops (the splash goes on to the login screen).
+			if(++getUserDataTries < 3)
+				FB.API("/me?fields=id,name,picture",Facebook.HttpMethod.GET, CallbackGetUserData );
+			else if(LockScene.currentScreen.Equals("MSplash"))
+				MSplash.Instance.onAutoLoginFailure();
 		}else
 			
 		if(result.Error != null){
 			Debug.Log("GetUserInfo Error = " + result.Error);
-			FB.API("/me?fields=id,name,picture",Facebook.HttpMethod.GET, CallbackGetUserData );
+			if(++getUserDataTries < 3)
+				FB.API("/me?fields=id,name,picture",Facebook.HttpMethod.GET, CallbackGetUserData );
+			else if(LockScene.currentScreen.Equals("MSplash"))
+				MSplash.Instance.onAutoLoginFailure();
 		}else{
 			Debug.Log("GetUserInfoSuccess result = " + result.Text);
 			

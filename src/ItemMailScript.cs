@@ -148,8 +148,7 @@ public class ItemMailScript : MonoBehaviour
 	public string setFormatTime(DateTime dateTime)
 	{
 
-		// "hh" is the 12-hour clock with no AM/PM, so 14:05 prints as 02:05.
-		return dateTime.ToString("hh:mm dd/MM/yyyy");
+		return dateTime.ToString("HH:mm dd/MM/yyyy");
 	}
 
 	public void DisactiveButton()

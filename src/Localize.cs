@@ -29,9 +29,8 @@ public class Localize : MonoBehaviour {
 			}
 		} catch (Exception ex) {
 			Debug.Log(ex.StackTrace);
+			return false;
 		}
-		// After a caught exception this still returns true if the table was created, even when
-		// loading stopped early.
 		return messageTable != null;
 	}
 	
@@ -134,9 +133,8 @@ public class Localize : MonoBehaviour {
 				key = convertString(key);
 				value = convertString(value);
 				
-				// Add throws on a duplicate key. initI18nSupport catches that, and the table stays
-				// partly filled, holding only the entries read before it.
-				messageTable.Add(key, value);
+				// A key given again takes the later value.
+				messageTable[key] = value;
 			}//~if( theLine.Length > 0 )
 		}// ~for
 	}//~loadMessages ()
@@ -166,6 +164,10 @@ public class Localize : MonoBehaviour {
 			if (aChar == '\\') {
 				aChar = theString[x ++];
 				if (aChar == 'u') {
+					// A \u cut short by the end of the line counts as a bad hex digit.
+					if (x + 4 > len) {
+						return DEFAULT_UNKNOWN_I18N_MESSAGE;
+					}
 					int value = 0;
 					for (int i = 0; i < 4; i ++) {
 						aChar = theString[x ++];

@@ -605,6 +605,12 @@ public class MatchPlayerGame : MonoBehaviour{
 		if(vipIcon != null){
 			vipIcon.SetActive(false);
 		}
+		if(vipIcon1 != null){
+			vipIcon1.SetActive(false);
+		}
+		if(vipIcon2 != null){
+			vipIcon2.SetActive(false);
+		}
 		if(homeIcon != null){
 			homeIcon.SetActive(false);
 		}	
@@ -916,7 +922,7 @@ public class MatchPlayerGame : MonoBehaviour{
 				for(int i = 0; i < com2.Length; i++)
 					com2[i].color = new Color(com2[i].color.r,com2[i].color.g,com2[i].color.b,1);
 			}
-			transform.localScale = new Vector3(scale,scale,1);
+			target.transform.localScale = new Vector3(scale,scale,1);
 	}
 	
 	/// <summary>
@@ -967,19 +973,22 @@ public class MatchPlayerGame : MonoBehaviour{
 	}
 	/// <summary>
 	/// Counts linearly from the current cash to the target over 2 s. For example, going from 1000
-	/// to 3000, it shows about 2000 after 1 s. It ends on the exact amount.
+	/// to 3000, it shows about 2000 after 1 s. It ends on the exact amount, or stops when the seat
+	/// is emptied or given to another player.
 	/// </summary>
 	IEnumerator startBalanceEffect(long amount){
 		
+		tofu.god.model.MatchPlayer counted = player;
 		long currentBalance = player.cash;
 		long temp = amount - currentBalance;
 	 	float t = Time.time;
-		while (Time.time < t + 2){
+		while (Time.time < t + 2 && player == counted){
 			SetBalance(currentBalance + (long)( (Time.time - t)/2 * temp ));
 			yield return null;
 		}
 		
-		SetBalance(amount);
+		if(player == counted)
+			SetBalance(amount);
 	}
 	
 	/// <summary>

@@ -222,8 +222,7 @@ public class MatchPlayerGameXocdia : MonoBehaviour {
 			}
 		}
 		
-		// This scales the seat's own transform, not the target, which is a different object.
-		transform.localScale = new Vector3(scale,scale,1);
+		target.transform.localScale = new Vector3(scale,scale,1);
 	}
 	
 	public void showPopupInfo() {

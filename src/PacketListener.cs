@@ -177,6 +177,7 @@ public class PacketListener
             catch (Exception)
             {
                 ThreadControl.QueueOnMainThread(()=>ThongBao.Instance.ShowExit("Lỗi hệ thống : C-" + 151));
+                break;
             }
             List<tofu.god.model.Card> listCardReconnect = new List<tofu.god.model.Card> ();
 			for (int i = 0; i < arrReconnect.Length; i++) {

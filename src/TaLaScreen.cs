@@ -106,20 +106,20 @@ public class TaLaScreen : MonoBehaviour
 			
 	}
 	void OnDestroy(){
-		instance = null;
+		// An older screen destroyed after the newest one woke leaves Instance to the newest.
+		if(instance == this)
+			instance = null;
 	}
 	// Use this for initialization
 	void Start ()
 	{
 		string gamename;
 		gamename = "TÁ LẢ";
-		// The ^C tags are colour codes in the tk2d text markup: RRGGBBAA hex before each run of
-		// text.
-		infoTableLabel.text = "^Cfeb300ffBàn ^C817f80ff" + gamename + "^Cffffffff " + table.info.id;
-		infoTableLabel.text += "\n^Cfeb300ffMức cược^Cffffffff " + Config.ConvertAmountToShortText(table.info.minBet);
-		
-		// table is dereferenced two lines above, so a null table fails before this check can run.
 		if(table != null){
+			// The ^C tags are colour codes in the tk2d text markup: RRGGBBAA hex before each run of
+			// text.
+			infoTableLabel.text = "^Cfeb300ffBàn ^C817f80ff" + gamename + "^Cffffffff " + table.info.id;
+			infoTableLabel.text += "\n^Cfeb300ffMức cược^Cffffffff " + Config.ConvertAmountToShortText(table.info.minBet);
 			LockScene.Instance.SetTransparent();
 			LockScene.Instance.gameObject.SetActive(false);
 			TableJoin(table);

@@ -28,6 +28,11 @@ public class Table9Game : MonoBehaviour {
 	public void SetTableGame(TableInfo _tableInfo)
 	{
 		tableInfo = _tableInfo;
+		// A row cleared by SetNoTableGame is shown and tapped again.
+		GetComponentInChildren<BoxCollider>().enabled=true;
+		idLabel.gameObject.SetActive(true);
+		nameTableLabel.gameObject.SetActive(true);
+		betLabel.gameObject.SetActive(true);
 		
 		idLabel.text= tableInfo.id + "";
 		if(tableInfo.name!=null){

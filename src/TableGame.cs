@@ -27,6 +27,11 @@ public class TableGame : MonoBehaviour {
 	public void SetTableGame(TableInfo _tableInfo)
 	{
 		tableInfo = _tableInfo;
+		// A row cleared by SetNoTableGame is shown and tapped again.
+		GetComponentInChildren<BoxCollider>().enabled=true;
+		idLabel.gameObject.SetActive(true);
+		nameTableLabel.gameObject.SetActive(true);
+		betLabel.gameObject.SetActive(true);
 		
 		idLabel.text= tableInfo.id + "";
 		if(tableInfo.name!=null){
@@ -44,13 +49,14 @@ public class TableGame : MonoBehaviour {
 		for(int i=0;i<tableInfo.size;i++)
 		{
 			playerCountIcons[i].SetSprite("nguoiTrang");
+			playerCountIcons[i].gameObject.SetActive(true);
 		}
 		for(int i=tableInfo.size;i<tableInfo.maxNumberOfPlayer;i++)
 		{
 			playerCountIcons[i].SetSprite("nguoiDen");
+			playerCountIcons[i].gameObject.SetActive(true);
 		}
-		// Hides icons beyond this table's seat count. Icons below it are not reactivated here, so
-		// a row hidden by SetNoTableGame keeps them hidden.
+		// Hides icons beyond this table's seat count.
 		for(int i=tableInfo.maxNumberOfPlayer ;i<playerCountIcons.Length;i++)
 		{
 			playerCountIcons[i].gameObject.SetActive(false);

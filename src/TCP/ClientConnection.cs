@@ -28,7 +28,7 @@ namespace TCP
 		{
 			this.port = _port;
 			this.domain = _domain;
-			if(null == connectServer)
+			if(null == connectServer || !connectServer.IsAlive)
 				connectServer = new Thread(new ThreadStart(connectSV)); 
 			connectServer.Start();        
 		}
@@ -46,6 +46,8 @@ namespace TCP
 			{
 				needConnect = true;
 
+				if(client != null)
+					client.Close();
 				client = new TcpClient();
 				
 				client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
@@ -56,7 +58,7 @@ namespace TCP
 				if(messageSentBuffer != null)
 				{
 					
-					messageSentBuffer.Clear();
+					lock(messageSentBuffer) messageSentBuffer.Clear();
 				}else{
 					messageSentBuffer = new List<Packet>();
 				}
@@ -104,12 +106,15 @@ namespace TCP
                 if (messageSentBuffer != null)
                 {
 
-                    messageSentBuffer.Clear();
+                    lock(messageSentBuffer) messageSentBuffer.Clear();
                 }
                 else
                 {
                     messageSentBuffer = new List<Packet>();
                 }
+                // A connection made after closeConnection runs its threads again.
+                running = true;
+                runningGame = true;
                 getDataMain = new Thread(new ThreadStart(readDataThread));
                 getDataMain.Name = "GetData";
                 getDataMain.Start();
@@ -140,6 +145,7 @@ namespace TCP
 			instance = null;
 			if(writer != null)
 				writer.Close();
+			writer = null;
 
 		}
 		
@@ -161,7 +167,7 @@ namespace TCP
 			Packet message = new Packet(type , Config.sessionId, from, to);
 			message.setBody(body);
 			if(messageSentBuffer != null && instance != null && instance.connect)
-				messageSentBuffer.Add(message);
+				lock(messageSentBuffer) messageSentBuffer.Add(message);
 		}
 		
 		public static void writeMessage(int type, byte[] body , TID from, TID to, int sessionId)
@@ -169,7 +175,7 @@ namespace TCP
 			Packet message = new Packet(type , sessionId, from, to);
 			message.setBody(body);
 			if(messageSentBuffer != null && instance != null && instance.connect)
-					messageSentBuffer.Add(message);
+					lock(messageSentBuffer) messageSentBuffer.Add(message);
 		}
 		
 		// chay thread doc data sv
@@ -202,7 +208,9 @@ namespace TCP
 				catch(Exception e)
 				{
 					Debug.LogException(e);
-
+					// The reader lets go (as on a failed read), so a reconnect starts a new one.
+					getDataMain = null;
+					runningGame = false;
 					break ;
 				}
 				
@@ -229,6 +237,12 @@ namespace TCP
 				catch(ThreadAbortException)
 				{
 					break;
+				}
+				// A write on a dropped connection: the thread goes on for the next connection.
+				catch(Exception e)
+				{
+					Debug.LogException(e);
+					Thread.Sleep(200);
 				}
 				
 			}
@@ -277,7 +291,8 @@ namespace TCP
 
 		private static void writeEncryptedData()
 		{
-			Packet message = messageSentBuffer[0];
+			Packet message;
+			lock(messageSentBuffer) message = messageSentBuffer[0];
 			if( instance !=null && instance.connect && client.GetStream() != null)
 			{
 				if(writer == null)
@@ -323,7 +338,7 @@ namespace TCP
 				
 			}
 			
-			messageSentBuffer.Remove(message);
+			lock(messageSentBuffer) messageSentBuffer.Remove(message);
 		}
 		
 		

@@ -198,6 +198,20 @@ namespace Client.Tests
 		}
 
 		public static string Screen { get { return Player.Boot.Look(); } }
+
+		/// <summary>What the program writes to standard error (errors, exceptions) while act runs.</summary>
+		public static string Errors(Action act)
+		{
+			TextWriter err = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try {
+				act();
+			} finally {
+				Console.SetError(err);
+			}
+			return log.ToString();
+		}
 	}
 
 	public class StartTests

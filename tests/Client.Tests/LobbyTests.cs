@@ -183,16 +183,10 @@ namespace Client.Tests
 			Harness.Feed(81, null);
 			Assert.True(Harness.Until(() => SpecialOfferPopup.Instance == null));
 			// without an open offer the payment answer goes through without an error
-			System.IO.TextWriter err = System.Console.Error;
-			System.IO.StringWriter log = new System.IO.StringWriter();
-			System.Console.SetError(log);
-			try {
+			Assert.DoesNotContain("Exception", Harness.Errors(() => {
 				Harness.Feed(81, null);
 				Harness.Tick(0.5f);
-			} finally {
-				System.Console.SetError(err);
-			}
-			Assert.DoesNotContain("Exception", log.ToString());
+			}));
 		}
 
 		[Fact]

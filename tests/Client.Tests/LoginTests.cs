@@ -94,7 +94,12 @@ namespace Client.Tests
 			Assert.Equal("1", login.String());
 			Assert.True(Harness.Until(() => Config.user != null && LockScene.currentScreen == "ListGameScreen" && !LockScene.Instance.gameObject.activeSelf));
 			Assert.NotNull(Config.sessionKey);
-			// the server cuts the connection in the middle of the game list
+			// the server cuts the connection in the middle of the game list, as a request's write fails
+			MemoryStream gone = new MemoryStream();
+			ClientConnection.writer = new BinaryWriter(gone);
+			gone.Dispose();
+			ClientRequest.Ping2(0);
+			Thread.Sleep(500);
 			login = Harness.Sent(MsgId.C_AUTHEN_USER, Harness.CutConnection);
 			Assert.Equal("1", login.String());
 			Assert.True(Harness.Until(() => Config.user != null && LockScene.currentScreen == "ListGameScreen" && !LockScene.Instance.gameObject.activeSelf));

@@ -351,6 +351,10 @@ namespace Client.Tests
 			Assert.Contains("106K", s.listPlayer[0].cashLabel.text);
 			Harness.Tick(10);
 			Assert.Equal(0, TaLaScreen.table.state);
+			// a player leaving while their cash counts up: the count stops with the seat
+			Feed(50, new Writer().Balance(new Account { id = 9002, gold = 50000 }), 0, 0, 2);
+			Assert.DoesNotContain("Exception", Harness.Errors(() => Feed(1018, null, 9002, 0, 0.5f)));
+			Assert.Null(s.listPlayer[2].user);
 		}
 
 		/// <summary>Bot 1 draws into an all-phỏm hand: Ù, each seat pays it 5 bets and the user, left
@@ -404,8 +408,12 @@ namespace Client.Tests
 		public void ChatAndEmotionsReachTheSeats()
 		{
 			TaLaScreen s = Join();
-			Feed(60, new Writer().String("Chào cả bàn").Int(-1), 9001, 0, 0.2f);
+			// the bubble grows in a seat laid out smaller; the seat keeps its size
+			s.listPlayer[1].transform.localScale = new Vector3(0.8f, 0.8f, 1);
+			Feed(60, new Writer().String("Chào cả bàn").Int(-1), 9001, 0, 1);
 			Assert.Equal("Chào cả bàn", s.listPlayer[1].chatText.text);
+			Assert.Equal(0.8f, s.listPlayer[1].transform.localScale.x);
+			Assert.Equal(1f, s.listPlayer[1].chatLB.transform.localScale.x);
 			Feed(60, new Writer().String("").Int(3), 9002, 0, 0.2f);
 			Assert.True(s.listPlayer[2].emotion.gameObject.activeSelf);
 		}
@@ -475,6 +483,22 @@ namespace Client.Tests
 			Assert.Equal("Level 7", popup.levelLabel.text);
 			Assert.Equal("11/20", popup.winLabel.text);
 			Assert.Equal(5, Harness.Sent(MsgId.C_INVITE_PLAYER, () => s.listPlayer[3].SendMessage("QuickInvite")).to.id);
+			// a VIP leaves the seat to a player who is not one
+			Feed(1010, new Writer().MatchPlayer(new Seat { user = new Account { id = 9003, name = "Bot 3", vip = 2 }, cash = 100000, state = 0 }), 9003, 0, 0.2f);
+			Assert.True(s.listPlayer[3].vipIcon2.activeSelf);
+			Feed(1018, null, 9003);
+			Feed(1010, new Writer().MatchPlayer(new Seat { user = new Account { id = 9004, name = "Bot 4" }, cash = 100000, state = 0 }), 9004, 0, 0.2f);
+			Assert.Equal("Bot 4", s.listPlayer[3].nameLabel.text);
+			Assert.False(s.listPlayer[3].vipIcon1.activeSelf || s.listPlayer[3].vipIcon2.activeSelf);
+		}
+
+		[Fact]
+		public void OpensWithNoTableAndAsksForTheQuickShop()
+		{
+			Harness.SignIn();
+			Config.currentTable = null;
+			Harness.Sent(MsgId.C_SHOP_QUICK, () => Harness.Load("TaLaScreen"));
+			Assert.Null(TaLaScreen.table);
 		}
 	}
 }
