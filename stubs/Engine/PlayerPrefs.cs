@@ -28,7 +28,7 @@ namespace UnityEngine
 					string[] p = line.Split('\t');
 					if (p.Length != 3) continue;
 					string v = Unescape(p[2]);
-					values[Unescape(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "f" ? (object)float.Parse(v, CultureInfo.InvariantCulture) : v;
+					values[Unescape(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : v;
 				}
 				return values;
 			}

@@ -48,7 +48,7 @@ namespace UnityEngine
 			GameObject prefab = new GameObject(name, true);
 			if (carried == null) return prefab;
 			Component c = prefab.GetComponent(carried) ?? prefab.AddComponent(carried);
-			return type.IsAssignableFrom(typeof(GameObject)) ? (Object)prefab : c;
+			return type.IsAssignableFrom(typeof(GameObject)) ? prefab : c;
 		}
 
 		public static void UnloadUnusedAssets() { }

@@ -218,7 +218,7 @@ namespace UnityEngine
 			clone.transform.localPosition = src.transform.position;
 			clone.transform.localRotation = src.transform.rotation;
 			Refresh(clone);
-			return original is GameObject ? (Object)clone : clone.components[src.components.IndexOf((Component)original)];
+			return original is GameObject ? clone : clone.components[src.components.IndexOf((Component)original)];
 		}
 
 		// Runs the end of a GameObject or component: OnDisable, OnDestroy, then it counts as null.

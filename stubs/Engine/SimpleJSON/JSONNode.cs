@@ -36,7 +36,7 @@ namespace SimpleJSON
 
 		public int Count { get { return items != null ? items.Count : members != null ? members.Count : 0; } }
 
-		public IEnumerable<JSONNode> Childs { get { return items != null ? (IEnumerable<JSONNode>)items : members != null ? members.Values : new JSONNode[0]; } }
+		public IEnumerable<JSONNode> Childs { get { return items != null ? items : members != null ? members.Values : new JSONNode[0]; } }
 
 		public IEnumerable<string> Keys { get { return members != null ? members.Keys : new string[0]; } }
 
