@@ -62,7 +62,7 @@ namespace GameServer
 			if (kind == MAIL_DELETE) {
 				Box.mails.Remove(m);
 			} else if (kind == MAIL_READ) {
-				if (m.status == 0) m.status = 1;
+				if (m.status == 0) m.status = MAIL_READ;
 			} else if (kind == MAIL_RECEIVE && m.status != MAIL_RECEIVED) {
 				m.status = MAIL_RECEIVED;
 				if (m.type == MAIL_GIFT) {
