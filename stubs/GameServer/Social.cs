@@ -423,7 +423,7 @@ namespace GameServer
 			long amount = SocialValue("daily.gold");
 			user.gold += amount;
 			Writer w = new Writer().Int(1);
-			w.Gift(2, amount);
+			w.Gift(GIFT_CHIP, amount);
 			Send(6, w.ToArray());
 			SendBalance();
 		}
