@@ -23,7 +23,6 @@ public class ClientRequest
     public static void Connect()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         // Config.user is null before the first login, so Config.user.tid cannot be read yet and
         // null is sent in its place.
         if (Config.user == null)
@@ -96,7 +95,6 @@ public class ClientRequest
 	public static void Ping2(int count)
 	{
 		MemoryStream stream = new MemoryStream ();
-		BinaryWriter writer = new BinaryWriter (stream);
 		ClientConnection.writeMessage((int) MsgId.C_PING, stream.ToArray(),null,null, count);
 	}
 
@@ -117,7 +115,6 @@ public class ClientRequest
     public static void GuestUesrLinkSuccess(string SGNUserId)
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int)MsgId.C_UPDATE_GUEST_USER, stream.ToArray(), Config.user.tid, null);
     }
 
@@ -134,7 +131,6 @@ public class ClientRequest
     public static void TableReset()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
 
 
         ClientConnection.writeMessage((int)MsgId.C_RESET_TABLE, stream.ToArray(), Config.user.tid, null);
@@ -148,7 +144,6 @@ public class ClientRequest
     public static void MatchXam()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         
         ClientConnection.writeMessage((int)MsgId.M_XAM, stream.ToArray(), Config.user.tid, null);
     }
@@ -156,7 +151,6 @@ public class ClientRequest
     public static void CancelXam()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         
         ClientConnection.writeMessage((int)MsgId.M_CANCEL_XAM, stream.ToArray(), Config.user.tid, null);
     }
@@ -174,7 +168,6 @@ public class ClientRequest
 
 	public static void MatchSkip() {
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter (stream);
 		
 		ClientConnection.writeMessage ((int)MsgId.M_SKIP, stream.ToArray(), Config.user.tid, null);
 	}
@@ -216,7 +209,6 @@ public class ClientRequest
 
 	public static void TableQuit() {
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		
 		ClientConnection.writeMessage ((int)MsgId.C_QUIT_TABLE, stream.ToArray(), Config.user.tid, null);
 	}
@@ -323,7 +315,6 @@ public class ClientRequest
 	public static void requestUserGameStat(){
 		
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 
 		
 		ClientConnection.writeMessage((int)MsgId.C_USER_GAME_STAT, stream.ToArray(), Config.user.tid, null);
@@ -344,7 +335,6 @@ public class ClientRequest
 
     public static void sendUserMail(){
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         
         ClientConnection.writeMessage((int)MsgId.C_GET_MAIL, stream.ToArray(), Config.user.tid, null);
     }
@@ -363,7 +353,6 @@ public class ClientRequest
     }
     public static void sendUserUnReadMail(){
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
 
         ClientConnection.writeMessage((int)MsgId.C_UNREAD_MAIL, stream.ToArray(), Config.user.tid, null);
     }
@@ -404,7 +393,6 @@ public class ClientRequest
     public static void sendChipBonus()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         
         ClientConnection.writeMessage((int)MsgId.C_EVENT_CHIP_BONUS, stream.ToArray(), Config.user.tid, null);
     }
@@ -495,19 +483,16 @@ public class ClientRequest
 
 	public static void requestShopVip(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_SHOP_VIP, stream.ToArray(),null,null);
 	}
     public static void requestShopTaiPhu()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_SHOP_TAI_PHU, stream.ToArray(),null,null);
 	}
 
 	public static void requestQuickShop(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_SHOP_QUICK, stream.ToArray(),null,null);
 		return;
 	}
@@ -594,7 +579,6 @@ public class ClientRequest
     public static void requestSpecialOfferInfo()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
 
         ClientConnection.writeMessage((int) MsgId.C_EVENT_SPECIAL_OFFER, stream.ToArray(),null,null);
         return;
@@ -603,7 +587,6 @@ public class ClientRequest
     public static void requestShopOfferList()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_SHOP_OFFER, stream.ToArray(),null,null);
         return;
     }
@@ -611,7 +594,6 @@ public class ClientRequest
     public static void creditQuestCollect()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_QUEST_COLLECT, stream.ToArray(),null,null);
         return;
     }
@@ -619,7 +601,6 @@ public class ClientRequest
     public static void sendMainRequestInfo()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
 
         ClientConnection.writeMessage((int) MsgId.C_REQUEST_INFO_MAIN, stream.ToArray(),null,null);
         return;
@@ -627,7 +608,6 @@ public class ClientRequest
 
     public static void requestNotification(){
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         
         ClientConnection.writeMessage((int) MsgId.C_NOTIFICATION, stream.ToArray(),null,null);
         return;
@@ -684,7 +664,6 @@ public class ClientRequest
     public static void sendGetListMission()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
 
         ClientConnection.writeMessage((int) MsgId.C_GET_LIST_MISSION, stream.ToArray(),null,null);
 
@@ -722,7 +701,6 @@ public class ClientRequest
 
 	public static void sendUserRankTable(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 
 		ClientConnection.writeMessage((int) MsgId.C_RANK_INFO_ALL, stream.ToArray(),null,null);
 		return;
@@ -750,7 +728,6 @@ public class ClientRequest
 
 	public static void sendSupportList(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 
 		ClientConnection.writeMessage((int) MsgId.C_SUPORT_LIST, stream.ToArray(),null,null);
 		return;
@@ -766,7 +743,6 @@ public class ClientRequest
 
 	public static void requestListFriend(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_USER_FRIEND, stream.ToArray(),null,null);
 		return;
 	}
@@ -777,7 +753,6 @@ public class ClientRequest
 	 */
 	public static void SendGetBundleInfo () {
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_GET_BUNDLE_INFO, stream.ToArray(),null,null);
 		return;
 	}
@@ -826,14 +801,12 @@ public class ClientRequest
 
 	public static void sendGuide(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_GUIDE, stream.ToArray(),null,null);
 		return;
 	}
 
 	public static void sendConfigRankReward(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_RANK_REWARD, stream.ToArray(),null,null);
 		return;
 	}
@@ -868,7 +841,6 @@ public class ClientRequest
 
 	public static void requestMyGiftCode () {
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_MY_GIFT_CODE, stream.ToArray(),null,null);
 		return;
 	}
@@ -883,7 +855,6 @@ public class ClientRequest
 
 	public static void cancelQuickShop(){
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_SHOP_QUICK_CANCEL, stream.ToArray(),null,null);
 		return;
 	}
@@ -893,13 +864,11 @@ public class ClientRequest
 	/// </summary>
 	public static void SendLuckySpinList () {
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_EVENT_PIGGY_LIST, stream.ToArray(),null,null);
 	}
 
 	public static void SendLuckySpin () {
 		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
 		ClientConnection.writeMessage((int) MsgId.C_EVENT_PIGGY_ROLL, stream.ToArray(),null,null);
 		return;
 	}
@@ -917,7 +886,6 @@ public class ClientRequest
     public static void sendReditRequest()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
 
         ClientConnection.writeMessage((int) MsgId.C_QUEST_LOGINFACEBOOK, stream.ToArray(),null,null);
         return;
@@ -926,7 +894,6 @@ public class ClientRequest
     public static void sendTrano()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_QUEST_RETIRE, stream.ToArray(),null,null);
         return;
     }
@@ -934,7 +901,6 @@ public class ClientRequest
     public static void offerCancel()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_OFFER_CANCEL, stream.ToArray(),null,null);
         return;
     }
@@ -942,7 +908,6 @@ public class ClientRequest
     public static void SendEventBatChuInfo()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_EVENT_BAT_CHU_INFO, stream.ToArray(),null,null);
         return;
     }
@@ -950,7 +915,6 @@ public class ClientRequest
     public static void SendEventBatChuXepHang()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_EVENT_BAT_CHU_TOP_USER, stream.ToArray(),null,null);
         return;
     }
@@ -1008,7 +972,6 @@ public class ClientRequest
     public static void SendXocDiaRegisterBoss()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.X_BOSS_REGISTER, stream.ToArray(),null,null);
         return;
     }
@@ -1019,7 +982,6 @@ public class ClientRequest
     public static void SendXocDiaRemoveBoss()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.X_BOSS_UNREGISTER, stream.ToArray(),null,null);
         return;
     }
@@ -1030,7 +992,6 @@ public class ClientRequest
     public static void SendXocDiaStartBet()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.X_START_BET, stream.ToArray(),null,null);
         return;
     }
@@ -1053,7 +1014,6 @@ public class ClientRequest
     public static void SendXocDiaCancelBet()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.X_CANCEL, stream.ToArray(),null,null);
         return;
     }
@@ -1064,7 +1024,6 @@ public class ClientRequest
     public static void SendXocDiaRevertBet()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.X_REVERT, stream.ToArray(),null,null);
         return;
     }
@@ -1072,7 +1031,6 @@ public class ClientRequest
     public static void SendXocDiaDoubleBet()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.X_DOUBLE, stream.ToArray(),null,null);
         return;
     }
@@ -1083,7 +1041,6 @@ public class ClientRequest
     public static void RequestPause()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_REQUEST_PAUSE, stream.ToArray(),null,null);
     }
 
@@ -1093,7 +1050,6 @@ public class ClientRequest
     public static void RequestUnPause()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_REQUEST_UNPAUSE, stream.ToArray(),null,null);
     }
 
@@ -1103,7 +1059,6 @@ public class ClientRequest
     public static void SendNotAFK()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter writer = new BinaryWriter(stream);
         ClientConnection.writeMessage((int) MsgId.C_NOT_AFK, stream.ToArray(),null,null);
     }
 
