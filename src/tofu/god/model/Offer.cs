@@ -43,7 +43,7 @@ namespace tofu.god.model
 				// The seconds count from 1970-01-01 07:00 local time. For example, 86400 gives
 				// 1970-01-02 07:00.
 				DateTime startDate = new DateTime (1970, 1, 1, 7, 0, 0, DateTimeKind.Local);
-				end = startDate.AddSeconds ((double)countSeconds);
+				end = startDate.AddSeconds (countSeconds);
 			}
 		}
 		public void Serialize(BinaryWriter output)

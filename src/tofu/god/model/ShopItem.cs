@@ -82,7 +82,7 @@ namespace tofu.god.model
 				end = new DateTime (0);
 			} else {
 				DateTime startDate = new DateTime (1970, 1, 1, 7, 0, 0, DateTimeKind.Local);
-				end = startDate.AddSeconds ((double)timeEnd);
+				end = startDate.AddSeconds (timeEnd);
 			}
 			Debug.Log("end="+end);
 		}
