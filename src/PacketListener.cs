@@ -497,9 +497,9 @@ public class PacketListener
 			{
 				ms = new MemoryStream(pack.getBody());
 				br = new BinaryReader(ms);
-				tofu.god.model.Card cardTemp = (tofu.god.model.Card) SerializationUtil.deserialize(br, typeof(tofu.god.model.Card));
-				int idP1=pack.from.id;
-				TaLaScreen.Instance.bocBai(cardTemp,idP1);
+				tofu.god.model.Card bocCard = (tofu.god.model.Card) SerializationUtil.deserialize(br, typeof(tofu.god.model.Card));
+				int pidBoc=pack.from.id;
+				TaLaScreen.Instance.bocBai(bocCard,pidBoc);
 			}
 			else
 			{
@@ -1158,7 +1158,7 @@ public class PacketListener
         case 10200: // RESPONSE_CASIMAIN_INFO
 			ms = new MemoryStream(pack.getBody());
 			br = new BinaryReader(ms);
-			tofu.god.model.User user2 = (tofu.god.model.User)SerializationUtil.deserialize(br, typeof(tofu.god.model.User));
+			tofu.god.model.User userMainInfo = (tofu.god.model.User)SerializationUtil.deserialize(br, typeof(tofu.god.model.User));
 			long balaceGoldMainInfo = SerializationUtil.ReadLong(br);
 			int countMailInfo = SerializationUtil.ReadInt(br);
 			string favotireGameMainInfo = SerializationUtil.ReadString(br);
@@ -1557,10 +1557,10 @@ public class PacketListener
 		case 96:
 			ms = new MemoryStream (pack.getBody ());
 			br = new BinaryReader (ms);
-			string[] liststring = SerializationUtil.deserializeStringArray (br);
+			string[] paymentTypes = SerializationUtil.deserializeStringArray (br);
 			ThreadControl.QueueOnMainThread (delegate () {
-				Config.listPaymentType = liststring.ToList();
-				Debug.Log(liststring.Length);
+				Config.listPaymentType = paymentTypes.ToList();
+				Debug.Log(paymentTypes.Length);
 			});
 			break;
 		case 10500:
