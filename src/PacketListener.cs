@@ -1669,8 +1669,8 @@ public class PacketListener
 	case 10600: // GET_INFO_EVENT_BATCHU
 			ms = new MemoryStream (pack.getBody ());
 			br = new BinaryReader (ms);
-			int error1 = SerializationUtil.ReadInt (br);
-			if (error1 == 1) {
+			int isSuccessBatChuInfo = SerializationUtil.ReadInt (br);
+			if (isSuccessBatChuInfo == 1) {
 				string bcYeuCau = SerializationUtil.ReadString (br);
 				Debug.Log ("bcYeuuCau:" + bcYeuCau);
 				string bcHienCo = SerializationUtil.ReadString (br);
@@ -1711,19 +1711,19 @@ public class PacketListener
 		case 10601: // RANK_EVENT_BATCHU
 				ms = new MemoryStream (pack.getBody ());
 				br = new BinaryReader (ms);
-				int error2 = SerializationUtil.ReadInt (br);
-				if (error2 == 1) {
+				int isSuccessBatChuRank = SerializationUtil.ReadInt (br);
+				if (isSuccessBatChuRank == 1) {
 				TofuSerializable[] bcRankTable = SerializationUtil.deserializeArray (br, typeof(UserInfoModel));
 				List<UserInfoModel> lBatChuRanks =  new List<UserInfoModel>();
 				lBatChuRanks.Clear ();				
-				TofuSerializable[] bcRankTable2 = SerializationUtil.deserializeArray (br, typeof(tofu.god.model.Gift));
+				TofuSerializable[] bcRewardTable = SerializationUtil.deserializeArray (br, typeof(tofu.god.model.Gift));
 				List<tofu.god.model.Gift> lBatChuRewards =  new List<tofu.god.model.Gift>();
 				lBatChuRewards.Clear ();
 				for (int i = 0; i < bcRankTable.Length; i++) {
 				  		lBatChuRanks.Add ((UserInfoModel)bcRankTable [i]);
 				}
-				     for (int i = 0; i < bcRankTable2.Length; i++) {
-						lBatChuRewards.Add ((tofu.god.model.Gift)bcRankTable2 [i]);
+				     for (int i = 0; i < bcRewardTable.Length; i++) {
+						lBatChuRewards.Add ((tofu.god.model.Gift)bcRewardTable [i]);
 				}
 					ThreadControl.QueueOnMainThread (delegate () {
 						GhepChuPopup.Instance.ReceiveEventGhepChuXepHang(lBatChuRanks, lBatChuRewards);
