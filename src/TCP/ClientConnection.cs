@@ -353,16 +353,16 @@ namespace TCP
 		
 		public static void  writeInt(int value)
 		{
-			byte[] temp = System.BitConverter.GetBytes(value);
-			Array.Reverse(temp);
-			writer.Write(temp);
+			byte[] bytes = System.BitConverter.GetBytes(value);
+			Array.Reverse(bytes);
+			writer.Write(bytes);
 		}
 		
 		public static void writeFloat(float value)
 		{
-			byte[] temp = System.BitConverter.GetBytes(value);
-			Array.Reverse(temp);
-			writer.Write(temp);
+			byte[] bytes = System.BitConverter.GetBytes(value);
+			Array.Reverse(bytes);
+			writer.Write(bytes);
 		}
 		
 		public void writeString(string value)
@@ -370,8 +370,8 @@ namespace TCP
 			int length = Encoding.UTF8.GetByteCount(value);
 		  	writeInt(length);
 			
-			byte[] tmp = Encoding.UTF8.GetBytes(value);
-			writer.Write(tmp);
+			byte[] bytes = Encoding.UTF8.GetBytes(value);
+			writer.Write(bytes);
 		}
 		
 		public static void close()

@@ -13,16 +13,16 @@ namespace tofu.god.serialization
 	{
 		public static void WriteInt(BinaryWriter output, int value)
 		{
-			byte[] temp = BitConverter.GetBytes(value);
-			if (BitConverter.IsLittleEndian) Array.Reverse(temp);
-			output.Write(temp);
+			byte[] bytes = BitConverter.GetBytes(value);
+			if (BitConverter.IsLittleEndian) Array.Reverse(bytes);
+			output.Write(bytes);
 		}
 
 		public static void WriteLong(BinaryWriter output, long value)
 		{
-			byte[] temp = BitConverter.GetBytes(value);
-			if (BitConverter.IsLittleEndian) Array.Reverse(temp);
-			output.Write(temp);
+			byte[] bytes = BitConverter.GetBytes(value);
+			if (BitConverter.IsLittleEndian) Array.Reverse(bytes);
+			output.Write(bytes);
 		}
 
 		public static void WriteBool(BinaryWriter output, bool value)
@@ -32,9 +32,9 @@ namespace tofu.god.serialization
 
 		public static void WriteString(BinaryWriter output, string value)
 		{
-			byte[] tmp = Encoding.UTF8.GetBytes(value == null ? string.Empty : value);
-			WriteInt(output, tmp.Length);
-			output.Write(tmp);
+			byte[] bytes = Encoding.UTF8.GetBytes(value == null ? string.Empty : value);
+			WriteInt(output, bytes.Length);
+			output.Write(bytes);
 		}
 
 		static byte[] ReadExactly(BinaryReader input, int count)
@@ -46,16 +46,16 @@ namespace tofu.god.serialization
 
 		public static int ReadInt(BinaryReader input)
 		{
-			byte[] temp = ReadExactly(input, 4);
-			if (BitConverter.IsLittleEndian) Array.Reverse(temp);
-			return BitConverter.ToInt32(temp, 0);
+			byte[] bytes = ReadExactly(input, 4);
+			if (BitConverter.IsLittleEndian) Array.Reverse(bytes);
+			return BitConverter.ToInt32(bytes, 0);
 		}
 
 		public static long ReadLong(BinaryReader input)
 		{
-			byte[] temp = ReadExactly(input, 8);
-			if (BitConverter.IsLittleEndian) Array.Reverse(temp);
-			return BitConverter.ToInt64(temp, 0);
+			byte[] bytes = ReadExactly(input, 8);
+			if (BitConverter.IsLittleEndian) Array.Reverse(bytes);
+			return BitConverter.ToInt64(bytes, 0);
 		}
 
 		public static bool ReadBool(BinaryReader input)
