@@ -56,7 +56,7 @@ public class ConfigKeyInfo
 		{
 			return int.Parse(GetConfigByKey(FB_LOGIN_BONUS));
 		}
-		catch(Exception e)
+		catch(Exception)
 		{
 			return 0;
 		}
@@ -70,7 +70,7 @@ public class ConfigKeyInfo
 		{
 			return int.Parse(GetConfigByKey(LUCKY_TICKET_PRICE));
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return 0;
 		}
@@ -84,7 +84,7 @@ public class ConfigKeyInfo
 		{
 			return int.Parse(GetConfigByKey(GG_LOGIN_BONUS));
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return 0;
 		}
@@ -96,7 +96,7 @@ public class ConfigKeyInfo
 		{
 			return int.Parse(GetConfigByKey(MG_LOGIN_BONUS));
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return 0;
 		}
@@ -108,7 +108,7 @@ public class ConfigKeyInfo
 		{
 			return int.Parse(GetConfigByKey(CONFIG_APP_360));
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return 0;
 		}
@@ -120,7 +120,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(RANK_REWARD);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -132,7 +132,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(QUEST_FRIEND_INFO);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -144,7 +144,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(GAMEITEMS_ORDER);
 		}
-		catch(Exception e)
+		catch(Exception)
 		{
 			return "";
 		}
@@ -156,7 +156,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(QUEST_FRIEND_VALUE);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -219,7 +219,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(HOTLINE);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -231,7 +231,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(TERM);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -243,7 +243,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(ITEM_NAME);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -255,7 +255,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(ITEM_ID);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -267,7 +267,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(REGISTER_POLICY_URL);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -279,7 +279,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(LIST_SHOP_ITEM_IAP);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
@@ -291,7 +291,7 @@ public class ConfigKeyInfo
 		{
 			return GetConfigByKey(RANK_TITLE);
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			return "";
 		}
