@@ -93,7 +93,7 @@ public class Localize : MonoBehaviour {
 					}
 					string loppedLine = theLine.Substring(0, length - 1);
 					// Advance beyond whitespace on new line
-					int startIndex = 0;
+					int startIndex;
 					for (startIndex = 0; startIndex < nextLine.Length; startIndex ++) {
 						if (WHITESPACE_CHARS.IndexOf(nextLine[startIndex]) == -1) {
 							break;
