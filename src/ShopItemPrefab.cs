@@ -78,8 +78,8 @@ public class ShopItemPrefab : MonoBehaviour
 			}
 		}
 		itemText.text = text;
-		string text2 = string.Empty;
-		// giftText keeps its old text when bonusItems is null, but text2 stays empty, so the
+		string bonusText = string.Empty;
+		// giftText keeps its old text when bonusItems is null, but bonusText stays empty, so the
 		// layout below still treats the tile as having no bonus.
 		if (shopitem.bonusItems != null)
 		{
@@ -87,29 +87,29 @@ public class ShopItemPrefab : MonoBehaviour
 			{
 				if (shopitem.bonusItems[j].itemId == 1)
 				{
-					text2 = string.Concat(new object[]
+					bonusText = string.Concat(new object[]
 					{
 						"^C90f7feff+",
-						text2,
+						bonusText,
 						Config.FormatGold(shopitem.bonusItems[j].amount),
 						" ^CffffffffRUBY"
 					});
 				}
 				else if (shopitem.bonusItems[j].itemId == 2)
 				{
-					text2 = string.Concat(new object[]
+					bonusText = string.Concat(new object[]
 					{
 						"^Cff9700ff+",
-						text2,
+						bonusText,
 						Config.FormatGold(shopitem.bonusItems[j].amount),
 						" ^CffffffffCHIP"
 					});
 				}
 			}
-			giftText.text = text2;
+			giftText.text = bonusText;
 		}
 		// With no bonus line, the item text moves down into the space the gift text would use.
-		if (text2.Equals(string.Empty))
+		if (bonusText.Equals(string.Empty))
 		{
 			itemText.transform.localPosition = new Vector3(0f, -80f, -3f);
 		}
