@@ -113,7 +113,7 @@ public class ShopItemPrefab : MonoBehaviour
 		{
 			itemText.transform.localPosition = new Vector3(0f, -80f, -3f);
 		}
-		if (shopitem.countSeconds != 0L && shopid != 3)
+		if (shopitem.countSeconds != 0L && shopid != SHOP_QUICK)
 		{
 			timeOrPaymentMethodText.text = shopitem.end.ToString();
 		}
@@ -147,7 +147,7 @@ public class ShopItemPrefab : MonoBehaviour
 			label.gameObject.SetActive(false);
 			timeOrPaymentMethodText.text = string.Empty;
 		}
-		else if (shopId == 3 || shopId == 2)
+		else if (shopId == SHOP_QUICK || shopId == SHOP_SURPRISE)
 		{
 			OneTime.gameObject.SetActive(false);
 			label.gameObject.SetActive(true);
@@ -330,7 +330,7 @@ public class ShopItemPrefab : MonoBehaviour
 				}
 			}
 		}
-		if (shopId == 2)
+		if (shopId == SHOP_SURPRISE)
 		{
 			BGValue.SetSprite("nut_xanh 1");
 		}
@@ -516,7 +516,7 @@ public class ShopItemPrefab : MonoBehaviour
 	{
 		// The tick turns off when seconds reaches 0 or less after the decrement. So the display
 		// shows values down to 1, then "Hết hạn" (at once for an offer ending now).
-		if (seconds >= 0 && shopId != 3)
+		if (seconds >= 0 && shopId != SHOP_QUICK)
 		{
 			timeOrPaymentMethodText.text = string.Empty + Config.formatTime(seconds);
 			seconds--;
