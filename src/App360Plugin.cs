@@ -33,7 +33,7 @@ public class App360Plugin:MonoBehaviour {
 	public const string OLD_AUTHEN_TYPE = "OLD_ACCOUNT_TYPE"; //1fb 3 account 2gg 0 guest
 	public const string SAVE_AVATAR_URL = "SAVE_AVATAR_URL";
 
-	private int guestUserId;
+	private int userId;
 	private int getUserDataTries;
 	public bool lockApplicationPause = false;
 	public static SessionManager sessionManager;
@@ -258,9 +258,9 @@ public class App360Plugin:MonoBehaviour {
 		case AUTHENTICATE_TYPE_GUEST:
 		{
 			Debug.Log("authen guest, userid = " + megaUserId);
-			guestUserId = megaUserId;
+			userId = megaUserId;
 			Config.megaUserId = megaUserId + "";
-			PlayerPrefs.SetInt(GUEST_USER_ID, guestUserId);
+			PlayerPrefs.SetInt(GUEST_USER_ID, userId);
 			PlayerPrefs.Save();
 
 					GetScopeID();
@@ -270,11 +270,11 @@ public class App360Plugin:MonoBehaviour {
 		case AUTHENTICATE_TYPE_MEGAWIN:
 		{
 			Debug.Log("authen mega, userid = " + megaUserId);
-			guestUserId = megaUserId;
+			userId = megaUserId;
 			Config.megaUserId = megaUserId + "";	
 			Config.isGuest = false;
 
-			PlayerPrefs.SetInt(MEGAWIN_USER_ID, guestUserId);
+			PlayerPrefs.SetInt(MEGAWIN_USER_ID, userId);
 			PlayerPrefs.SetInt(OLD_AUTHEN_TYPE, AUTHENTICATE_TYPE_MEGAWIN);
 			PlayerPrefs.SetString(IS_GUEST, "false");
 			PlayerPrefs.Save();
@@ -286,7 +286,7 @@ public class App360Plugin:MonoBehaviour {
 		case AUTHENTICATE_TYPE_FACEBOOK:
 		{
 			Debug.Log("authen facebook, userid = " + megaUserId);
-			guestUserId = megaUserId;
+			userId = megaUserId;
 			Config.megaUserId = megaUserId + "";
 			Config.isGuest = false;
 
@@ -301,11 +301,11 @@ public class App360Plugin:MonoBehaviour {
 		case AUTHENTICATE_TYPE_GOOGLE:
 		{
 			Debug.Log("authen google, userid = " + megaUserId);
-			guestUserId = megaUserId;
+			userId = megaUserId;
 			Config.megaUserId = megaUserId + "";
 			Config.isGuest = false;
 
-			PlayerPrefs.SetInt(MEGAWIN_USER_ID, guestUserId);
+			PlayerPrefs.SetInt(MEGAWIN_USER_ID, userId);
 			PlayerPrefs.SetInt(OLD_AUTHEN_TYPE, AUTHENTICATE_TYPE_GOOGLE);
 			PlayerPrefs.SetString(IS_GUEST, "false");
 			PlayerPrefs.Save();
