@@ -91,7 +91,7 @@ public class MissionItem : MonoBehaviour {
 				textProgress2.text = mission.currentPoint+"/"+mission.maxPoint;
 				// Clip width is the completed fraction; 3 of 4 points gives 0.75. A maxPoint of 0
 				// would divide by zero.
-				progressBar.ClipRect = new Rect(0,0,(float)(mission.currentPoint)/(float)(mission.maxPoint),1);
+				progressBar.ClipRect = new Rect(0,0,(float)(mission.currentPoint)/mission.maxPoint,1);
 				break;
 			}
 			if(mission.tick != 0) color = "^Cffffffff";

@@ -110,7 +110,7 @@ public class PopupDetailMail : MonoBehaviour
 	public DateTime FromUnixTime(long unixTime)
 	{
 		// Seconds since 1970-01-01 UTC, kept in UTC; 86400 formats as "00:00 02/01/1970".
-		return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds((double)unixTime);
+		return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(unixTime);
 	}
 
 	public string setFormatTime(DateTime dateTime)
