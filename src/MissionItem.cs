@@ -21,7 +21,7 @@ public class MissionItem : MonoBehaviour {
 
 	private UserMission mission;
 	private Texture2D texture;
-	private tk2dSpriteCollectionData temp;
+	private tk2dSpriteCollectionData spriteCollection;
 	// Use this for initialization
 	void Start () {
 		
@@ -50,9 +50,9 @@ public class MissionItem : MonoBehaviour {
 			texture = LoadAssetFromAssetBundle.Instance.bundleMission.Load(mission.avatar+string.Empty,typeof(Texture2D)) as Texture2D;
 			uvRect = new Rect(0,0,texture.width,texture.height);
 			anchor = new Vector2(uvRect.width*0.5f,uvRect.height*0.5f);
-			temp = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(texture,size,uvRect,anchor);
-			temp.transform.parent = transform;
-			icon.SetSprite(temp,0);
+			spriteCollection = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(texture,size,uvRect,anchor);
+			spriteCollection.transform.parent = transform;
+			icon.SetSprite(spriteCollection,0);
 			// Scales the sprite to a fixed 63x63 box whatever the texture size, e.g. a 126x126
 			// texture gets scale 0.5.
 			icon.scale = new Vector3(63f/texture.width,63f/texture.height,1);
@@ -119,9 +119,9 @@ public class MissionItem : MonoBehaviour {
 				{
 					uvRect = new Rect(0,0,texture.width,texture.height);
 					anchor = new Vector2(uvRect.width*0.5f,uvRect.height*0.5f);
-					temp = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(texture,size,uvRect,anchor);
-					temp.transform.parent = transform;
-					iconGift[i].SetSprite(temp,0);
+					spriteCollection = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(texture,size,uvRect,anchor);
+					spriteCollection.transform.parent = transform;
+					iconGift[i].SetSprite(spriteCollection,0);
 				} else {
 					Debug.LogError("loi anh bundle item "+item["itemId"]);
 				}
