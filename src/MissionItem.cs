@@ -43,7 +43,7 @@ public class MissionItem : MonoBehaviour {
 		Vector2 anchor;
 		tk2dSpriteCollectionSize size = tk2dSpriteCollectionSize.ForTk2dCamera();
 		size.pixelsPerMeter = 1.0f;
-		string color= string.Empty;
+		string color;
 		try {
 			// Any failure loading or sizing the icon, such as a missing texture, is logged and the
 			// item is still filled in with its previous icon.
