@@ -132,8 +132,8 @@ public class Table9Game : MonoBehaviour {
 	/// Alternates the row background by index parity, so odd rows are shaded and even rows are
 	/// plain.
 	/// </summary>
-	public void setTableBG(int temp){
-		if(temp % 2 == 0){
+	public void setTableBG(int index){
+		if(index % 2 == 0){
 			this.BG.SetActive(false);
 		}else{
 			this.BG.SetActive(true);

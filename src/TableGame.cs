@@ -136,8 +136,8 @@ public class TableGame : MonoBehaviour {
 		}
 	}
 	
-	public void setTableBG(int temp){
-		if(temp % 2 == 0){
+	public void setTableBG(int index){
+		if(index % 2 == 0){
 			this.BG.SetActive(false);
 		}else{
 			this.BG.SetActive(true);
