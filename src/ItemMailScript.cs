@@ -71,18 +71,18 @@ public class ItemMailScript : MonoBehaviour
     }
     public void SetTitle(string _content)
     {
-        string temp = string.Empty;
+        string title;
         // Titles over 50 characters keep 48 and gain "...", so a 60-character title shows as 51
         // characters.
         if (_content.Length > 50)
         {
-            temp = _content.Substring(0, 48) + "...";
+            title = _content.Substring(0, 48) + "...";
         }
         else
         {
-            temp = _content;
+            title = _content;
         }
-        txtContent.text = temp;
+        txtContent.text = title;
     }
 	
 	public void SetContentAvaiable(bool isAvaiable)
