@@ -102,8 +102,8 @@ public class ItemMailScript : MonoBehaviour
     {
         ClientRequest.sendUserReadMail(mail.id);
         MailPopup.Instance.ViewDetailMessageSystem(mail.id);
-		// 3 equals DELETE, so after reading only the delete button remains.
-		ActiveButton(3);
+		// After reading only the delete button remains.
+		ActiveButton(DELETE);
     }
 
     public void ShowDetailMail()
@@ -131,7 +131,7 @@ public class ItemMailScript : MonoBehaviour
 		{
 			ClientRequest.sendUserReceiveMail(mail.id);
 			MailPopup.Instance.ViewDetailMessageSystem(mail.id);
-			ActiveButton(3);
+			ActiveButton(DELETE);
 		}
 		else
 		{
