@@ -52,7 +52,7 @@ public class DetailMailPopup : MonoBehaviour
 	{
 		// Must match the condition in SetButton, or the label would not match what the button
 		// does.
-		if(mail.type==1 && mail.status!=3)
+		if(mail.type==Mail.TYPE_ITEM && mail.status!=3)
 		{
 			ClientRequest.sendUserReceiveMail(mail.id);
 			MailPopup.Instance.ReceiveMessageSystem(mail.id);
@@ -73,7 +73,7 @@ public class DetailMailPopup : MonoBehaviour
 	    }
     public void SetButton()
     {
-        if (mail.type == 1 && mail.status != 3)
+        if (mail.type == Mail.TYPE_ITEM && mail.status != 3)
         {
             txtTextButton.text = "Nhận";
         }

@@ -46,7 +46,7 @@ public class ItemMailScript : MonoBehaviour
     /// </summary>
     public void CheckStatusMail(int _type, int _status)
     {
-        if ((_type == 2 && _status != 3)||(_type == 1 && _status!= 3))
+        if ((_type == Mail.TYPE_TOPUP && _status != 3)||(_type == Mail.TYPE_ITEM && _status!= 3))
         {
 			ActiveButton(RECEIVE); 
         }
@@ -59,7 +59,7 @@ public class ItemMailScript : MonoBehaviour
 			ActiveButton(DELETE);
 		}
 
-        if (_type == 1)
+        if (_type == Mail.TYPE_ITEM)
         {
             iconMail.SetSprite("iconQua");
         }
@@ -108,7 +108,7 @@ public class ItemMailScript : MonoBehaviour
 
     public void ShowDetailMail()
     {
-		if (mail.type != 2)
+		if (mail.type != Mail.TYPE_TOPUP)
 		{
 			MailPopup.Instance.ShowDetailMail(mail);
 		}
@@ -127,7 +127,7 @@ public class ItemMailScript : MonoBehaviour
     public void Recieve()
     {
 		// Type 2 is a top-up mail; it opens its own view instead of being claimed here.
-		if (mail.type != 2)
+		if (mail.type != Mail.TYPE_TOPUP)
 		{
 			ClientRequest.sendUserReceiveMail(mail.id);
 			MailPopup.Instance.ViewDetailMessageSystem(mail.id);
