@@ -92,7 +92,7 @@ public class TestCoinEffect : MonoBehaviour {
 		// Coin index becomes a stagger of 0.01 s per coin, so coin 20 starts 0.2 s late.
 		hash.Add ("delay",delay);
 		iTween.MoveTo (target, iTween.Hash ("x", startPos.x + x,"y",startPos.y + y1,"time",.2f
-		                                    ,"delay",(float)0.01f*delay,"oncomplete","moveto"
+		                                    ,"delay",0.01f*delay,"oncomplete","moveto"
 			,"oncompletetarget",gameObject,"oncompleteparams",hash,"easeType",iTween.EaseType.easeOutQuad));
 	}
 	
