@@ -168,14 +168,14 @@ public class MatchPlayerGame : MonoBehaviour{
 			if(user.id != Config.user.id)
 			{
 				countDownSprite1.ValueF = 1;
-				tk2dTextMesh[] tk = groupCoNguoiNgoi.GetComponentsInChildren<tk2dTextMesh>();
-			    foreach (tk2dTextMesh s in tk)
+				tk2dTextMesh[] textMeshes = groupCoNguoiNgoi.GetComponentsInChildren<tk2dTextMesh>();
+			    foreach (tk2dTextMesh s in textMeshes)
 			    {
 			        s.color = new Color(0.6666667f,0.6666667f,0.6666667f,1);
 			    }
 			
-				tk2dSprite[] tk2 = groupCoNguoiNgoi.GetComponentsInChildren<tk2dSprite>();
-				foreach (tk2dSprite s in tk2)
+				tk2dSprite[] sprites = groupCoNguoiNgoi.GetComponentsInChildren<tk2dSprite>();
+				foreach (tk2dSprite s in sprites)
 			    {  
 					s.color = new Color(0.6666667f,0.6666667f,0.6666667f,1);
 				}
@@ -565,14 +565,14 @@ public class MatchPlayerGame : MonoBehaviour{
 		}
 		if(groupCoNguoiNgoi != null){
 			// Undoes the grey tint that SetUserGame applies to waiting players.
-			tk2dTextMesh[] tk = groupCoNguoiNgoi.GetComponentsInChildren<tk2dTextMesh>();
-		    foreach (tk2dTextMesh s in tk)
+			tk2dTextMesh[] textMeshes = groupCoNguoiNgoi.GetComponentsInChildren<tk2dTextMesh>();
+		    foreach (tk2dTextMesh s in textMeshes)
 		    {
 		        s.color = Color.white;
 		    }
 			
-			tk2dSprite[] tk2 = groupCoNguoiNgoi.GetComponentsInChildren<tk2dSprite>();
-			foreach (tk2dSprite s in tk2)
+			tk2dSprite[] sprites = groupCoNguoiNgoi.GetComponentsInChildren<tk2dSprite>();
+			foreach (tk2dSprite s in sprites)
 		    {  
 				s.color = Color.white;
 			}
