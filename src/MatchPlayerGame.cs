@@ -898,29 +898,29 @@ public class MatchPlayerGame : MonoBehaviour{
 		iTween.ScaleTo(target, args);
 		float timeRun = 0.5f;
 		float t = Time.time;
-		float go = 0;
-		tk2dTextMesh[] com1 = target.GetComponentsInChildren<tk2dTextMesh>();
-		tk2dSprite[] com2 = target.GetComponentsInChildren<tk2dSprite>();
+		float alpha = 0;
+		tk2dTextMesh[] textMeshes = target.GetComponentsInChildren<tk2dTextMesh>();
+		tk2dSprite[] sprites = target.GetComponentsInChildren<tk2dSprite>();
 		while (Time.time < t + timeRun)
 		{
-			go += Time.deltaTime/timeRun;
-			if(com1 != null){
-				for(int i = 0; i < com1.Length; i++)
-					com1[i].color = new Color(com1[i].color.r,com1[i].color.g,com1[i].color.b,go);
+			alpha += Time.deltaTime/timeRun;
+			if(textMeshes != null){
+				for(int i = 0; i < textMeshes.Length; i++)
+					textMeshes[i].color = new Color(textMeshes[i].color.r,textMeshes[i].color.g,textMeshes[i].color.b,alpha);
 			}
-			if(com2 != null){
-				for(int i = 0; i < com2.Length; i++)
-					com2[i].color = new Color(com2[i].color.r,com2[i].color.g,com2[i].color.b,go);
+			if(sprites != null){
+				for(int i = 0; i < sprites.Length; i++)
+					sprites[i].color = new Color(sprites[i].color.r,sprites[i].color.g,sprites[i].color.b,alpha);
 			}
 			yield return null;
 		}
-		if(com1 != null){
-				for(int i = 0; i < com1.Length; i++)
-					com1[i].color = new Color(com1[i].color.r,com1[i].color.g,com1[i].color.b,1);
+		if(textMeshes != null){
+				for(int i = 0; i < textMeshes.Length; i++)
+					textMeshes[i].color = new Color(textMeshes[i].color.r,textMeshes[i].color.g,textMeshes[i].color.b,1);
 			}
-			if(com2 != null){
-				for(int i = 0; i < com2.Length; i++)
-					com2[i].color = new Color(com2[i].color.r,com2[i].color.g,com2[i].color.b,1);
+			if(sprites != null){
+				for(int i = 0; i < sprites.Length; i++)
+					sprites[i].color = new Color(sprites[i].color.r,sprites[i].color.g,sprites[i].color.b,1);
 			}
 			target.transform.localScale = new Vector3(scale,scale,1);
 	}
