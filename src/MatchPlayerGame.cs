@@ -448,9 +448,9 @@ public class MatchPlayerGame : MonoBehaviour{
 	/// Type is reduced to its sign: 7 becomes 1 and -3 becomes -1, while 0 stays 0. 10000 is kept
 	/// as is and falls into the default branch, which hides the win sprite.
 	/// </summary>
-	public void setGoldBinh(long gold, float delay, int tempType){
+	public void setGoldBinh(long gold, float delay, int rawType){
 		
-		int type = tempType;
+		int type = rawType;
 		if(type == 10000){
 			
 		}else if(type > 0){
@@ -980,10 +980,10 @@ public class MatchPlayerGame : MonoBehaviour{
 		
 		tofu.god.model.MatchPlayer counted = player;
 		long currentBalance = player.cash;
-		long temp = amount - currentBalance;
+		long difference = amount - currentBalance;
 	 	float t = Time.time;
 		while (Time.time < t + 2 && player == counted){
-			SetBalance(currentBalance + (long)( (Time.time - t)/2 * temp ));
+			SetBalance(currentBalance + (long)( (Time.time - t)/2 * difference ));
 			yield return null;
 		}
 		
