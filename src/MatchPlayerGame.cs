@@ -162,8 +162,8 @@ public class MatchPlayerGame : MonoBehaviour{
 		// A seated player in state DANG_CHOI while the table state is 1 is waiting for the next
 		// match. Other players are greyed out (0.6666667 is about 170/255). The local user is not
 		// greyed. Reset sets the colours back to white.
-		if((TienLenBaseScreen.Instance != null && player.state == MatchPlayerGame.DANG_CHOI && TienLenBaseScreen.table.state == 1 ) ||
-			(TaLaScreen.Instance != null && player.state == MatchPlayerGame.DANG_CHOI && TaLaScreen.table.state == 1)){
+		if((TienLenBaseScreen.Instance != null && player.state == MatchPlayerGame.DANG_CHOI && TienLenBaseScreen.table.state == tofu.god.model.Table.PLAYING ) ||
+			(TaLaScreen.Instance != null && player.state == MatchPlayerGame.DANG_CHOI && TaLaScreen.table.state == tofu.god.model.Table.PLAYING)){
 			waitNextMatchEffect.SetActive(true);
 			if(user.id != Config.user.id)
 			{
@@ -185,7 +185,7 @@ public class MatchPlayerGame : MonoBehaviour{
 		}
 		// Ranks are only shown here for Tien Len tables whose table state is 1, so a player who
 		// joins or rejoins mid-round still sees their rank.
-		if((TienLenBaseScreen.Instance != null && player.rank != 0 && TienLenBaseScreen.table.state == 1)){
+		if((TienLenBaseScreen.Instance != null && player.rank != 0 && TienLenBaseScreen.table.state == tofu.god.model.Table.PLAYING)){
 			SetMatchWin(player.rank);	
 		}
 	}
