@@ -192,33 +192,33 @@ public class MatchPlayerGameXocdia : MonoBehaviour {
 		
 		float time = Time.time;
 		float value = 0f;
-		tk2dTextMesh[] com1 = target.GetComponentsInChildren<tk2dTextMesh>();
-		tk2dSprite[] com2 = target.GetComponentsInChildren<tk2dSprite>();
+		tk2dTextMesh[] textMeshes = target.GetComponentsInChildren<tk2dTextMesh>();
+		tk2dSprite[] sprites = target.GetComponentsInChildren<tk2dSprite>();
 		while(Time.time < time + timeRun)
 		{
 			value += Time.deltaTime / timeRun;
 			
-			if(com1 != null) {
-				for (int i = 0; i < com1.Length; i++) {
-					com1[i].color = new Color(com1[i].color.r, com1[i].color.g,  com1[i].color.b, value);
+			if(textMeshes != null) {
+				for (int i = 0; i < textMeshes.Length; i++) {
+					textMeshes[i].color = new Color(textMeshes[i].color.r, textMeshes[i].color.g,  textMeshes[i].color.b, value);
 				}
 			}
-			if(com2 != null) {
-				for (int i = 0; i < com2.Length; i++) {
-					com2[i].color = new Color(com2[i].color.r, com2[i].color.g, com2[i].color.b,  value);
+			if(sprites != null) {
+				for (int i = 0; i < sprites.Length; i++) {
+					sprites[i].color = new Color(sprites[i].color.r, sprites[i].color.g, sprites[i].color.b,  value);
 				}
 			}
 			
 			yield return null;
 		}
-		if(com1 != null) {
-			for (int i = 0; i < com1.Length; i++) {
-				com1[i].color = new Color(com1[i].color.r, com1[i].color.g,  com1[i].color.b, 1);
+		if(textMeshes != null) {
+			for (int i = 0; i < textMeshes.Length; i++) {
+				textMeshes[i].color = new Color(textMeshes[i].color.r, textMeshes[i].color.g,  textMeshes[i].color.b, 1);
 			}
 		}
-		if(com2 != null) {
-			for (int i = 0; i < com2.Length; i++) {
-				com2[i].color = new Color(com2[i].color.r, com2[i].color.g, com2[i].color.b,  1f);
+		if(sprites != null) {
+			for (int i = 0; i < sprites.Length; i++) {
+				sprites[i].color = new Color(sprites[i].color.r, sprites[i].color.g, sprites[i].color.b,  1f);
 			}
 		}
 		
