@@ -13,16 +13,16 @@ public class TextEffect : MonoBehaviour {
 	}
 	
 	void OnEnable () {
-		tk2dTextMesh[] coms1 = gameObject.GetComponentsInChildren<tk2dTextMesh>();			
-		tk2dSprite[] coms2 = gameObject.GetComponentsInChildren<tk2dSprite>();
-		for(int i=0; i<coms1.Length; i++)
-			coms1[i].color = new Color(coms1[i].color.r, coms1[i].color.g, coms1[i].color.b, 0.5f);
-		for(int i=0; i<coms2.Length; i++)
+		tk2dTextMesh[] textMeshes = gameObject.GetComponentsInChildren<tk2dTextMesh>();			
+		tk2dSprite[] sprites = gameObject.GetComponentsInChildren<tk2dSprite>();
+		for(int i=0; i<textMeshes.Length; i++)
+			textMeshes[i].color = new Color(textMeshes[i].color.r, textMeshes[i].color.g, textMeshes[i].color.b, 0.5f);
+		for(int i=0; i<sprites.Length; i++)
 		{
 			// Objects named "LockScene" keep their own alpha, both here and during the fade.
-			if(coms2[i].gameObject.name.Equals("LockScene"))
+			if(sprites[i].gameObject.name.Equals("LockScene"))
 				continue;
-			coms2[i].color = new Color(coms2[i].color.r, coms2[i].color.g, coms2[i].color.b, 0.5f);
+			sprites[i].color = new Color(sprites[i].color.r, sprites[i].color.g, sprites[i].color.b, 0.5f);
 		}
 		// Restarts the fade so enabling the object again never runs two fades at once.
 		StopCoroutine("SetScaleAndTransparent");
@@ -56,31 +56,31 @@ public class TextEffect : MonoBehaviour {
 		float timeInit = Time.time;
 		float alpha = 0.5f;
 	
-		tk2dTextMesh[] coms1 = gameObject.GetComponentsInChildren<tk2dTextMesh>();			
-		tk2dSprite[] coms2 = gameObject.GetComponentsInChildren<tk2dSprite>();
+		tk2dTextMesh[] textMeshes = gameObject.GetComponentsInChildren<tk2dTextMesh>();			
+		tk2dSprite[] sprites = gameObject.GetComponentsInChildren<tk2dSprite>();
 		while(Time.time < timeInit + timeRun){
 			// Alpha rises from 0.5 by the frame time over 1.15 s, so it nears 1.5 by the end;
 			// Unity clamps colours to 1 when they are displayed.
 			alpha += Time.deltaTime / timeRun;
 					
-			for(int i=0; i<coms1.Length; i++)
-				coms1[i].color = new Color(coms1[i].color.r, coms1[i].color.g, coms1[i].color.b, alpha);
-			for(int i=0; i<coms2.Length; i++)
+			for(int i=0; i<textMeshes.Length; i++)
+				textMeshes[i].color = new Color(textMeshes[i].color.r, textMeshes[i].color.g, textMeshes[i].color.b, alpha);
+			for(int i=0; i<sprites.Length; i++)
 			{
-				if(coms2[i].gameObject.name.Equals("LockScene"))
+				if(sprites[i].gameObject.name.Equals("LockScene"))
 					continue;
-				coms2[i].color = new Color(coms2[i].color.r, coms2[i].color.g, coms2[i].color.b, alpha);
+				sprites[i].color = new Color(sprites[i].color.r, sprites[i].color.g, sprites[i].color.b, alpha);
 			}
 			yield return null;
 		}
 		// Sets alpha to exactly 1 at the end, whatever the frame timing was.
-		for(int i=0; i<coms1.Length; i++)
-			coms1[i].color = new Color(coms1[i].color.r, coms1[i].color.g, coms1[i].color.b, 1);
-		for(int i=0; i<coms2.Length; i++)
+		for(int i=0; i<textMeshes.Length; i++)
+			textMeshes[i].color = new Color(textMeshes[i].color.r, textMeshes[i].color.g, textMeshes[i].color.b, 1);
+		for(int i=0; i<sprites.Length; i++)
 		{
-			if(coms2[i].gameObject.name.Equals("LockScene"))
+			if(sprites[i].gameObject.name.Equals("LockScene"))
 				continue;
-			coms2[i].color = new Color(coms2[i].color.r, coms2[i].color.g, coms2[i].color.b, 1);
+			sprites[i].color = new Color(sprites[i].color.r, sprites[i].color.g, sprites[i].color.b, 1);
 		}
 	}
 
