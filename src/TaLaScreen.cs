@@ -69,8 +69,8 @@ public class TaLaScreen : MonoBehaviour
 
 	private List<int> quiterId = new List<int>();
 	private bool quit = false;
-	private GameObject temp;
-	private GameObject temp2;
+	private GameObject emotionList;
+	private GameObject chatBox;
 
 
 	private List<int> notnenoughID = new List<int>();
@@ -715,14 +715,14 @@ public class TaLaScreen : MonoBehaviour
 	void OnEmetionButtonClick()
 	{
 		// Toggles the emote picker: the first click creates it, a second click destroys it.
-		if(this.temp == null)
+		if(this.emotionList == null)
 		{
-			this.temp = Instantiate(Resources.Load ("listEmotion")) as GameObject;
-			this.temp.transform.parent = this.transform;
+			this.emotionList = Instantiate(Resources.Load ("listEmotion")) as GameObject;
+			this.emotionList.transform.parent = this.transform;
 		}
 		else
 		{
-			Destroy(this.temp);
+			Destroy(this.emotionList);
 		}
 	}
 	// emotion on screen
@@ -756,14 +756,14 @@ public class TaLaScreen : MonoBehaviour
 	// chax button click
 	void OnChatButtonClick()
 	{
-		if(this.temp2 == null)
+		if(this.chatBox == null)
 		{
-			this.temp2 = Instantiate(Resources.Load ("chatBox")) as GameObject;
-			this.temp2.transform.parent = this.transform;
+			this.chatBox = Instantiate(Resources.Load ("chatBox")) as GameObject;
+			this.chatBox.transform.parent = this.transform;
 		}
 		else
 		{
-			Destroy(this.temp2);
+			Destroy(this.chatBox);
 		}
 	}
 	// show chinh gold player (add or minus gold)
