@@ -917,7 +917,6 @@ public class TaLaScreen : MonoBehaviour
 	//count down for turn
 	IEnumerator CountDown(int fromId)
 	{
-		float count = 0;
 		while(!chiaXong)
 		{
 			yield return null;
@@ -1010,7 +1009,6 @@ public class TaLaScreen : MonoBehaviour
 		bocbaiButton.SetActive(false);
 		MatchPlayerGame Wan = null;
 		MatchPlayerGame vuadanh = null;
-		int id = 0;
 		CardGame cardg = null;
 		SoundManager.Instance.AnTL();
 		for(int i = 1; i < listPlayer.Length; i++){
@@ -1033,7 +1031,6 @@ public class TaLaScreen : MonoBehaviour
 				if(listPlayer[i].user != null){
 					if(listPlayer[i].user.id == idan){
 						Wan = listPlayer[i];
-						id = i;
 					}
 					if(listPlayer[i].user.id == idvuadanh){
 						if(idvuadanh != Config.user.tid.id){
@@ -1348,9 +1345,6 @@ public class TaLaScreen : MonoBehaviour
 			}
 		}
 
-		float x = 0;
-		float y = 0;
-		
 		cast(listCard, fromId);
 		ResetPosListCardOnMyHand();
 		Actionfinish = true;
@@ -1372,9 +1366,6 @@ public class TaLaScreen : MonoBehaviour
 
 	//danh bai
 	public void cast(Card listCast,int playerID){
-		// angle, y and the x/y locals in showaction are unused.
-		int angle = 90;
-		int y = -1;
 		CardGame card;
 		Vector3 CardGameTablePos = new Vector3(255, -90, 350);
 		if(playerID == Config.user.tid.id){
@@ -1509,8 +1500,6 @@ public class TaLaScreen : MonoBehaviour
 
 		CardGame card = listCardGameCanTakeOnTable[listCardGameCanTakeOnTable.Count - 1];
 		listCardGameCanTakeOnTable.Remove (card);
-		float x = 0;
-		float y = 0;
 		for(int i = 0; i < listPlayer.Length; i ++){
 			if(listPlayer[i] != null && listPlayer[i].user != null && listPlayer[i].user.id == idPlayer){
 				if(idPlayer == Config.user.tid.id){
@@ -1866,7 +1855,6 @@ public class TaLaScreen : MonoBehaviour
 		if(listhand.Count > 0){
 			
 			List<CardGame> listgui = new List<CardGame>();
-			MatchPlayerGame nguoigui = null;
 			MatchPlayerGame nguoinhan = null;
 			int posgui = 0;
 			if(fromid == Config.user.tid.id){
@@ -1943,7 +1931,6 @@ public class TaLaScreen : MonoBehaviour
 			}else{
 				for(int i = 1; i < listPlayer.Length; i ++){
 					if(listPlayer[i] != null && listPlayer[i].user != null && listPlayer[i].user.id == fromid){
-						nguoigui = listPlayer[i];
 						posgui = i;
 					}
 				}
@@ -2025,9 +2012,7 @@ public class TaLaScreen : MonoBehaviour
 										card.transform.localScale = new Vector3(0.75f, .75f,1);
 										card.transform.localPosition = (Vector3)listPosChiaBai[posgui];
 										nguoinhan.listPhom[i].Add (card);
-										temp = 0;
 									}
-									temp = 0;
 								}
 							}
 						}
@@ -2446,11 +2431,8 @@ public class TaLaScreen : MonoBehaviour
 			}
 			resetPosCast();
 		}else{
-			List<CardGame> temp = new List<CardGame>();
-			int startCount = temp.Count;
 			CardGame card = null;
 			bool isHave = false;
-			List<List<CardGame>> listphomtemp = new List<List<CardGame>>();
 			
 			//tao phom tren tay dua vao hai bai bit vai giay
 			for(int i = 0 ; i < listhand.cards.Count; i ++){
