@@ -1658,7 +1658,6 @@ public class TaLaScreen : MonoBehaviour
 	/// <param name="id">Identifier.</param>
 	IEnumerator showHabai(List<HandPhom>listHa, int id){
 		LockScene.Instance.gameObject.SetActive(false);
-		List<CardGame> cd = new List<CardGame>();
 		Actionfinish = false;	// dang no hien Action han xong ms hien Action nay hihi
 		// An empty lay-down list changes nothing here apart from releasing Actionfinish.
 		if(listHa.Count > 0){	
@@ -1667,7 +1666,7 @@ public class TaLaScreen : MonoBehaviour
 					listCardGameCast[i].ShowShadow();
 				}
 				for(int i = 0; i < listHa.Count; i ++){
-					cd = new List<CardGame>();
+					List<CardGame> cd = new List<CardGame>();
 					for(int j = 0; j < listHa[i].cards.Count; j ++){
 						for(int x = 0; x < listCardGameInMyHand.Count; x ++){
 							if(listCardGameInMyHand[x].card.rank == listHa[i].cards[j].rank && listCardGameInMyHand[x].card.suit == listHa[i].cards[j].suit){
@@ -1705,9 +1704,8 @@ public class TaLaScreen : MonoBehaviour
 						for(int x = 0 ; x < listPlayer[i].listCardGameCast.Count; x ++){
 							listPlayer[i].listCardGameCast[x].ShowShadow();
 						}
-						List<CardGame> listtemp = new List<CardGame>();
 						for(int j = 0; j < listHa.Count; j ++){
-							listtemp = new List<CardGame>();
+							List<CardGame> listtemp = new List<CardGame>();
 							for(int x = 0; x < listHa[j].cards.Count; x ++){
 								bool isScored = false;
 								// Reuses the opponent's already shown taken card for this meld
@@ -1763,41 +1761,35 @@ public class TaLaScreen : MonoBehaviour
 		Actionfinish = false;
 		if(checkCanHa(getAllInChoiceCard(), listCardTakeScore)){
 			List<HandPhom> hand = new List<HandPhom>();
-			List<CardGame> ddd = new List<CardGame>();
-			List<CardGame> temp = new List<CardGame>();
-			temp = getAllInChoiceCard();
+			List<CardGame> ddd;
+			List<CardGame> temp = getAllInChoiceCard();
 			int allHand = ConfigCardGameManager.countAllPhom(temp);
 			int dadu = 0;
 			// Tries same-rank melds first, then same-suit. If that grouping uses fewer melds than
 			// countAllPhom finds, it regroups suit-first. Example: when same-rank pulls a card
 			// needed by a run, suit-first may cover all of them.
 			while((ddd = ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true)) != null){
-				HandPhom handphom = new HandPhom();
-				handphom = setHand(ddd);
+				HandPhom handphom = setHand(ddd);
 				hand.Add(handphom);
 				dadu ++;
 				ddd.Clear();
 			}
 			while((ddd = ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true)) != null){
-				HandPhom handphom = new HandPhom();
-				handphom = setHand(ddd);
+				HandPhom handphom = setHand(ddd);
 				hand.Add(handphom);
 				dadu ++;
 				ddd.Clear();
 			}
 			if(dadu < allHand){
 				hand = new List<HandPhom>();
-				ddd = new List<CardGame>();
 				temp = getAllInChoiceCard();
 				while((ddd = ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true)) != null){
-					HandPhom handphom = new HandPhom();
-					handphom = setHand(ddd);
+					HandPhom handphom = setHand(ddd);
 					hand.Add(handphom);
 					ddd.Clear();
 				}
 				while((ddd = ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true)) != null){
-					HandPhom handphom = new HandPhom();
-					handphom = setHand(ddd);
+					HandPhom handphom = setHand(ddd);
 					hand.Add(handphom);
 					ddd.Clear();
 				}
@@ -1816,8 +1808,7 @@ public class TaLaScreen : MonoBehaviour
 	/// </summary>
 	void guiButtonClick(){
 		if(checkCanGui(getAllInChoiceCard())){
-			List<CardGame> guiByInChoice = new List<CardGame>();
-			guiByInChoice = getAllInChoiceCard();
+			List<CardGame> guiByInChoice = getAllInChoiceCard();
 			List<Card> card = new List<Card>();
 			for(int i = 0; i < guiByInChoice.Count; i ++){
 				card.Add (guiByInChoice[i].card);
@@ -2163,19 +2154,18 @@ public class TaLaScreen : MonoBehaviour
 
 	public bool checkCanHa(List<CardGame> listInchoice, List<CardGame>listScored){
 		if(listInchoice == null)return false;
-		List<CardGame> canHa = new List<CardGame>();
 		List<CardGame> temp = new List<CardGame>(listInchoice);
 		// The find helpers appear to remove matches from temp. Anything left after both orders
 		// means the selection is not made up entirely of melds.
-		while((canHa = ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true)) != null){
+		while(ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true) != null){
 		}
-		while((canHa = ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true)) != null){
+		while(ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true) != null){
 		}
 		if(temp.Count > 0){
 			temp = new List<CardGame>(listInchoice);
-			while((canHa = ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true)) != null){
+			while(ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true) != null){
 			}
-			while((canHa = ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true)) != null){
+			while(ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true) != null){
 			}
 		}
 		return temp.Count > 0 ? false : true ;
@@ -2220,7 +2210,7 @@ public class TaLaScreen : MonoBehaviour
 			Actionfinish = false;
 			List<CardGame> gui = new List<CardGame>();
 			guiButton.SetActive(true);
-			List<CardGame> x = new List<CardGame>();
+			List<CardGame> x;
 			for(int i = 1; i < listPlayer.Length; i ++){
 				if(listPlayer[i] != null && listPlayer[i].user != null && listPlayer[i].user.id != Config.user.tid.id){
 					for(int j = 0 ; j < listPlayer[i].listPhom.Count; j ++){
@@ -2407,7 +2397,7 @@ public class TaLaScreen : MonoBehaviour
 		danhButton.SetActive(false);
 		haButton.SetActive(false);
 		guiButton.SetActive(false);
-		List<CardGame> tempcard = new List<CardGame>();
+		List<CardGame> tempcard;
 		if(pos == 0 || listhand.userID == Config.user.tid.id){
 			// The meld grouping order depends on countU; leftover cards join the discard row for
 			// display.
