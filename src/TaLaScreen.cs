@@ -415,7 +415,7 @@ public class TaLaScreen : MonoBehaviour
 		
 		// Index of the top pile card; the dealing stack is offset by it so dealt cards start on
 		// top of the pile. Example: 4 players gives 52 - 36 - 2 = 14.
-		int temp = 52 - numOfPlayer * 9 - 2;
+		int topPileIndex = 52 - numOfPlayer * 9 - 2;
 		
 		// Builds the dealing stack in seat-interleaved order: index l goes to seat l %
 		// listPlayer.Length, round ll = l / listPlayer.Length. Seat 0 (local player) gets face-up
@@ -432,7 +432,7 @@ public class TaLaScreen : MonoBehaviour
 				card.transform.parent = listCardGameChiaBaiOnTableTransform;
 				
 				card.transform.localScale = new Vector3(sca, sca, 1f);
-				card.transform.localPosition = new Vector3(xPos, 70 + countCard*0.4f - l*0.4f + temp*0.4f, 250 + l - temp - countCard);
+				card.transform.localPosition = new Vector3(xPos, 70 + countCard*0.4f - l*0.4f + topPileIndex*0.4f, 250 + l - topPileIndex - countCard);
 				
 				countCard ++;
 			}
@@ -444,7 +444,7 @@ public class TaLaScreen : MonoBehaviour
 				card.transform.parent = listCardGameChiaBaiOnTableTransform;
 				
 				card.transform.localScale = new Vector3(sca, sca, 1f);
-				card.transform.localPosition = new Vector3(xPos, 70 + countCard*0.4f - l*0.4f + temp*0.4f, 250 + l - temp - countCard);
+				card.transform.localPosition = new Vector3(xPos, 70 + countCard*0.4f - l*0.4f + topPileIndex*0.4f, 250 + l - topPileIndex - countCard);
 				
 				countCard ++;
 			}
@@ -523,11 +523,11 @@ public class TaLaScreen : MonoBehaviour
 		yield return new WaitForSeconds(0.47f);
 		
 		chiaXong = true;
-		// The draw counter shown is temp + 1, which equals the number of pile cards built above.
+		// The draw counter shown is topPileIndex + 1, which equals the number of pile cards built above.
 		// Example: 4 players gives 15.
-		numCard = temp + 1;
+		numCard = topPileIndex + 1;
 		numcardText.gameObject.SetActive(true);
-		numcardText.text = string.Empty + (temp + 1);
+		numcardText.text = string.Empty + (topPileIndex + 1);
 		
 		yield return new WaitForSeconds(0.5f);
 		Actionfinish = true;
@@ -1290,8 +1290,8 @@ public class TaLaScreen : MonoBehaviour
 		for(int i=0; i < listCardGameCast.Count; i ++){
 			if(listCardGameCast.Count > 0){
 				StartCoroutine(listCardGameCast[i].SetScale(.7f, 0.4f));
-				Vector3 temp = new Vector3(posCast.x + i*35, posCast.y, posCast.z - i*2);
-				iTween.MoveTo (listCardGameCast[i].gameObject, iTween.Hash ("position", temp, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
+				Vector3 pos = new Vector3(posCast.x + i*35, posCast.y, posCast.z - i*2);
+				iTween.MoveTo (listCardGameCast[i].gameObject, iTween.Hash ("position", pos, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
 				// A full row of 4 is shaded, the same trigger checkHa uses.
 				if(listCardGameCast.Count == 4){
 					listCardGameCast[i].ShowShadow();
@@ -1303,16 +1303,16 @@ public class TaLaScreen : MonoBehaviour
 		for(int i = 1 ; i < listPlayer.Length; i ++){
 			if(listPlayer[i] != null && listPlayer[i].user != null && listPlayer[i].listCardGameCast.Count > 0){
 				for(int j = 0; j < listPlayer[i].listCardGameCast.Count; j ++){
-					Vector3 temp = new Vector3(posCast.x + j*35, posCast.y, posCast.z - j*2);
+					Vector3 pos = new Vector3(posCast.x + j*35, posCast.y, posCast.z - j*2);
 					if(i == 1){
-						temp += new Vector3(0, 300, 0);
+						pos += new Vector3(0, 300, 0);
 					}else if(i == 2){
-						temp += new Vector3(-625, 300, 0);
+						pos += new Vector3(-625, 300, 0);
 					}else if(i == 3){
-						temp += new Vector3(-625, 0, 0);
+						pos += new Vector3(-625, 0, 0);
 					}
 					StartCoroutine(listPlayer[i].listCardGameCast[j].SetScale(.7f, 0.4f));
-					iTween.MoveTo (listPlayer[i].listCardGameCast[j].gameObject, iTween.Hash ("position", temp, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
+					iTween.MoveTo (listPlayer[i].listCardGameCast[j].gameObject, iTween.Hash ("position", pos, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
 					if(listPlayer[i].listCardGameCast.Count == 4){
 						listPlayer[i].listCardGameCast[j].ShowShadow();
 					}else{
@@ -1370,24 +1370,24 @@ public class TaLaScreen : MonoBehaviour
 		Vector3 CardGameTablePos = new Vector3(255, -90, 350);
 		if(playerID == Config.user.tid.id){
 			
-			List<CardGame> tempCard = new List<CardGame> ();
+			List<CardGame> castCards = new List<CardGame> ();
 			// Removes only the first match scanning from the end, so exactly one card leaves the
 			// hand even if duplicates existed.
 			for(int i = listCardGameInMyHand.Count - 1; i >= 0; i -= 1){
 				if(listCardGameInMyHand[i].card.rank == listCast.rank && listCardGameInMyHand[i].card.suit == listCast.suit){
-					tempCard.Add (listCardGameInMyHand[i]);
+					castCards.Add (listCardGameInMyHand[i]);
 					this.listCardGameInMyHand.RemoveAt(i);
 					break;
 				}
 			}
-			tempCard.Sort (delegate(CardGame c1, CardGame c2) {
+			castCards.Sort (delegate(CardGame c1, CardGame c2) {
 					if (c1.card.rank != c2.card.rank) {
 						return c1.card.rank - c2.card.rank;
 					}
 					return c1.card.suit - c2.card.suit;
 			});
-			for(int i = 0; i < tempCard.Count ; i ++){
-				card = tempCard[i];
+			for(int i = 0; i < castCards.Count ; i ++){
+				card = castCards[i];
 				card.state = CardGame.IN_TABLE;
 				card.transform.parent = listCardGameOnTableTransform;
 				listCardGameOnTable.Add(card);
@@ -1395,9 +1395,9 @@ public class TaLaScreen : MonoBehaviour
 				card.collider.enabled = false;
 				// Slot index is Count - 1 after the Add. Example: the third discard goes to x =
 				// 255 + 2*35 = 325, z = 346.
-				Vector3 temp = new Vector3(CardGameTablePos.x + (listCardGameCast.Count - 1)*35, CardGameTablePos.y, CardGameTablePos.z - (listCardGameCast.Count - 1)*2);
+				Vector3 pos = new Vector3(CardGameTablePos.x + (listCardGameCast.Count - 1)*35, CardGameTablePos.y, CardGameTablePos.z - (listCardGameCast.Count - 1)*2);
 				StartCoroutine(card.SetScale(.7f, .4f));
-				iTween.MoveTo (card.gameObject, iTween.Hash ("position", temp, "time", 0.25f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad, "oncompletetarget", SoundManager.Instance, "oncomplete", "danh1Cay"));
+				iTween.MoveTo (card.gameObject, iTween.Hash ("position", pos, "time", 0.25f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad, "oncompletetarget", SoundManager.Instance, "oncomplete", "danh1Cay"));
 			}
 			ResetPosListCardOnMyHand();
 		}else{
@@ -1445,20 +1445,20 @@ public class TaLaScreen : MonoBehaviour
 			if(p%2 == 0)
 			{
 				StartCoroutine(card.SetScale(0.7f, 0.2f, 0.2f));
-				Vector3 temp = new Vector3(CardGameTablePos.x + id*35, CardGameTablePos.y, CardGameTablePos.z - id*2) + new Vector3(-625, 300, 0);
-				iTween.MoveTo (card.gameObject, iTween.Hash ("position", temp, "time", 0.25f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
+				Vector3 pos = new Vector3(CardGameTablePos.x + id*35, CardGameTablePos.y, CardGameTablePos.z - id*2) + new Vector3(-625, 300, 0);
+				iTween.MoveTo (card.gameObject, iTween.Hash ("position", pos, "time", 0.25f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
 			}else
 				{ 
 				StartCoroutine(card.SetScale(0.7f, 0.25f, 0.15f));
 				if(p%3 == 0)
 				{
-					Vector3 temp = new Vector3(CardGameTablePos.x + id*35, CardGameTablePos.y, CardGameTablePos.z - id*2) + new Vector3(-625, 0, 0);
-					iTween.MoveTo (card.gameObject, iTween.Hash ("position", temp, "time", 0.25f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
+					Vector3 pos = new Vector3(CardGameTablePos.x + id*35, CardGameTablePos.y, CardGameTablePos.z - id*2) + new Vector3(-625, 0, 0);
+					iTween.MoveTo (card.gameObject, iTween.Hash ("position", pos, "time", 0.25f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
 				}
 				else
 				{
-					Vector3 temp = new Vector3(CardGameTablePos.x + id*35, CardGameTablePos.y, CardGameTablePos.z - id*2) + new Vector3(0, 300, 0);
-					iTween.MoveTo (card.gameObject, iTween.Hash ("position", temp, "time", 0.25f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));	
+					Vector3 pos = new Vector3(CardGameTablePos.x + id*35, CardGameTablePos.y, CardGameTablePos.z - id*2) + new Vector3(0, 300, 0);
+					iTween.MoveTo (card.gameObject, iTween.Hash ("position", pos, "time", 0.25f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));	
 				}
 			}
 			
@@ -1512,8 +1512,8 @@ public class TaLaScreen : MonoBehaviour
 						StartCoroutine(card.SetScale(1, 0.2f, 0.2f));
 						listCardGameInMyHand.Add (card);
 						card.state = CardGame.IN_HAND;
-						Vector3 temp = new Vector3(-250 + (listCardGameInMyHand.Count - 1)*d, -275, 210);
-						iTween.MoveTo (card.gameObject, iTween.Hash ("position", temp, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
+						Vector3 pos = new Vector3(-250 + (listCardGameInMyHand.Count - 1)*d, -275, 210);
+						iTween.MoveTo (card.gameObject, iTween.Hash ("position", pos, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad));
 	
 						yield return new WaitForSeconds(0.5f);
 						card.collider.enabled = true;
@@ -1540,9 +1540,9 @@ public class TaLaScreen : MonoBehaviour
 						Destroy(card.gameObject);
 					}
 				}else{
-					Vector3 temp = new Vector3(listPosChiaBai[i].x, listPosChiaBai[i].y, 450);
+					Vector3 pos = new Vector3(listPosChiaBai[i].x, listPosChiaBai[i].y, 450);
 					StartCoroutine(card.SetScale(0.58f, 0.2f, 0.2f));
-					iTween.MoveTo (card.gameObject, iTween.Hash ("position", temp, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad, "onComplete", "CardDeactive"));
+					iTween.MoveTo (card.gameObject, iTween.Hash ("position", pos, "time", 0.4f, "delay", 0.1f, "islocal", true, "easeType", iTween.EaseType.easeOutQuad, "onComplete", "CardDeactive"));
 					StopCoroutine("CountDown");
 
 					for(int k = 0; k < listPlayer.Length; k ++){
@@ -1564,15 +1564,15 @@ public class TaLaScreen : MonoBehaviour
 	}
 
 	private void Action(){
-		CardGame test = null;
+		CardGame chosen = null;
 		for(int i = 0 ; i < listCardGameInMyHand.Count; i ++){
 			if(listCardGameInMyHand[i].state == CardGame.IN_CHOICE){
-				test = listCardGameInMyHand[i];
+				chosen = listCardGameInMyHand[i];
 			}
 		}
 		// Exactly one selected card must pass the local discard-legality check before anything is
 		// sent.
-		if(test == null || !ConfigCardGameManager.checkCardCanCast(listCardGameInMyHand, listCardTakeScore, test)){
+		if(chosen == null || !ConfigCardGameManager.checkCardCanCast(listCardGameInMyHand, listCardTakeScore, chosen)){
 			Toat.Instance.ShowToat("Đánh bài không hợp lệ");
 			SoundManager.Instance.alert();
 			return;
@@ -1666,11 +1666,11 @@ public class TaLaScreen : MonoBehaviour
 					listCardGameCast[i].ShowShadow();
 				}
 				for(int i = 0; i < listHa.Count; i ++){
-					List<CardGame> cd = new List<CardGame>();
+					List<CardGame> phom = new List<CardGame>();
 					for(int j = 0; j < listHa[i].cards.Count; j ++){
 						for(int x = 0; x < listCardGameInMyHand.Count; x ++){
 							if(listCardGameInMyHand[x].card.rank == listHa[i].cards[j].rank && listCardGameInMyHand[x].card.suit == listHa[i].cards[j].suit){
-								cd.Add(listCardGameInMyHand[x]);
+								phom.Add(listCardGameInMyHand[x]);
 								listCardGameInMyHand[x].gameObject.transform.parent = this.listCardGameOnTableTransform;
 								listCardGameInMyHand[x].state = CardGame.IN_TABLE;
 							}
@@ -1683,7 +1683,7 @@ public class TaLaScreen : MonoBehaviour
 							}
 						}
 					}
-					listPhom.Add(cd);
+					listPhom.Add(phom);
 				}
 				for(int i = 0; i < listPhom.Count; i ++){
 					for(int j = 0; j < listPhom[i].Count; j ++){
@@ -1705,7 +1705,7 @@ public class TaLaScreen : MonoBehaviour
 							listPlayer[i].listCardGameCast[x].ShowShadow();
 						}
 						for(int j = 0; j < listHa.Count; j ++){
-							List<CardGame> listtemp = new List<CardGame>();
+							List<CardGame> phom = new List<CardGame>();
 							for(int x = 0; x < listHa[j].cards.Count; x ++){
 								bool isScored = false;
 								// Reuses the opponent's already shown taken card for this meld
@@ -1727,9 +1727,9 @@ public class TaLaScreen : MonoBehaviour
 								cb.transform.localScale = new Vector3(0.75f, .75f,1);
 								cb.transform.parent = listCardGameOnTableTransform;
 								cb.transform.localPosition = new Vector3(listPosChiaBai[i].x, listPosChiaBai[i].y, 100);
-								listtemp.Add(cb);
+								phom.Add(cb);
 							}
-							listPlayer[i].listPhom.Add(new List<CardGame>(listtemp));
+							listPlayer[i].listPhom.Add(new List<CardGame>(phom));
 						}
 					}
 				}
@@ -1761,37 +1761,37 @@ public class TaLaScreen : MonoBehaviour
 		Actionfinish = false;
 		if(checkCanHa(getAllInChoiceCard(), listCardTakeScore)){
 			List<HandPhom> hand = new List<HandPhom>();
-			List<CardGame> ddd;
-			List<CardGame> temp = getAllInChoiceCard();
-			int allHand = ConfigCardGameManager.countAllPhom(temp);
+			List<CardGame> phom;
+			List<CardGame> inChoice = getAllInChoiceCard();
+			int allHand = ConfigCardGameManager.countAllPhom(inChoice);
 			int dadu = 0;
 			// Tries same-rank melds first, then same-suit. If that grouping uses fewer melds than
 			// countAllPhom finds, it regroups suit-first. Example: when same-rank pulls a card
 			// needed by a run, suit-first may cover all of them.
-			while((ddd = ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true)) != null){
-				HandPhom handphom = setHand(ddd);
+			while((phom = ConfigCardGameManager.findOnePhomHaveSameRank(inChoice, null, true)) != null){
+				HandPhom handphom = setHand(phom);
 				hand.Add(handphom);
 				dadu ++;
-				ddd.Clear();
+				phom.Clear();
 			}
-			while((ddd = ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true)) != null){
-				HandPhom handphom = setHand(ddd);
+			while((phom = ConfigCardGameManager.findOnePhomHaveSameSuit(inChoice, null, true)) != null){
+				HandPhom handphom = setHand(phom);
 				hand.Add(handphom);
 				dadu ++;
-				ddd.Clear();
+				phom.Clear();
 			}
 			if(dadu < allHand){
 				hand = new List<HandPhom>();
-				temp = getAllInChoiceCard();
-				while((ddd = ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true)) != null){
-					HandPhom handphom = setHand(ddd);
+				inChoice = getAllInChoiceCard();
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameSuit(inChoice, null, true)) != null){
+					HandPhom handphom = setHand(phom);
 					hand.Add(handphom);
-					ddd.Clear();
+					phom.Clear();
 				}
-				while((ddd = ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true)) != null){
-					HandPhom handphom = setHand(ddd);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameRank(inChoice, null, true)) != null){
+					HandPhom handphom = setHand(phom);
 					hand.Add(handphom);
-					ddd.Clear();
+					phom.Clear();
 				}
 			}
 			ClientRequest.sendHa (hand.ToArray());
@@ -1941,17 +1941,17 @@ public class TaLaScreen : MonoBehaviour
 							
 							if(ishere){
 								ishere = false;
-								int temp = 0;
+								int differentCount = 0;
 								for(int j = 0; j < listhand[x].cards.Count; j ++){
 									
 									for(int g = 0; g < listPhom[i].Count; g ++){
 										// Counts meld cards that differ from the incoming card; if
 										// all differ, the card is new and is created on screen.
 										if(listPhom[i][g].card.rank != listhand[x].cards[j].rank || listPhom[i][g].card.suit != listhand[x].cards[j].suit){
-											temp ++;
+											differentCount ++;
 										}
 									}
-									if(temp == listPhom[i].Count){
+									if(differentCount == listPhom[i].Count){
 										CardGame card = Instantiate(cardPrefab) as CardGame;
 										card.transform.parent = listCardGameOnTableTransform;
 										card.SetCardGame_NAM_NGUA (listhand[x].cards[j]);
@@ -1960,10 +1960,10 @@ public class TaLaScreen : MonoBehaviour
 										card.transform.localScale = new Vector3(0.75f, .75f,1);
 										card.transform.localPosition = (Vector3)listPosChiaBai[posgui];
 										listPhom[i].Add (card);
-										temp = 0;
+										differentCount = 0;
 									}
 									else{
-										temp = 0;
+										differentCount = 0;
 									}
 								}
 							}
@@ -1988,13 +1988,13 @@ public class TaLaScreen : MonoBehaviour
 							if(isHere){
 								isHere = false;
 								for(int handnum = 0; handnum < listhand[x].cards.Count; handnum ++){
-									int temp = 0;
+									int differentCount = 0;
 									for(int j = 0; j < nguoinhan.listPhom[i].Count; j ++){
 										if(nguoinhan.listPhom[i][j].card.rank != listhand[x].cards[handnum].rank || nguoinhan.listPhom[i][j].card.suit != listhand[x].cards[handnum].suit){
-											temp ++;
+											differentCount ++;
 										}
 									}
-									if(temp == nguoinhan.listPhom[i].Count){
+									if(differentCount == nguoinhan.listPhom[i].Count){
 										CardGame card = Instantiate(cardPrefab) as CardGame;
 										card.transform.parent = listCardGameOnTableTransform;
 										card.SetCardGame_NAM_NGUA (listhand[x].cards[handnum]);
@@ -2119,12 +2119,12 @@ public class TaLaScreen : MonoBehaviour
 	public bool checkCanGui(List<CardGame> listInchoice){
 		if(listInchoice == null)return false;
 		List<CardGame> canSend = new List<CardGame>();
-		List<CardGame> temp = new List<CardGame>(listInchoice);
+		List<CardGame> chosen = new List<CardGame>(listInchoice);
 		for(int i = 1; i < listPlayer.Length; i ++){
 			if(listPlayer[i] != null && listPlayer[i].user != null && listPlayer[i].user.id != Config.user.tid.id){
 				for(int j = 0 ; j < listPlayer[i].listPhom.Count; j ++){
 					List<CardGame> ts;
-					if((ts = ConfigCardGameManager.checkCanSendCardToOp(temp, listPlayer[i].listPhom[j], false)) != null){
+					if((ts = ConfigCardGameManager.checkCanSendCardToOp(chosen, listPlayer[i].listPhom[j], false)) != null){
 						for(int x = 0; x < ts.Count; x ++){
 							if(!canSend.Contains(ts[x])){
 								canSend.Add(ts[x]);
@@ -2136,7 +2136,7 @@ public class TaLaScreen : MonoBehaviour
 		}
 		for(int i = 0 ; i < listPhom.Count; i ++){
 			List<CardGame> ts;
-			if((ts = ConfigCardGameManager.checkCanSendCardToOp(temp, listPhom[i], false)) != null){
+			if((ts = ConfigCardGameManager.checkCanSendCardToOp(chosen, listPhom[i], false)) != null){
 				for(int j = 0; j < ts.Count; j ++){
 					if(!canSend.Contains(ts[j])){
 						canSend.Add(ts[j]);
@@ -2144,8 +2144,8 @@ public class TaLaScreen : MonoBehaviour
 				}
 			}
 		}
-		for(int i = 0; i < temp.Count; i ++){
-			if(!canSend.Contains(temp[i])){
+		for(int i = 0; i < chosen.Count; i ++){
+			if(!canSend.Contains(chosen[i])){
 				return false;
 			}
 		}
@@ -2154,21 +2154,21 @@ public class TaLaScreen : MonoBehaviour
 
 	public bool checkCanHa(List<CardGame> listInchoice, List<CardGame>listScored){
 		if(listInchoice == null)return false;
-		List<CardGame> temp = new List<CardGame>(listInchoice);
-		// The find helpers appear to remove matches from temp. Anything left after both orders
+		List<CardGame> rest = new List<CardGame>(listInchoice);
+		// The find helpers appear to remove matches from rest. Anything left after both orders
 		// means the selection is not made up entirely of melds.
-		while(ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true) != null){
+		while(ConfigCardGameManager.findOnePhomHaveSameRank(rest, null, true) != null){
 		}
-		while(ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true) != null){
+		while(ConfigCardGameManager.findOnePhomHaveSameSuit(rest, null, true) != null){
 		}
-		if(temp.Count > 0){
-			temp = new List<CardGame>(listInchoice);
-			while(ConfigCardGameManager.findOnePhomHaveSameSuit(temp, null, true) != null){
+		if(rest.Count > 0){
+			rest = new List<CardGame>(listInchoice);
+			while(ConfigCardGameManager.findOnePhomHaveSameSuit(rest, null, true) != null){
 			}
-			while(ConfigCardGameManager.findOnePhomHaveSameRank(temp, null, true) != null){
+			while(ConfigCardGameManager.findOnePhomHaveSameRank(rest, null, true) != null){
 			}
 		}
-		return temp.Count > 0 ? false : true ;
+		return rest.Count > 0 ? false : true ;
 	}
 
 
@@ -2397,23 +2397,23 @@ public class TaLaScreen : MonoBehaviour
 		danhButton.SetActive(false);
 		haButton.SetActive(false);
 		guiButton.SetActive(false);
-		List<CardGame> tempcard;
+		List<CardGame> phom;
 		if(pos == 0 || listhand.userID == Config.user.tid.id){
 			// The meld grouping order depends on countU; leftover cards join the discard row for
 			// display.
 			if(ConfigCardGameManager.countU(listCardGameInMyHand, listCardTakeScore) == 1){
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameRank(listCardGameInMyHand, null, true)) != null){
-					listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameRank(listCardGameInMyHand, null, true)) != null){
+					listPhom.Add(phom);
 				}
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameSuit(listCardGameInMyHand, null, true)) != null){
-					listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameSuit(listCardGameInMyHand, null, true)) != null){
+					listPhom.Add(phom);
 				}
 			}else{
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameSuit(listCardGameInMyHand, null, true)) != null){
-					listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameSuit(listCardGameInMyHand, null, true)) != null){
+					listPhom.Add(phom);
 				}
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameRank(listCardGameInMyHand, null, true)) != null){
-					listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameRank(listCardGameInMyHand, null, true)) != null){
+					listPhom.Add(phom);
 				}
 			}
 			if(listCardGameInMyHand.Count > 0){
@@ -2443,18 +2443,18 @@ public class TaLaScreen : MonoBehaviour
 				listPlayer[pos].listCardGameInMyHand.Add(card);
 			}
 			if(ConfigCardGameManager.countU(listPlayer[pos].listCardGameInMyHand, listPlayer[pos].listCardTakeScore) == 1){
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameRank(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
-					listPlayer[pos].listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameRank(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
+					listPlayer[pos].listPhom.Add(phom);
 				}
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameSuit(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
-					listPlayer[pos].listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameSuit(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
+					listPlayer[pos].listPhom.Add(phom);
 				}
 			}else{
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameSuit(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
-					listPlayer[pos].listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameSuit(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
+					listPlayer[pos].listPhom.Add(phom);
 				}
-				while((tempcard = ConfigCardGameManager.findOnePhomHaveSameRank(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
-					listPlayer[pos].listPhom.Add(tempcard);
+				while((phom = ConfigCardGameManager.findOnePhomHaveSameRank(listPlayer[pos].listCardGameInMyHand, null, true)) != null){
+					listPlayer[pos].listPhom.Add(phom);
 				}
 			}
 			if(listPlayer[pos].listCardGameInMyHand.Count > 0){
@@ -2479,7 +2479,7 @@ public class TaLaScreen : MonoBehaviour
 	IEnumerator showCollectGold(MatchPlayerResult[] listResult, List<MatchPlayerGame> listDuong)
 	{
 		// One random coin count per round (50 to 69) is used for every loser-to-winner flight.
-		int temp = Random.Range(50,70); 
+		int coinCount = Random.Range(50,70); 
 		SoundManager.Instance.nhanchip();
 		if(goldSprite != null)
 		{
@@ -2491,7 +2491,7 @@ public class TaLaScreen : MonoBehaviour
 					{
 						if(listPlayer[i].user != null && listResult[j] != null && listPlayer[i].user.id == listResult[j].userId && listResult[j].totalGold < 0)
 						{
-							StartCoroutine (collectGold (listDuong[r],i, temp));
+							StartCoroutine (collectGold (listDuong[r],i, coinCount));
 						}
 					}
 				}
@@ -2535,20 +2535,20 @@ public class TaLaScreen : MonoBehaviour
 		}
 		for(int i = 0; i < hand.cards.Count; i ++)
 		{
-			CardGame temp = Instantiate(cardPrefab) as CardGame;
-			temp.SetCardGame_NAM_NGUA(hand.cards[i]);
-			temp.ShowShadow();
-			temp.collider.enabled = false;
-			temp.transform.localScale = new Vector3(0.52f, 0.525f,1);
-			temp.transform.parent = listCardGameOnTableTransform;
+			CardGame card = Instantiate(cardPrefab) as CardGame;
+			card.SetCardGame_NAM_NGUA(hand.cards[i]);
+			card.ShowShadow();
+			card.collider.enabled = false;
+			card.transform.localScale = new Vector3(0.52f, 0.525f,1);
+			card.transform.parent = listCardGameOnTableTransform;
 			if(pos == 1){
 				// Side seats centre the column: (9 - n) / 2 uses integer division. Example: 7
 				// cards gives offset 1*46, so it starts at y 257.
-				temp.transform.position = new Vector3(448,303 - (MAX_CARD - hand.cards.Count)/2*46 - i*46 , 375 - i);
+				card.transform.position = new Vector3(448,303 - (MAX_CARD - hand.cards.Count)/2*46 - i*46 , 375 - i);
 			}else if(pos == 2){
-				temp.transform.position = new Vector3(50-hand.cards.Count*35 + i*40,270, 375 - i);
+				card.transform.position = new Vector3(50-hand.cards.Count*35 + i*40,270, 375 - i);
 			}else if(pos == 3){
-				temp.transform.position = new Vector3(-448,303 - (MAX_CARD - hand.cards.Count)/2*46 - i*46, 375 - i);
+				card.transform.position = new Vector3(-448,303 - (MAX_CARD - hand.cards.Count)/2*46 - i*46, 375 - i);
 			}
 		}
 	}
