@@ -2751,17 +2751,16 @@ public class TaLaScreen : MonoBehaviour
 		}
 		
 		if(index == -1) index = 0;
-		int temp = 0;
 		for(int i = 0; i < table.players.Length; i ++)
 		{
 			// Rotates seats so the local player's server index maps to view 0. Example: with 4
 			// seats and the local player at index 2, view 1 shows server seat 3 and view 2 shows
 			// seat 0.
-			temp = (i + index)%table.info.maxNumberOfPlayer;
-			if(table.players[temp] != null)
+			int seat = (i + index)%table.info.maxNumberOfPlayer;
+			if(table.players[seat] != null)
 			{
 				count ++;
-				if(table.master.user.tid.id == table.players[temp].user.tid.id){
+				if(table.master.user.tid.id == table.players[seat].user.tid.id){
 					listPlayer[i].homeIcon.SetActive(true);
 				}
 				else{
@@ -2769,7 +2768,7 @@ public class TaLaScreen : MonoBehaviour
 				}
 
 			}
-			listPlayer[i].SetUserGame(table.players[temp]);
+			listPlayer[i].SetUserGame(table.players[seat]);
 		}
 	}
 	private void SetStateForAllPlayer(int state)
