@@ -159,7 +159,7 @@ public class TaLaScreen : MonoBehaviour
 			LockScene.Instance.gameObject.SetActive(false);
 			SetPlayerPos();
 			
-			if(table.state == 0){
+			if(table.state == Table.FREE){
 				
 				// Stops any running auto-start countdown before possibly restarting it. Without
 				// this a second WaitToStart would run and call StartTable twice.
@@ -197,7 +197,7 @@ public class TaLaScreen : MonoBehaviour
 					StartCoroutine("WaitToStart");
 				}
 			}
-			else if(table.state == 1){
+			else if(table.state == Table.PLAYING){
 				StartCoroutine(JoinTableWhilePlaying());
 			}
 			loadScreenDone = true;
@@ -254,7 +254,7 @@ public class TaLaScreen : MonoBehaviour
 				}
 			}
 			
-			if(table.state == 0){
+			if(table.state == Table.FREE){
 				
 				StopCoroutine("WaitToStart");
 				if(count == 1)
@@ -357,7 +357,7 @@ public class TaLaScreen : MonoBehaviour
 				table.players[i].rank = 0;
 		}
 		SoundManager.Instance.vanmoi();
-		table.state = 1;
+		table.state = Table.PLAYING;
 		// 0 marks every seated player as in the round. State -1 means waiting or not dealt in and
 		// is skipped by turn, timer and dealing code.
 		SetStateForAllPlayer(0);	// dong trang thai waiting hien thi nut CHija bai
@@ -588,7 +588,7 @@ public class TaLaScreen : MonoBehaviour
 		if(fromId == Config.user.tid.id){
 			setDisableChat();
 		}
-		if(table.state == 1){//he thong quit tu hoan thanh xong van bai
+		if(table.state == Table.PLAYING){//he thong quit tu hoan thanh xong van bai
 			// Iterates backwards because matched entries are removed from quiterId inside the
 			// loop.
 			for(int z = quiterId.Count - 1; z >= 0; z --){
@@ -615,7 +615,7 @@ public class TaLaScreen : MonoBehaviour
 				}
 			}
 		}
-		else if(table.state == 0){	//he thong quit truoc khi bat dau van moi
+		else if(table.state == Table.FREE){	//he thong quit truoc khi bat dau van moi
 			// Before a round every quitter is cleared immediately, then the list is emptied.
 			for(int z = 0; z < quiterId.Count; z ++){
 				if(quiterId[z] == Config.user.tid.id){
@@ -677,7 +677,7 @@ public class TaLaScreen : MonoBehaviour
 		// Overwrites the id inside the existing master object instead of replacing the reference.
 		// Anything else holding that object sees the change too.
 		table.master.user.tid.id = fromId;
-		if(table.state == 0){
+		if(table.state == Table.FREE){
 			StopCoroutine("WaitToStart");
 			SetPlayerPos();
 			if(count == 1)
@@ -2308,7 +2308,7 @@ public class TaLaScreen : MonoBehaviour
 		if(listPlayerWaitID.Count > 0)
 		{
 			xepBaiButton.SetActive(false);
-			table.state = 2;	// shut for random card
+			table.state = Table.ENDING;	// shut for random card
 			SetStateForAllPlayer(1);	// set waiting
 			for(int i = 0; i < listPlayer.Length; i ++)
 			{
@@ -2333,7 +2333,7 @@ public class TaLaScreen : MonoBehaviour
 		{
 			xepBaiButton.SetActive(false);
 			
-			table.state = 2;	// shut for random card
+			table.state = Table.ENDING;	// shut for random card
 			SetStateForAllPlayer(1);	// set waiting
 			for(int i = 0; i < listPlayer.Length; i ++)
 			{
@@ -2593,7 +2593,7 @@ public class TaLaScreen : MonoBehaviour
 		}
 		// send match next
 		
-		table.state = 0;
+		table.state = Table.FREE;
 		// reset() calls SetPlayerPos, so count reflects the seats left before NextMatch shows
 		// start controls.
 		reset();
@@ -2616,11 +2616,11 @@ public class TaLaScreen : MonoBehaviour
 			}
 		}
 		// set all player to waiting if all player pass the match
-		if(table.state == 1)
+		if(table.state == Table.PLAYING)
 		{
 			SetStateForAllPlayer(0);
 		}
-		else if(table.state == 0)
+		else if(table.state == Table.FREE)
 		{
 			SetStateForAllPlayer(-1);
 		}
@@ -2698,7 +2698,7 @@ public class TaLaScreen : MonoBehaviour
 		listWait.Clear();
 		notnenoughID.Clear();
 		isNotEnoughMoney = false;
-		if(table.state == 0)
+		if(table.state == Table.FREE)
 		{
 			StopCoroutine("WaitToStart");
 			if(count == 1)
@@ -2792,14 +2792,14 @@ public class TaLaScreen : MonoBehaviour
 	{
 		table = _table;
 		// Reconnect is only possible while a round is running; otherwise the client leaves.
-		if(table == null || table.state != 1){	// ban ko dk ko con ton tai hoac bat dau va cuoi van con tg doi cho 
+		if(table == null || table.state != Table.PLAYING){	// ban ko dk ko con ton tai hoac bat dau va cuoi van con tg doi cho 
 			Quit();
 			LockScene.Instance.LoadLevel("ManageTableScreen");
 			yield break;
 		}
 		StopAllCoroutines();
 		reset();
-		if(table.state == 1){
+		if(table.state == Table.PLAYING){
 			startButton.SetActive(false);
 			startAuto.SetActive(false);
 			xepBaiButton.SetActive(false);
